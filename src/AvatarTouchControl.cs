@@ -144,8 +144,7 @@ public class AvatarTouchControl : MonoBehaviour
     private bool VerifyTouch( GameObject ObjTouch, Touch touch)
     {
         Ray ray = Camera.main.ScreenPointToRay(touch.position);
-        // This reads the collider of this object, not of ObjTouch.
-        if(collider == null)
+        if(ObjTouch.collider == null)
         {
             ObjTouch.gameObject.AddComponent(typeof(BoxCollider));
         }
@@ -162,7 +161,7 @@ public class AvatarTouchControl : MonoBehaviour
     private bool VerifyTouchMouse( GameObject ObjTouch)
     {
         Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-        if(collider == null)
+        if(ObjTouch.collider == null)
         {
             ObjTouch.gameObject.AddComponent(typeof(BoxCollider));
         }

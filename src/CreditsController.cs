@@ -124,7 +124,7 @@ public class CreditsController : MonoBehaviour
 				WWW www = new WWW(filePath);
 				yield return www;
 				
-				string cachedAssetBundle = Application.persistentDataPath + fileName;
+				string cachedAssetBundle = Application.persistentDataPath + "/" + fileName;
 				
 				System.IO.FileStream cache = new System.IO.FileStream(cachedAssetBundle, System.IO.FileMode.Create);
 				

@@ -44,6 +44,7 @@ public class Download :MonoBehaviour{
 		string[] codsCuadernos = pack.IdsCuadernos.Split('|');
 		
 		numFiles = codsCuadernos.Length;
+		DownloadsManager.Instance.AddItem(this);
 		
 		for (int i = 0; i < numFiles; i++) 
 		{
@@ -52,8 +53,6 @@ public class Download :MonoBehaviour{
 			string urlDescarga = GameState.Instance.SERVER_URL + "/" + codsCuadernos[i] + ".zip";
 			Debug.Log("DESCARGANDO FICHERO :" +  urlDescarga);
 			fileDownload = new WWW(urlDescarga);
-			
-			DownloadsManager.Instance.AddItem(this);
 			
 				yield return fileDownload;
 			
@@ -101,6 +100,7 @@ public class Download :MonoBehaviour{
     }// IEnumerator
 
 	void OnDestroy() {
+		DownloadsManager.Instance.RemoveItem(this);
 	}
 
 }

@@ -20,6 +20,10 @@ public class PaintToolController : MonoBehaviour {
 	int texWidth, texHeight;
 	bool hasPrevious = false;
 	bool touching = false;
+	bool painting = true;
+	bool erasing = false;
+	Color chosenColor;
+	int chosenSize;
 	Camera viewCamera;
 	List<Vector3> TouchedPoints;
 	
@@ -51,7 +55,49 @@ public class PaintToolController : MonoBehaviour {
              Touch touch = Input.GetTouch(0);
 				
 			 Debug.Log("SCREENHEIGHT"+Screen.height+"      RAY POSITION : "+viewCamera.ScreenPointToRay(touch.position).GetPoint(0).x+","+viewCamera.ScreenPointToRay(touch.position).GetPoint(0).y);
-		             
+		if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) {
+			hasPrevious = false;
+			return;
+		}
+		// Punto del toque en unidades locales del lienzo, desde su esquina inferior izquierda.
+		Vector3 p = viewCamera.ScreenPointToRay(touch.position).GetPoint(0) - Lienzo.position;
+		Vector2 point = new Vector2(p.x + Lienzo.localScale.x / 2, p.y + Lienzo.localScale.y / 2);
+		if (!painting || point.x < 0 || point.y < 0 || point.x >= Lienzo.localScale.x || point.y >= Lienzo.localScale.y) return;
+		if (!hasPrevious) FillBrush();
+		Draw(point);
+	}
+
+	void FillBrush() {
+		fill.Clear();
+		float r = brushSize / 2f;
+		for (int i = 0; i < brushSize; i++)
+			for (int j = 0; j < brushSize; j++)
+				fill.Add((i + 0.5f - r) * (i + 0.5f - r) + (j + 0.5f - r) * (j + 0.5f - r) <= r * r ? brushColor : Color.clear);
+	}
+
+	void SelectBrush() {
+		if (erasing) {
+			brushColor = chosenColor;
+			brushSize = chosenSize;
+			erasing = false;
+		}
+		painting = true;
+	}
+
+	void SelectNone() {
+		painting = false;
+		hasPrevious = false;
+	}
+
+	void SelectBigEraser() {
+		if (!erasing) {
+			chosenColor = brushColor;
+			chosenSize = brushSize;
+			erasing = true;
+		}
+		brushColor = backgroundColor;
+		brushSize = 40;
+		painting = true;
 	}
 	
 	void gotoBack(){
@@ -194,9 +240,11 @@ float bs2 = brushSizePixels/2;
 			{
 				for (int j = 0; j <= brushSize; j++)
 				{
+					int px = x - offset + i;
+					int py = y - offset + j;
 					// Bounds check keeps the row-major index inside the buffer.
-					if (i >= 0 && i < texWidth && j >= 0 && j < texHeight)
-						colors32Draw[(j * texWidth) + i] = brushColor;
+					if (px >= 0 && px < texWidth && py >= 0 && py < texHeight)
+						colors32Draw[(py * texWidth) + px] = brushColor;
 				}
 			}
 		}
@@ -318,7 +366,6 @@ float bs2 = brushSizePixels/2;
 		Texture2D tex = Lienzo.renderer.material.mainTexture as Texture2D;
 		tex.SetPixels32(colors32Draw);
 		tex.Apply();
-			// The next call joins its stroke to this point; it stays set across strokes.
 			hasPrevious = true;
 			previousPoint = point;
 	}

@@ -96,8 +96,6 @@ public class SheetItem : MonoBehaviour {
 		
 		// Escalado inicial
 		ScaleItem = 1f;
-		// previusPos starts at the origin, so the first DRAW move also adds the distance from
-		// (0,0). A first point at (3,4) adds 5.
 		previusPos = new Vector3(0f,0f,0f);
 	}
 	
@@ -127,6 +125,7 @@ public class SheetItem : MonoBehaviour {
 						SheetController.SendMessage("DeactivatePainter");
 					}
 					touching = true;
+					previusPos = new Vector3(touchRay.GetPoint(0).x, touchRay.GetPoint(0).y, this.transform.position.z);
 					if (SheetItemType.Equals("SELECTION")) {
 						StartCoroutine(HandleSelectionTouchBegin(myTouch.fingerId));
 					}	
@@ -206,6 +205,7 @@ public class SheetItem : MonoBehaviour {
 							SheetController.SendMessage("DeactivatePainter");
 						}
 						touching = true;
+						previusPos = new Vector3(touchRay.GetPoint(0).x, touchRay.GetPoint(0).y, this.transform.position.z);
 						if (SheetItemType.Equals("SELECTION")) {
 							StartCoroutine(HandleSelectionTouchBegin(-1));
 						}

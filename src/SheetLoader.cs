@@ -23,8 +23,7 @@ public class SheetLoader : MonoBehaviour
 		
 		// Version 1 is the cache key; the same path with the same version loads from the cache.
 		WWW assetLoader = WWW.LoadFromCacheOrDownload(assetPath, 1);
+		yield return assetLoader;
 		this.sheeetBundle = assetLoader.assetBundle;
-        // The bundle is read before the download has been waited on.
-        yield return this.sheeetBundle;				
 	}
 }

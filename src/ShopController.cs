@@ -380,8 +380,7 @@ public class ShopController : MonoBehaviour
 
     public void selectTab5()
     {
-        // Tab 5 reuses the first tab button for its pressed look.
-        tk2dButton buttonTabPressed = Tabs[0];
+        tk2dButton buttonTabPressed = Tabs[4];
         tk2dSprite spriteTabButton = buttonTabPressed.GetComponent<tk2dSprite>();
         
         spriteTabButton.transform.position = new Vector3(spriteTabButton.transform.position.x,

@@ -529,7 +529,7 @@ public class ViewerController : MonoBehaviour {
 			if (OperationType.Equals ("-")) {
 				result -= value;
 			}
-			if (OperationType.Equals ("x")) {
+			if (OperationType.Equals ("x") || OperationType.Equals ("*")) {
 				result *= value;
 			}
 		}
@@ -1726,6 +1726,10 @@ public class ViewerController : MonoBehaviour {
 	}
 	
 	public void ActivatePainter() {
+		if(PaintToolBox.gameObject.activeSelf && !EndedSheet) {
+			Painter.gameObject.SetActive (true);
+			Painter.SendMessage (Eraser.gameObject.activeSelf ? "SelectBigEraser" : "SelectBrush");
+		}
 	}
 	
 	//Eraser & pencil methods

@@ -1,0 +1,14 @@
+using System;
+using UnityEngine;
+
+// Starts the game at its first scene and plays the commands read on standard input.
+public static class Program {
+	public static void Main() {
+		Player.Start();
+		string line;
+		while (!Host.HasQuit && (line = Console.ReadLine()) != null) {
+			if (Player.Run(line) && line.Trim() == "show")
+				Console.Write(Player.Show());
+		}
+	}
+}

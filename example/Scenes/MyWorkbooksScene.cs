@@ -1,0 +1,59 @@
+using UnityEngine;
+
+// MyWorkbooks_scene: myWorkbooksController, the scroll of installed workbooks with its item template
+// (cover, title, area, star progress, ribbon, download bar and masks), the shop access and back buttons.
+public static class MyWorkbooksScene {
+	public static void Build() {
+		Camera cam = Kit.Camera();
+		GameObject menu = Kit.Obj("MyWorkbooks");
+		myWorkbooksController c = menu.AddComponent<myWorkbooksController>();
+		Kit.Button("BtnBack", null, 32, 736, menu, "gotoBack");
+		// Slides in by (-135, -125) after a second, to (924, 704).
+		c.ShopAccess = Kit.Button("BtnTienda", null, 1059, 829, menu, "gotoShop", 120, 120).transform;
+
+		tk2dSprite list = Kit.Sprite("WorkbooksList", null, 512, 340, 2, 2);
+		list.gameObject.AddComponent<BoxCollider>().size = new Vector3(1000, 500, 1);
+		ScrollMenu scroll = list.gameObject.AddComponent<ScrollMenu>();
+		scroll.viewCamera = cam;
+		scroll.PageWidth = 1000;
+		scroll.PageHeight = 500;
+		scroll.ItemsByRow = 4;
+		scroll.ItemsByColumn = 2;
+		scroll.ItemWith = 200;
+		scroll.ItemHeight = 220;
+		scroll.Background = Kit.Sprite("ListBackground", null, 512, 384, 1, 1);
+		scroll.Background.transform.position = new Vector3(512, 384, 10);
+		scroll.TouchCollider = Kit.Obj("WorkbooksArea", null, 0, 0, 5).AddComponent<BoxCollider>();
+		scroll.Mask1 = Kit.Obj("Mask1", null, 512, 700).AddComponent<tk2dUIMask>();
+		scroll.Mask2 = Kit.Obj("Mask2", null, 512, 40).AddComponent<tk2dUIMask>();
+		c.Scroll = scroll;
+
+		tk2dButton item = Kit.Button("WorkbookItem", null, 0, 0, null, "gotoSheets", 200, 220);
+		item.targetObject = item.gameObject;
+		item.gameObject.AddComponent<ScrollItem>();
+		WorkbookItem w = item.gameObject.AddComponent<WorkbookItem>();
+		Transform t = item.transform;
+		w.WorkbookCover = Kit.Sprite("Cover", t, 0, 15, 150, 200);
+		w.WorkbookTitle = Kit.Text("Title", t, 0, -95);
+		w.WorkbookArea = Kit.Text("Area", t, 0, -110);
+		w.clippedProgress = Kit.Obj("Progress", t, 90, 15, -0.1f).AddComponent<tk2dClippedSprite>();
+		w.clippedProgress.PlaceholderSize = new Vector2(12, 200);
+		w.objProgress = w.clippedProgress.transform;
+		w.objRibbon = Hidden(Kit.Sprite("Ribbon", t, 55, 80, 80, 80, "ge_cinta"));
+		w.objCompleted = Hidden(Kit.Sprite("Completed", t, 90, 15, 12, 200, "ge_completado"));
+		w.ProgressMask = Kit.Sprite("ProgressMask", t, 0, 15, 150, 200);
+		w.DownloadMask = Kit.Sprite("DownloadMask", t, 0, 15, 150, 200);
+		w.progressBar = Kit.Obj("DownloadBar", t, 0, -60, -0.2f).AddComponent<HealthBar>();
+		w.progressBar.bar = Kit.Sprite("Bar", w.progressBar.transform, 0, 0, 140, 12);
+		w.ProgressText = Kit.Text("ProgressText", w.progressBar.transform, 0, 20);
+		Hidden(w.ProgressMask);
+		Hidden(w.DownloadMask);
+		Hidden(w.progressBar);
+		c.Workbook = Kit.Prefab(t);
+	}
+
+	static Transform Hidden(Component c) {
+		c.gameObject.SetActive(false);
+		return c.transform;
+	}
+}

@@ -1,0 +1,79 @@
+using UnityEngine;
+
+// Paint_scene: the canvas (PaintToolController), the toolbox (ControllerPaintMenu) with colours and tips
+// for brush, wax and pencil, the background picker (BackgroundsScroll) and its item template.
+public static class PaintScene {
+	public static void Build() {
+		Camera cam = Kit.Camera();
+		GameObject buttons = Kit.Obj("Buttons");
+		buttons.AddComponent<ButtonController>();
+		Kit.Button("BtnBack", null, 32, 736, buttons, "gotoBack");
+
+		tk2dSprite bg = Kit.Sprite("PaintBackground", null, 420, 384, 800, 600, null, false);
+		Background background = bg.gameObject.AddComponent<Background>();
+		background.ImageSprite = bg;
+		bg.gameObject.SetActive(false);
+
+		PaintToolController painter = Kit.Obj("Painter").AddComponent<PaintToolController>();
+		GameObject canvas = Kit.Obj("Lienzo", null, 420, 384, -1);
+		canvas.AddComponent<MeshRenderer>().material.mainTexture = new Texture2D(400, 300);
+		painter.Lienzo = canvas.transform;
+		painter.Brush = Kit.Prefab(Kit.Sprite("Brush", null, 0, 0, 8, 8).transform);
+
+		ControllerPaintMenu menu = Kit.Obj("PaintToolBox").AddComponent<ControllerPaintMenu>();
+		menu.painter = painter;
+		string[] tools = { "Brush", "Wax", "Pencil" };
+		string[] colorMessages = { "selectColor", "selectWaxColor", "selectPencilColor" };
+		string[] tipMessages = { "Tip", "TipWax", "TipPen" };
+		Color[] colors = { Color.red, Color.blue };
+		for (int t = 0; t < 3; t++) {
+			float y = 700 - 140 * t;
+			for (int c = 0; c < 2; c++) {
+				Tool(tools[t] + (c == 0 ? "Red" : "Blue"), 880, y - 50 * c, menu, colorMessages[t]).sprite.color = colors[c];
+			}
+			Tool(tools[t] + "SmallTip", 960, y, menu, "selectSmall" + tipMessages[t]);
+			Tool(tools[t] + "BigTip", 960, y - 50, menu, "selectBig" + tipMessages[t]);
+		}
+		Tool("BtnSnapshot", 920, 260, menu, "takeSnapShot");
+
+		// Background picker over the canvas until a background is chosen
+		GameObject picker = Kit.Obj("BackgroundsMenu", null, 0, 0, -3);
+		tk2dSprite backdrop = Kit.Sprite("MenuBackdrop", null, 512, 384, 1, 1);
+		// hideMenu takes the backdrop away, hideBg the backgrounds (the picker holding the item that asks).
+		menu.menu = backdrop.gameObject;
+		menu.menuBackground = picker;
+		tk2dSprite list = Kit.Sprite("BackgroundsList", picker.transform, 420, 384, 2, 2);
+		list.gameObject.AddComponent<BoxCollider>().size = new Vector3(720, 540, 1);
+		ScrollMenu scroll = list.gameObject.AddComponent<ScrollMenu>();
+		scroll.viewCamera = cam;
+		scroll.PageWidth = 720;
+		scroll.PageHeight = 540;
+		scroll.ItemsByRow = 4;
+		scroll.ItemsByColumn = 3;
+		scroll.ItemWith = 130;
+		scroll.ItemHeight = 130;
+		scroll.Background = backdrop;
+		scroll.TouchCollider = Kit.Obj("BackgroundsArea", picker.transform, 0, 0, 10).AddComponent<BoxCollider>();
+		scroll.Mask1 = Kit.Obj("Mask1", picker.transform, 420, 700).AddComponent<tk2dUIMask>();
+		scroll.Mask2 = Kit.Obj("Mask2", picker.transform, 420, 60).AddComponent<tk2dUIMask>();
+		BackgroundsScroll backgrounds = picker.AddComponent<BackgroundsScroll>();
+		backgrounds.scroll = scroll;
+
+		tk2dButton item = Kit.Button("BackgroundItem", null, 0, 0, null, null, 130, 130);
+		item.gameObject.AddComponent<ScrollItem>();
+		Background_MenuItem mi = item.gameObject.AddComponent<Background_MenuItem>();
+		mi.ItemSprite = Kit.Sprite("ItemSprite", item.transform, 0, 0, 120, 120);
+		mi.BackgroundImage = bg;
+		mi.CPMenu = menu;
+		backgrounds.Background_Menu_Item_Object = Kit.Prefab(item.transform);
+	}
+
+	static PaintToolDetail Tool(string name, float x, float y, ControllerPaintMenu menu, string message) {
+		tk2dButton button = Kit.Button(name, null, x, y, null, message, 48, 48);
+		PaintToolDetail tool = button.gameObject.AddComponent<PaintToolDetail>();
+		button.targetObject = button.gameObject;
+		tool.toolbox = menu.gameObject;
+		tool.sprite = button.GetComponent<tk2dSprite>();
+		return tool;
+	}
+}

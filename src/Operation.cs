@@ -1,0 +1,4 @@
+public class Operation {
+	public int OperationID;
+	public bool Completed;
+}

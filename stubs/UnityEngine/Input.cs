@@ -1,0 +1,78 @@
+// Stand-in for the Unity engine (UnityEngine): Input as a one-finger touch screen with the mouse mirroring
+// the touch (as on Android), keys, and the GUI Event that OnGUI reads. The host injects input per frame.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine {
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Menu = 319 }
+
+	public struct Touch {
+		internal int finger, taps;
+		internal Vector2 pos, delta;
+		internal TouchPhase ph;
+		public int fingerId { get { return finger; } }
+		public Vector2 position { get { return pos; } }
+		public Vector2 deltaPosition { get { return delta; } }
+		public float deltaTime { get { return Host.FrameTime; } }
+		public int tapCount { get { return taps; } }
+		public TouchPhase phase { get { return ph; } }
+	}
+
+	public static class Input {
+		static bool touching;
+		static Touch touch;
+		static Vector2 lastPosition;
+		static List<KeyCode> keys = new List<KeyCode>();
+
+		public static bool multiTouchEnabled { get { return true; } set { } }
+		public static int touchCount { get { return touching ? 1 : 0; } }
+		public static Touch GetTouch(int index) {
+			if (!touching || index != 0) throw new ArgumentException("Index out of bounds.");
+			return touch;
+		}
+		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && touching && touch.ph == TouchPhase.Began; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && touching && touch.ph == TouchPhase.Ended; }
+		public static bool GetMouseButton(int button) { return button == 0 && touching && touch.ph != TouchPhase.Ended && touch.ph != TouchPhase.Canceled; }
+		public static Vector3 mousePosition { get { return lastPosition; } }
+
+		// Host hooks: a finger (id 0) for the next frame only; a key held for the next frame only.
+		public static void SetTouch(Vector2 position, TouchPhase phase) {
+			touch = new Touch();
+			touch.pos = position;
+			touch.ph = phase;
+			touch.taps = 1;
+			touch.delta = phase == TouchPhase.Began ? Vector2.zero : position - lastPosition;
+			lastPosition = position;
+			touching = true;
+		}
+		public static void SetKey(KeyCode key) { keys.Add(key); }
+
+		internal static void Clear() {
+			touching = false;
+			keys.Clear();
+		}
+
+		// The one GUI event of a frame: the mouse event the touch mirrors, else a repaint. GUI y grows downward.
+		internal static Event GuiEvent() {
+			Event e = new Event();
+			e.mousePosition = new Vector2(lastPosition.x, Screen.height - lastPosition.y);
+			e.type = !touching ? EventType.Repaint : touch.ph == TouchPhase.Began ? EventType.MouseDown
+				: touch.ph == TouchPhase.Ended || touch.ph == TouchPhase.Canceled ? EventType.MouseUp : EventType.MouseDrag;
+			return e;
+		}
+	}
+
+	public enum EventType {
+		MouseDown = 0, MouseUp = 1, MouseMove = 2, MouseDrag = 3, KeyDown = 4, KeyUp = 5, Repaint = 7, Layout = 8, Ignore = 11,
+		mouseDown = 0, mouseUp = 1, mouseDrag = 3
+	}
+
+	public class Event {
+		public static Event current;
+		public EventType type;
+		public Vector2 mousePosition;
+	}
+}
