@@ -71,6 +71,9 @@ public static class Player {
 				sb.Append(" texture ").Append(s.texture.name);
 			else if (s != null && s.spriteName != "")
 				sb.Append(" sprite ").Append(s.spriteName);
+			tk2dSpineSkeleton a = go.GetComponent<tk2dSpineSkeleton>();
+			if (a != null)
+				sb.Append(" animation ").Append(a.animationName);
 			tk2dTextMesh t = go.GetComponent<tk2dTextMesh>();
 			if (t != null)
 				sb.Append(" \"").Append(t.text).Append("\"");

@@ -99,6 +99,11 @@ public class PackDetail : MonoBehaviour {
 	void Update () {
 	}
 
+	void OnDestroy () {
+		ShopManager.purchasedItemSuccessEventShopManager -= onPurchased;
+		ShopManager.purchasedItemFailureEventShopManager -= onFailed;
+	}
+
 
 	private void iniPurchaseInfo()
 	{

@@ -9,7 +9,7 @@ public static class PaintScene {
 		buttons.AddComponent<ButtonController>();
 		Kit.Button("BtnBack", null, 32, 736, buttons, "gotoBack");
 
-		tk2dSprite bg = Kit.Sprite("PaintBackground", null, 420, 384, 800, 600, null, false);
+		tk2dSprite bg = Kit.Sprite("PaintBackground", null, 420, 384, 800, 600);
 		Background background = bg.gameObject.AddComponent<Background>();
 		background.ImageSprite = bg;
 		bg.gameObject.SetActive(false);

@@ -40,7 +40,6 @@ public static class ShopScene {
 		shop.restoreTransactions = Kit.Button("BtnRestore", null, 990, 736, shop.gameObject, "restoreBuyedPacks");
 
 		// Scroll of pack items: four a row, three rows a page
-		GameObject scrollArea = Kit.Obj("ScrollArea", null, 0, 0, 10);
 		// A 2x2 sprite: the scroll scales it to the page size; its collider takes drags over the whole page.
 		tk2dSprite scrollSprite = Kit.Sprite("Scroll", null, 512, 330, 2, 2);
 		scrollSprite.gameObject.AddComponent<BoxCollider>().size = new Vector3(1024, 540, 1);
@@ -53,8 +52,8 @@ public static class ShopScene {
 		scroll.ItemsByColumn = 3;
 		scroll.ItemWith = 200;
 		scroll.ItemHeight = 150;
-		scroll.Background = Kit.Sprite("ScrollBackground", null, 512, 384, 1, 1, null, false);
-		scroll.TouchCollider = scrollArea.AddComponent<BoxCollider>();
+		scroll.Background = Kit.Sprite("ScrollBackground", null, 512, 384, 1, 1);
+		scroll.TouchCollider = Kit.Obj("ScrollArea", null, 0, 0, 10).AddComponent<BoxCollider>();
 		scroll.Mask1 = Kit.Obj("Mask1", null, 512, 700, -2).AddComponent<tk2dUIMask>();
 		scroll.Mask2 = Kit.Obj("Mask2", null, 512, 20, -2).AddComponent<tk2dUIMask>();
 		shop.Scroll = scroll;

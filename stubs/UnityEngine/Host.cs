@@ -243,10 +243,9 @@ namespace UnityEngine {
 
 	public static class Time {
 		public static float time { get; internal set; }
-		public static float deltaTime { get { return Host.FrameTime; } }
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
+	public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
 
 	public static class Application {
 		public static Action<string> SceneBuilder;
@@ -264,7 +263,6 @@ namespace UnityEngine {
 			Console.Out.WriteLine(prefix + (message == null ? "Null" : message.ToString()).Replace("\r", "").Replace('\n', ' '));
 		}
 		public static void Log(object message) { Write("", message); }
-		public static void LogWarning(object message) { Write("Warning: ", message); }
 		public static void LogError(object message) { Write("Error: ", message); }
 	}
 
@@ -274,12 +272,12 @@ namespace UnityEngine {
 	}
 
 	public struct Resolution {
-		public int width, height, refreshRate;
+		public int width, height;
 	}
 
 	public static class Screen {
 		public static int width { get { return 1024; } }
 		public static int height { get { return 768; } }
-		public static Resolution currentResolution { get { Resolution r = new Resolution(); r.width = 1024; r.height = 768; r.refreshRate = 60; return r; } }
+		public static Resolution currentResolution { get { Resolution r = new Resolution(); r.width = width; r.height = height; return r; } }
 	}
 }

@@ -6,17 +6,14 @@ using System.Collections.Generic;
 namespace UnityEngine {
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Menu = 319 }
+	public enum KeyCode { None = 0, Escape = 27 }
 
 	public struct Touch {
-		internal int finger, taps;
-		internal Vector2 pos, delta;
+		internal int finger;
+		internal Vector2 pos;
 		internal TouchPhase ph;
 		public int fingerId { get { return finger; } }
 		public Vector2 position { get { return pos; } }
-		public Vector2 deltaPosition { get { return delta; } }
-		public float deltaTime { get { return Host.FrameTime; } }
-		public int tapCount { get { return taps; } }
 		public TouchPhase phase { get { return ph; } }
 	}
 
@@ -35,7 +32,6 @@ namespace UnityEngine {
 		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && touching && touch.ph == TouchPhase.Began; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && touching && touch.ph == TouchPhase.Ended; }
-		public static bool GetMouseButton(int button) { return button == 0 && touching && touch.ph != TouchPhase.Ended && touch.ph != TouchPhase.Canceled; }
 		public static Vector3 mousePosition { get { return lastPosition; } }
 
 		// Host hooks: a finger (id 0) for the next frame only; a key held for the next frame only.
@@ -43,8 +39,6 @@ namespace UnityEngine {
 			touch = new Touch();
 			touch.pos = position;
 			touch.ph = phase;
-			touch.taps = 1;
-			touch.delta = phase == TouchPhase.Began ? Vector2.zero : position - lastPosition;
 			lastPosition = position;
 			touching = true;
 		}
@@ -66,7 +60,7 @@ namespace UnityEngine {
 	}
 
 	public enum EventType {
-		MouseDown = 0, MouseUp = 1, MouseMove = 2, MouseDrag = 3, KeyDown = 4, KeyUp = 5, Repaint = 7, Layout = 8, Ignore = 11,
+		MouseDown = 0, MouseUp = 1, MouseDrag = 3, Repaint = 7, Layout = 8, Ignore = 11,
 		mouseDown = 0, mouseUp = 1, mouseDrag = 3
 	}
 

@@ -40,7 +40,7 @@ namespace UnityEngine {
 			GameObject root = CopyTree(src, null, map);
 			root.name = src.name + "(Clone)";
 			root.transform.localPosition = position ?? src.transform.position;
-			root.transform.localRotation = position.HasValue ? rotation : src.transform.rotation;
+			root.transform.rotation = position.HasValue ? rotation : src.transform.rotation;
 			foreach (KeyValuePair<object, object> p in map)
 				if (p.Key is Component && !(p.Key is Transform)) CopyFields((Component)p.Key, (Component)p.Value, map);
 			foreach (KeyValuePair<object, object> p in map)
@@ -56,7 +56,7 @@ namespace UnityEngine {
 			map[src.transform] = go.transform;
 			go.transform.AttachTo(parent);
 			go.transform.localPosition = src.transform.localPosition;
-			go.transform.localRotation = src.transform.localRotation;
+			go.transform.rotation = src.transform.rotation;
 			go.transform.localScale = src.transform.localScale;
 			foreach (Component c in src.components) {
 				if (c is Transform) continue;
@@ -134,21 +134,14 @@ namespace UnityEngine {
 			foreach (Component c in components) if (c is T && !c.destroyed) l.Add((T)c);
 			return l.ToArray();
 		}
-		public T[] GetComponentsInChildren<T>() where T : Component {
-			List<T> l = new List<T>(GetComponents<T>());
-			foreach (Transform child in tr.children) if (child.gameObject.activeInHierarchy) l.AddRange(child.gameObject.GetComponentsInChildren<T>());
-			return l.ToArray();
-		}
-
 		public T GetComponentInChildren<T>() where T : Component {
-			T[] all = GetComponentsInChildren<T>();
-			return all.Length > 0 ? all[0] : null;
+			T c = activeInHierarchy ? GetComponent<T>() : null;
+			foreach (Transform child in tr.children) if (c == null) c = child.gameObject.GetComponentInChildren<T>();
+			return c;
 		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type) {
-			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			Attach(c);
 			Host.SerializerDefaults(c);
@@ -165,21 +158,10 @@ namespace UnityEngine {
 			if (!found) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
-		public static GameObject Find(string name) {
-			foreach (GameObject go in Host.SceneObjects) if (go.name == name && go.activeInHierarchy) return go;
-			return null;
-		}
-
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-	}
-
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class RequireComponent : Attribute {
-		public Type m_Type0;
-		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
 	}
 
 	public class Component : Object {
@@ -193,7 +175,6 @@ namespace UnityEngine {
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
 		public T[] GetComponents<T>() where T : Component { return go.GetComponents<T>(); }
-		public T[] GetComponentsInChildren<T>() where T : Component { return go.GetComponentsInChildren<T>(); }
 		public T GetComponentInChildren<T>() where T : Component { return go.GetComponentInChildren<T>(); }
 		public void SendMessage(string methodName) { go.SendMessage(methodName, null); }
 		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
@@ -217,7 +198,6 @@ namespace UnityEngine {
 
 	public class MonoBehaviour : Behaviour {
 		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartRoutine(this, routine); }
-		public void StopAllCoroutines() { Host.Stop(c => c.owner == this); }
 		public static void print(object message) { Debug.Log(message); }
 	}
 
@@ -241,13 +221,11 @@ namespace UnityEngine {
 		public Vector3 localPosition { get { return pos; } set { pos = value; } }
 		public Vector3 localScale { get { return scale; } set { scale = value; } }
 		public Vector3 lossyScale { get { return par == null ? scale : Vector3.Scale(par.lossyScale, scale); } }
-		public Quaternion localRotation { get { return rot; } set { rot = value; } }
 		public Quaternion rotation {
 			get { return par == null ? rot : par.rotation * rot; }
 			set { rot = par == null ? value : Quaternion.Inverse(par.rotation) * value; }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return rot.eulerAngles; } set { rot = Quaternion.Euler(value); } }
 
 		// Setting the parent keeps the world position, rotation and scale, as in Unity.
 		public Transform parent {
@@ -267,7 +245,6 @@ namespace UnityEngine {
 		}
 
 		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public Transform Find(string name) {
 			Transform t = this;
 			foreach (string part in name.Split('/')) {
@@ -279,7 +256,6 @@ namespace UnityEngine {
 			return t;
 		}
 		public Transform FindChild(string name) { return Find(name); }
-		public void Translate(Vector3 translation) { position += translation; }
 
 		// Index based like Unity's, so detaching children while iterating does not throw.
 		public IEnumerator GetEnumerator() {

@@ -16,8 +16,6 @@ namespace UnityEngine {
 	}
 
 	public class Collider : Component {
-		bool on = true;
-		public bool enabled { get { return on; } set { on = value; } }
 		public virtual bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) {
 			hitInfo = new RaycastHit();
 			return false;
@@ -42,7 +40,7 @@ namespace UnityEngine {
 		// The box lies in the plane z = position.z; its x,y extent is size times the lossy scale.
 		public override bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) {
 			hitInfo = new RaycastHit();
-			if (!enabled || !gameObject.activeInHierarchy || ray.direction.z == 0) return false;
+			if (!gameObject.activeInHierarchy || ray.direction.z == 0) return false;
 			Vector3 c = transform.position + center, s = Vector3.Scale(size, transform.lossyScale);
 			float t = (transform.position.z - ray.origin.z) / ray.direction.z;
 			Vector3 p = ray.GetPoint(t);
@@ -85,7 +83,6 @@ namespace UnityEngine {
 
 		public Ray ScreenPointToRay(Vector3 p) { return new Ray(new Vector3(p.x, p.y, -10000f), Vector3.forward); }
 		public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
-		public Vector3 WorldToScreenPoint(Vector3 p) { return p; }
 		public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
 	}
 }

@@ -6,8 +6,6 @@ using System.IO;
 using System.IO.Compression;
 
 namespace UnityEngine {
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-
 	public enum FilterMode { Point, Bilinear, Trilinear }
 
 	public enum RenderTextureFormat { ARGB32 = 0 }
@@ -24,21 +22,16 @@ namespace UnityEngine {
 	public class Texture2D : Texture {
 		Color32[] pixels;
 
-		public Texture2D(int width, int height) { Resize(width, height); }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
-
-		public bool Resize(int width, int height) {
+		public Texture2D(int width, int height) {
 			w = width;
 			h = height;
 			pixels = new Color32[width * height];
-			return true;
 		}
 		public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
 		public void SetPixels32(Color32[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
 		// Coordinates outside the texture wrap around (Unity's default repeat mode).
 		int Index(int x, int y) { return (((y % h) + h) % h) * w + ((x % w) + w) % w; }
 		public void SetPixel(int x, int y, Color color) { if (w > 0 && h > 0) pixels[Index(x, y)] = color; }
-		public Color GetPixel(int x, int y) { return w > 0 && h > 0 ? pixels[Index(x, y)] : new Color(); }
 		public void Apply() { }
 		// Nothing is drawn into render textures here, so there is nothing to read back.
 		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
@@ -48,12 +41,6 @@ namespace UnityEngine {
 			if (png.Length < 24 || png[1] != 'P' || png[2] != 'N' || png[3] != 'G') return null;
 			Func<int, int> be = i => (png[i] << 24) | (png[i + 1] << 16) | (png[i + 2] << 8) | png[i + 3];
 			return new Texture2D(be(16), be(20));
-		}
-		public bool LoadImage(byte[] data) {
-			Texture2D t = FromPng(data);
-			if (t == null) return false;
-			Resize(t.w, t.h);
-			return true;
 		}
 
 		// 8-bit RGBA PNG; texture row 0 is the bottom, PNG rows go top down.
@@ -121,7 +108,6 @@ namespace UnityEngine {
 	public class Material : Object {
 		public Shader shader;
 		public Texture mainTexture;
-		public Color color = Color.white;
 		Dictionary<string, float> floats = new Dictionary<string, float>();
 		public Material(Shader shader) { this.shader = shader; }
 		public void SetFloat(string propertyName, float value) { floats[propertyName] = value; }
@@ -134,7 +120,6 @@ namespace UnityEngine {
 		public bool enabled { get { return on; } set { on = value; } }
 		// As in Unity, reading material gives the renderer its own one if it has none.
 		public Material material { get { return mat ?? (mat = new Material(Shader.Find("Diffuse"))); } set { mat = value; } }
-		public Material sharedMaterial { get { return mat; } set { mat = value; } }
 	}
 
 	public class MeshRenderer : Renderer { }

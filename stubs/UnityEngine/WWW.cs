@@ -53,7 +53,7 @@ namespace UnityEngine {
 
 	public class AssetBundle : Object { }
 
-	public enum AudioType { UNKNOWN = 0, ACC = 1, AIFF = 2, MOD = 12, MPEG = 13, OGGVORBIS = 14, S3M = 17, WAV = 20, XM = 21 }
+	public enum AudioType { UNKNOWN = 0, MPEG = 13, OGGVORBIS = 14, WAV = 20 }
 
 	public class AudioClip : Object {
 		internal bool ready = true;
@@ -64,7 +64,6 @@ namespace UnityEngine {
 	public class AudioSource : Behaviour {
 		public AudioClip clip;
 		public bool loop;
-		public float volume = 1f;
 		public List<AudioClip> played = new List<AudioClip>();
 		bool playing;
 		public bool isPlaying { get { return playing; } }
@@ -72,7 +71,6 @@ namespace UnityEngine {
 			playing = clip != null;
 			if (clip != null) played.Add(clip);
 		}
-		public void PlayOneShot(AudioClip clip) { if (clip != null) played.Add(clip); }
 		public void Stop() { playing = false; }
 	}
 }

@@ -119,15 +119,18 @@ public class MenuJobsTests : IDisposable {
 		Player.Wait(1.1f);
 		Player.Tap("OpAccesorios");
 		Player.Wait(0.5f);
-		Player.Tap("AvatarComponent(Clone)", 1);
+		for (int i = 1; i <= 3; i++)
+			Player.Tap("AvatarComponent(Clone)", i);
 		Player.Wait(0.1f);
 		Assert.NotNull(Player.Find("Accesorio1"));
+		Assert.NotNull(Player.Find("Accesorio3"));
 
 		Player.Tap("AvatarComponent(Clone)", 0);
 		Player.Wait(0.1f);
 		UserInfo user = DBManager.ReadUserInfo(1);
 		Assert.Equal("", user.AvatarItem1 + user.AvatarItem2 + user.AvatarItem3);
 		Assert.Null(Player.Find("Accesorio1"));
+		Assert.Null(Player.Find("Accesorio3"));
 	}
 
 	[Fact]
@@ -151,13 +154,12 @@ public class MenuJobsTests : IDisposable {
 	[Fact]
 	public void SmallComponentsWorkFromTheirStart() {
 		Player.Start("Empty_scene");
-		GameObject go = Kit.Sprite("Pieza", null, 100, 100, 64, 64, null, true).gameObject;
+		GameObject go = Kit.Obj("Piezas");
+		go.AddComponent<MeshRenderer>();
 		touchControl touch = go.AddComponent<touchControl>();
 		circularProgress circle = go.AddComponent<circularProgress>();
 		go.AddComponent<FreeMemory>();
-		go.AddComponent<MeshRenderer>();
-		SheetLoader loader = go.AddComponent<SheetLoader>();
-		loader.sheetCode = "/C00001/C00001001";
+		go.AddComponent<SheetLoader>().sheetCode = "/C00001/C00001001";
 		StringWriter log = new StringWriter();
 		TextWriter console = Console.Out;
 		Console.SetOut(log);

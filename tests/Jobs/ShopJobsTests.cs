@@ -1,0 +1,111 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using Microsoft.Data.Sqlite;
+using UnityEngine;
+using Xunit;
+
+// Jobs 9, 10 and 12: the shop, codes (Credits_scene) and paint, played as a player would.
+public class ShopJobsTests : IDisposable {
+	readonly string data = Path.Combine(Path.GetTempPath(), "shopjobs-" + Guid.NewGuid().ToString("N"));
+	readonly TextWriter console = Console.Out;
+	readonly StringWriter log = new StringWriter();
+
+	public ShopJobsTests() {
+		Environment.SetEnvironmentVariable("GAME_DATA", data);
+		Settings.Apply();
+		GameState.Instance.ActiveUserID = 1;
+		Console.SetOut(log);
+	}
+
+	public void Dispose() {
+		Console.SetOut(console);
+		Host.Reset();
+		Environment.SetEnvironmentVariable("GAME_DATA", null);
+		SqliteConnection.ClearAllPools();
+		Directory.Delete(data, true);
+	}
+
+	static T[] All<T>() where T : Component {
+		return Host.SceneObjects.Where(go => go.activeInHierarchy).Select(go => go.GetComponent<T>()).Where(c => c != null).ToArray();
+	}
+
+	static string[] Titles() {
+		return All<ShopItem>().Select(i => i.PackName.text).ToArray();
+	}
+
+	static string Text(string name) {
+		return Player.Find(name).GetComponent<tk2dTextMesh>().text;
+	}
+
+	[Fact]
+	public void ShopTabsFilterAPaidPackAnswersUnpaidAndAFreePackDownloadsIntoMyWorkbooks() {
+		Player.Start("Shop_scene");
+		Player.Wait(0.5f);
+		Assert.Equal(new[] { "Pack infantil" }, Titles());
+		Player.Tap("Tab2");
+		Assert.Equal(new[] { "Pack lengua", "Pack infantil" }, Titles());
+
+		Player.Tap("ShopItem(Clone)", 0);
+		Player.Wait(1);
+		Assert.Equal("COMPRAR POR 2,99 €", Text("BuyText"));
+		Player.Tap("BtnBuy");
+		Player.Wait(0.1f);
+		Assert.Contains("Purchase failed:*pack_lengua_1", log.ToString());
+		Assert.False(Directory.Exists(Path.Combine(data, "C00028")));
+		Player.Tap("BtnDetailBack");
+		Player.Wait(1);
+
+		Player.Tap("ShopItem(Clone)", 1);
+		Player.Wait(1);
+		Assert.Equal("DESCARGAR", Text("BuyText"));
+		Player.Tap("BtnBuy");
+		ShopItem free = Host.SceneObjects.Select(go => go.GetComponent<ShopItem>()).First(i => i != null && i.PackName.text == "Pack infantil");
+		Assert.True(free.progressBar.gameObject.activeSelf);
+		Player.Wait(1);
+		Assert.True(File.Exists(Path.Combine(data, "C00027", "C00027.plist")));
+		Assert.Contains(DBManager.getInstalledWorkbookVersions(), v => v.Identifier == "C00027" && v.Version > 0);
+		Assert.False(free.progressBar.gameObject.activeSelf);
+		Assert.NotNull(Player.Find("WorkBookLink"));
+
+		Player.Tap("ShopItem(Clone)", 1);
+		Player.Wait(0.5f);
+		Assert.Equal(new[] { "C00027" }, All<WorkbookItem>().Select(i => i.IdWorkbook).ToArray());
+	}
+
+	[Fact]
+	public void ATypedCodeInstallsItsCountrysWorkbooksAndGoesBackToTheMenu() {
+		Player.Start("Credits_scene");
+		Player.Type("CodeInput", "SAM");
+		Player.Tap("BtnSend");
+		Player.Wait(0.5f);
+
+		Assert.True(File.Exists(Path.Combine(data, "C00026", "C00026.plist")));
+		Assert.Contains(DBManager.getPurchasedWorkBooks(), w => w.WorkbokId == "C00026");
+		Assert.NotNull(Player.Find("BtnCuadernos"));
+		Assert.Null(Player.Find("BtnSend"));
+	}
+
+	[Fact]
+	public void PaintShowsTheChosenBackgroundSelectsColourAndTipAndSavesASnapshot() {
+		ZipFile.ExtractToDirectory(Path.Combine(Settings.RepoRoot, "example/StreamingAssets/Fondos.zip"), data);
+		Player.Start("Paint_scene");
+		Player.Wait(0.2f);
+
+		string chosen = Player.Find("ItemSprite", 1).GetComponent<tk2dSprite>().texture.name;
+		Player.Tap("BackgroundItem(Clone)", 1);
+		Player.Wait(0.2f);
+		Assert.Equal(chosen.Replace("_menu", ""), Player.Find("PaintBackground").GetComponent<tk2dSprite>().texture.name);
+		Assert.Null(Player.Find("BackgroundItem(Clone)"));
+
+		Player.Tap("WaxBlue");
+		Player.Tap("WaxBigTip");
+		PaintToolController painter = Player.Find("Painter").GetComponent<PaintToolController>();
+		Assert.Equal(Color.blue, painter.brushColor);
+		Assert.Equal(20, painter.brushSize);
+
+		Player.Tap("BtnSnapshot");
+		Assert.Single(Directory.GetFiles(data, "dibujo_*.png"));
+	}
+}
