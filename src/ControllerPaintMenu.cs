@@ -44,6 +44,7 @@ public class ControllerPaintMenu : MonoBehaviour {
 	}
 
 	private void useColor(Color color, int tip) {
+		painter.SendMessage("SelectBrush");
 		painter.brushColor = color;
 		painter.brushSize = tip;
 		if (!usedColors.Contains(color)) {

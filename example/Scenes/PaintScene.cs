@@ -16,6 +16,7 @@ public static class PaintScene {
 
 		PaintToolController painter = Kit.Obj("Painter").AddComponent<PaintToolController>();
 		GameObject canvas = Kit.Obj("Lienzo", null, 420, 384, -1);
+		canvas.transform.localScale = new Vector3(800, 600, 1);
 		canvas.AddComponent<MeshRenderer>().material.mainTexture = new Texture2D(400, 300);
 		painter.Lienzo = canvas.transform;
 		painter.Brush = Kit.Prefab(Kit.Sprite("Brush", null, 0, 0, 8, 8).transform);
@@ -35,6 +36,7 @@ public static class PaintScene {
 			Tool(tools[t] + "BigTip", 960, y - 50, menu, "selectBig" + tipMessages[t]);
 		}
 		Tool("BtnSnapshot", 920, 260, menu, "takeSnapShot");
+		Kit.Button("BtnEraser", null, 920, 200, painter.gameObject, "SelectBigEraser", 48, 48);
 
 		// Background picker over the canvas until a background is chosen
 		GameObject picker = Kit.Obj("BackgroundsMenu", null, 0, 0, -3);

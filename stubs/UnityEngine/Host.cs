@@ -57,7 +57,7 @@ namespace UnityEngine {
 		}
 
 		public static void Reset() {
-			foreach (GameObject go in objects.ToArray()) Kill(go, false);
+			foreach (GameObject go in objects.ToArray()) Kill(go, true);
 			objects.Clear();
 			routines.Clear();
 			destroyQueue.Clear();

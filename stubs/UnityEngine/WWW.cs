@@ -36,7 +36,7 @@ namespace UnityEngine {
 		}
 		public AssetBundle assetBundle {
 			get {
-				if (data == null) return null;
+				if (data == null || !isDone) return null;
 				AssetBundle b = new AssetBundle();
 				b.name = Path.GetFileNameWithoutExtension(file);
 				return b;

@@ -44,6 +44,10 @@ public class ShopJobsTests : IDisposable {
 		Player.Start("Shop_scene");
 		Player.Wait(0.5f);
 		Assert.Equal(new[] { "Pack infantil" }, Titles());
+		// The chosen tab stands in front of the selector bar, the others behind it.
+		Player.Tap("Tab5");
+		Assert.True(Player.Find("Tab5").transform.position.z < Player.Find("GroupSelectorBar").transform.position.z);
+		Assert.True(Player.Find("Tab1").transform.position.z > Player.Find("GroupSelectorBar").transform.position.z);
 		Player.Tap("Tab2");
 		Assert.Equal(new[] { "Pack lengua", "Pack infantil" }, Titles());
 
@@ -72,6 +76,11 @@ public class ShopJobsTests : IDisposable {
 		Player.Tap("ShopItem(Clone)", 1);
 		Player.Wait(0.5f);
 		Assert.Equal(new[] { "C00027" }, All<WorkbookItem>().Select(i => i.IdWorkbook).ToArray());
+		Assert.Empty(DownloadsManager.Instance.ActiveDownloads);
+		Player.Tap("WorkbookItem(Clone)");
+		Player.Wait(0.5f);
+		Assert.Equal("C00027", GameState.Instance.CurrentWorkbookCode);
+		Assert.NotNull(Player.Find("Thumbnail(Clone)"));
 	}
 
 	[Fact]
@@ -81,6 +90,7 @@ public class ShopJobsTests : IDisposable {
 		Player.Tap("BtnSend");
 		Player.Wait(0.5f);
 
+		Assert.True(File.Exists(Path.Combine(data, "C00026.zip")));
 		Assert.True(File.Exists(Path.Combine(data, "C00026", "C00026.plist")));
 		Assert.Contains(DBManager.getPurchasedWorkBooks(), w => w.WorkbokId == "C00026");
 		Assert.NotNull(Player.Find("BtnCuadernos"));
