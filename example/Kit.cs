@@ -2,6 +2,9 @@ using UnityEngine;
 
 // Builds the scenes' objects: plain objects, blank placeholder sprites, text meshes, buttons, templates.
 public static class Kit {
+	// The avatar's layers, back to front.
+	public static readonly string[] Layers = { "Cuerpo", "Cara", "Pelo", "Ropa", "Accesorio1", "Accesorio2", "Accesorio3" };
+
 	public static GameObject Obj(string name, Transform parent = null, float x = 0, float y = 0, float z = 0) {
 		GameObject go = new GameObject(name);
 		if (parent != null)
@@ -52,6 +55,26 @@ public static class Kit {
 		tk2dSpineSkeleton s = Obj(name, parent).AddComponent<tk2dSpineSkeleton>();
 		s.animationName = animationName;
 		return s;
+	}
+
+	// A scroll of rows x cols items a page: a 2x2 sprite the scroll scales to the page, its collider taking drags
+	// over the page; background, touch area and the masks above and below.
+	public static ScrollMenu Scroll(string name, Transform parent, float x, float y, Camera cam, float w, float h, int rows, int cols, int itemW, int itemH, string background, string touch, float touchZ, float maskZ, float mask2Y) {
+		tk2dSprite s = Sprite(name, parent, x, y, 2, 2);
+		s.gameObject.AddComponent<BoxCollider>().size = new Vector3(w, h, 1);
+		ScrollMenu m = s.gameObject.AddComponent<ScrollMenu>();
+		m.viewCamera = cam;
+		m.PageWidth = w;
+		m.PageHeight = h;
+		m.ItemsByRow = rows;
+		m.ItemsByColumn = cols;
+		m.ItemWith = itemW;
+		m.ItemHeight = itemH;
+		m.Background = Sprite(background, null, 512, 384, 1, 1);
+		m.TouchCollider = Obj(touch, parent, 0, 0, touchZ).AddComponent<BoxCollider>();
+		m.Mask1 = Obj("Mask1", parent, x, 700, maskZ).AddComponent<tk2dUIMask>();
+		m.Mask2 = Obj("Mask2", parent, x, mask2Y, maskZ).AddComponent<tk2dUIMask>();
+		return m;
 	}
 
 	// The scene's tk2d camera (screen points map 1:1 to world x,y).

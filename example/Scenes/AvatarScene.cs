@@ -4,7 +4,6 @@ using UnityEngine;
 // slides in (name, age +/-, star progress), the tab menu that slides in (Menu/Fondo/Op*), the parts panel
 // with its scroll, the avatar part template, and AvatarTouchControl closing the panel on a tap outside.
 public static class AvatarScene {
-	static readonly string[] Layers = { "Cuerpo", "Cara", "Pelo", "Ropa", "Accesorio1", "Accesorio2", "Accesorio3" };
 	static readonly string[] Tabs = { "Piel", "Cara", "Pelo", "Ropa", "Accesorios" };
 
 	public static void Build() {
@@ -16,8 +15,8 @@ public static class AvatarScene {
 		Kit.Button("BtnUsuarios", null, 230, 130, go, "gotoAvatarSelection", 200, 70);
 
 		c.VisorPerfil = Kit.Obj("VisorPerfil", null, 230, 420, 0).transform;
-		for (int i = 0; i < Layers.Length; i++)
-			Kit.Obj(Layers[i], c.VisorPerfil, 0, 0, -0.1f * i).AddComponent<tk2dSprite>();
+		for (int i = 0; i < Kit.Layers.Length; i++)
+			Kit.Obj(Kit.Layers[i], c.VisorPerfil, 0, 0, -0.1f * i).AddComponent<tk2dSprite>();
 
 		// Profile data: starts below the screen, AvatarMovePanel slides it up.
 		c.DatosPerfil = Kit.Obj("DatosPerfil", null, 712, -390, 0).transform;
@@ -48,22 +47,10 @@ public static class AvatarScene {
 		c.objPanel.transform.position = new Vector3(712, -390, -5);
 		Kit.Button("BtnCerrar", c.objPanel.transform, 268, 240, go, "btnFondo", 40, 40).transform.localPosition = new Vector3(268, 240, 1);
 
-		tk2dSprite scrollSprite = Kit.Sprite("Scroll", null, 712, 390, 560, 480, null, true);
-		scrollSprite.transform.position = new Vector3(712, 390, -1);
-		ScrollMenu scroll = scrollSprite.gameObject.AddComponent<ScrollMenu>();
-		scroll.viewCamera = cam;
-		scroll.scrollAxes = ScrollMenu.Axes.XAxis;
-		scroll.PageWidth = 560;
-		scroll.PageHeight = 480;
-		scroll.ItemsByRow = 3;
-		scroll.ItemsByColumn = 3;
-		scroll.ItemWith = 150;
-		scroll.ItemHeight = 140;
-		scroll.Background = Kit.Sprite("FondoScroll", null, 512, 384, 1, 1);
-		scroll.TouchCollider = Kit.Obj("ScrollTouch").AddComponent<BoxCollider>();
-		scroll.Mask1 = Kit.Obj("Mask1", null, 712, 700, -2).AddComponent<tk2dUIMask>();
-		scroll.Mask2 = Kit.Obj("Mask2", null, 712, 80, -2).AddComponent<tk2dUIMask>();
-		c.Scroll = scroll;
+		c.Scroll = Kit.Scroll("Scroll", null, 712, 390, cam, 560, 480, 3, 3, 150, 140, "FondoScroll", "ScrollTouch", 0, -2, 80);
+		c.Scroll.transform.position = new Vector3(712, 390, -1);
+		c.Scroll.GetComponent<tk2dSprite>().PlaceholderSize = new Vector2(560, 480);
+		c.Scroll.scrollAxes = ScrollMenu.Axes.XAxis;
 
 		// Avatar part template: a button that adds its part to the avatar.
 		tk2dButton item = Kit.Button("AvatarComponent", null, 0, 0, null, "addToAvatar", 150, 140);

@@ -3,8 +3,6 @@ using UnityEngine;
 // MainMenu_scene: mainMenuController with its menu buttons, the avatar's layers, the underline and brush
 // animations that lead to the shop and the paint screen, and the ambient animations (templates).
 public static class MainMenuScene {
-	static readonly string[] Layers = { "Cuerpo", "Cara", "Pelo", "Ropa", "Accesorio1", "Accesorio2", "Accesorio3" };
-
 	public static void Build() {
 		GameObject menu = Kit.Obj("MainMenu");
 		mainMenuController c = menu.AddComponent<mainMenuController>();
@@ -18,8 +16,8 @@ public static class MainMenuScene {
 
 		c.Avatar = Kit.Sprite("Avatar", null, 90, 660, 140, 180, "avatar_defecto");
 		c.cellophane_Avatar = Kit.Obj("cellophane_Avatar", null, 90, 660, -1).transform;
-		for (int i = 0; i < Layers.Length; i++)
-			Kit.Sprite(Layers[i], c.cellophane_Avatar, 0, 0, 300, 400).transform.localPosition = new Vector3(0, 0, -0.1f * i);
+		for (int i = 0; i < Kit.Layers.Length; i++)
+			Kit.Sprite(Kit.Layers[i], c.cellophane_Avatar, 0, 0, 300, 400).transform.localPosition = new Vector3(0, 0, -0.1f * i);
 
 		c.animSubrayado = Kit.Animator("AnimSubrayado", null, "subrayado", 10, 20);
 		c.animSubrayado.transform.position = new Vector3(724, 420, -1);

@@ -11,22 +11,8 @@ public static class MyWorkbooksScene {
 		// Slides in by (-135, -125) after a second, to (924, 704).
 		c.ShopAccess = Kit.Button("BtnTienda", null, 1059, 829, menu, "gotoShop", 120, 120).transform;
 
-		tk2dSprite list = Kit.Sprite("WorkbooksList", null, 512, 340, 2, 2);
-		list.gameObject.AddComponent<BoxCollider>().size = new Vector3(1000, 500, 1);
-		ScrollMenu scroll = list.gameObject.AddComponent<ScrollMenu>();
-		scroll.viewCamera = cam;
-		scroll.PageWidth = 1000;
-		scroll.PageHeight = 500;
-		scroll.ItemsByRow = 4;
-		scroll.ItemsByColumn = 2;
-		scroll.ItemWith = 200;
-		scroll.ItemHeight = 220;
-		scroll.Background = Kit.Sprite("ListBackground", null, 512, 384, 1, 1);
-		scroll.Background.transform.position = new Vector3(512, 384, 10);
-		scroll.TouchCollider = Kit.Obj("WorkbooksArea", null, 0, 0, 5).AddComponent<BoxCollider>();
-		scroll.Mask1 = Kit.Obj("Mask1", null, 512, 700).AddComponent<tk2dUIMask>();
-		scroll.Mask2 = Kit.Obj("Mask2", null, 512, 40).AddComponent<tk2dUIMask>();
-		c.Scroll = scroll;
+		c.Scroll = Kit.Scroll("WorkbooksList", null, 512, 340, cam, 1000, 500, 4, 2, 200, 220, "ListBackground", "WorkbooksArea", 5, 0, 40);
+		c.Scroll.Background.transform.position = new Vector3(512, 384, 10);
 
 		tk2dButton item = Kit.Button("WorkbookItem", null, 0, 0, null, "gotoSheets", 200, 220);
 		item.targetObject = item.gameObject;

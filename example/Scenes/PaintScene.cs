@@ -40,26 +40,11 @@ public static class PaintScene {
 
 		// Background picker over the canvas until a background is chosen
 		GameObject picker = Kit.Obj("BackgroundsMenu", null, 0, 0, -3);
-		tk2dSprite backdrop = Kit.Sprite("MenuBackdrop", null, 512, 384, 1, 1);
-		// hideMenu takes the backdrop away, hideBg the backgrounds (the picker holding the item that asks).
-		menu.menu = backdrop.gameObject;
-		menu.menuBackground = picker;
-		tk2dSprite list = Kit.Sprite("BackgroundsList", picker.transform, 420, 384, 2, 2);
-		list.gameObject.AddComponent<BoxCollider>().size = new Vector3(720, 540, 1);
-		ScrollMenu scroll = list.gameObject.AddComponent<ScrollMenu>();
-		scroll.viewCamera = cam;
-		scroll.PageWidth = 720;
-		scroll.PageHeight = 540;
-		scroll.ItemsByRow = 4;
-		scroll.ItemsByColumn = 3;
-		scroll.ItemWith = 130;
-		scroll.ItemHeight = 130;
-		scroll.Background = backdrop;
-		scroll.TouchCollider = Kit.Obj("BackgroundsArea", picker.transform, 0, 0, 10).AddComponent<BoxCollider>();
-		scroll.Mask1 = Kit.Obj("Mask1", picker.transform, 420, 700).AddComponent<tk2dUIMask>();
-		scroll.Mask2 = Kit.Obj("Mask2", picker.transform, 420, 60).AddComponent<tk2dUIMask>();
 		BackgroundsScroll backgrounds = picker.AddComponent<BackgroundsScroll>();
-		backgrounds.scroll = scroll;
+		backgrounds.scroll = Kit.Scroll("BackgroundsList", picker.transform, 420, 384, cam, 720, 540, 4, 3, 130, 130, "MenuBackdrop", "BackgroundsArea", 10, 0, 60);
+		// hideMenu takes the backdrop away, hideBg the backgrounds (the picker holding the item that asks).
+		menu.menu = backgrounds.scroll.Background.gameObject;
+		menu.menuBackground = picker;
 
 		tk2dButton item = Kit.Button("BackgroundItem", null, 0, 0, null, null, 130, 130);
 		item.gameObject.AddComponent<ScrollItem>();

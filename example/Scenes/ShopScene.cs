@@ -40,23 +40,8 @@ public static class ShopScene {
 		shop.restoreTransactions = Kit.Button("BtnRestore", null, 990, 736, shop.gameObject, "restoreBuyedPacks");
 
 		// Scroll of pack items: four a row, three rows a page
-		// A 2x2 sprite: the scroll scales it to the page size; its collider takes drags over the whole page.
-		tk2dSprite scrollSprite = Kit.Sprite("Scroll", null, 512, 330, 2, 2);
-		scrollSprite.gameObject.AddComponent<BoxCollider>().size = new Vector3(1024, 540, 1);
-		ScrollMenu scroll = scrollSprite.gameObject.AddComponent<ScrollMenu>();
-		scroll.viewCamera = cam;
-		scroll.PageWidth = 1024;
-		scroll.PageHeight = 540;
-		scroll.NextPagePadding = 60;
-		scroll.ItemsByRow = 4;
-		scroll.ItemsByColumn = 3;
-		scroll.ItemWith = 200;
-		scroll.ItemHeight = 150;
-		scroll.Background = Kit.Sprite("ScrollBackground", null, 512, 384, 1, 1);
-		scroll.TouchCollider = Kit.Obj("ScrollArea", null, 0, 0, 10).AddComponent<BoxCollider>();
-		scroll.Mask1 = Kit.Obj("Mask1", null, 512, 700, -2).AddComponent<tk2dUIMask>();
-		scroll.Mask2 = Kit.Obj("Mask2", null, 512, 20, -2).AddComponent<tk2dUIMask>();
-		shop.Scroll = scroll;
+		shop.Scroll = Kit.Scroll("Scroll", null, 512, 330, cam, 1024, 540, 4, 3, 200, 150, "ScrollBackground", "ScrollArea", 10, -2, 20);
+		shop.Scroll.NextPagePadding = 60;
 
 		// Pack detail sheet, off screen until a pack is chosen
 		PackDetail detail = Kit.Obj("PackDetail", null, 3512, 1350, -3).AddComponent<PackDetail>();

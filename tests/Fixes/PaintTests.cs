@@ -1,36 +1,10 @@
-using System;
 using System.IO;
 using System.IO.Compression;
-using Microsoft.Data.Sqlite;
 using UnityEngine;
 using Xunit;
 
 // The painter in the Paint screen: strokes paint the canvas in the chosen colour, the eraser clears.
-public class PaintTests : IDisposable {
-	readonly string data = Path.Combine(Path.GetTempPath(), "paint-" + Guid.NewGuid().ToString("N"));
-
-	public PaintTests() {
-		Environment.SetEnvironmentVariable("GAME_DATA", data);
-		Settings.Apply();
-		GameState.Instance.ActiveUserID = 1;
-	}
-
-	public void Dispose() {
-		Host.Reset();
-		Environment.SetEnvironmentVariable("GAME_DATA", null);
-		SqliteConnection.ClearAllPools();
-		Directory.Delete(data, true);
-	}
-
-	static void Stroke(float x0, float y0, float x1, float y1) {
-		Input.SetTouch(new Vector2(x0, y0), TouchPhase.Began);
-		Host.Frame();
-		Input.SetTouch(new Vector2(x1, y1), TouchPhase.Moved);
-		Host.Frame();
-		Input.SetTouch(new Vector2(x1, y1), TouchPhase.Ended);
-		Host.Frame();
-	}
-
+public class PaintTests : GameTest {
 	// The texel under a world point of the canvas (800x600 units, 400x300 texels, centred at 420,384).
 	static Color32 Texel(Texture2D canvas, float x, float y) {
 		return canvas.GetPixels32()[(int)((y - 84) / 2) * canvas.width + (int)((x - 20) / 2)];

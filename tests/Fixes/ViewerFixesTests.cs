@@ -1,46 +1,8 @@
-using System;
-using System.IO;
-using System.Linq;
-using Microsoft.Data.Sqlite;
 using UnityEngine;
 using Xunit;
 
 // Slips of the sheet viewers (a "*" operation, strokes on a Dibujo sheet) and the painter on a sheet.
-public class ViewerFixesTests : IDisposable {
-	readonly string data = Path.Combine(Path.GetTempPath(), "viewer-" + Guid.NewGuid().ToString("N"));
-
-	public ViewerFixesTests() {
-		Environment.SetEnvironmentVariable("GAME_DATA", data);
-		Settings.Apply();
-		GameState.Instance.ActiveUserID = 1;
-		GameState.Instance.FailsOps = 0;
-		GameState.Instance.Operations.Clear();
-	}
-
-	public void Dispose() {
-		Host.Reset();
-		Environment.SetEnvironmentVariable("GAME_DATA", null);
-		SqliteConnection.ClearAllPools();
-		Directory.Delete(data, true);
-	}
-
-	void Open(string zip, string sheet) {
-		string id = sheet.Substring(0, 6);
-		Zipit.ExtractZipFile(Path.Combine(Settings.RepoRoot, zip, id + ".zip"), string.Empty, data + "/" + id);
-		GameState.Instance.CurrentWorkbookCode = id;
-		GameState.Instance.CurrentSheetCode = sheet;
-	}
-
-	// One touch through the points (x, y pairs).
-	static void Stroke(params float[] xy) {
-		for (int i = 0; i < xy.Length; i += 2) {
-			Input.SetTouch(new Vector2(xy[i], xy[i + 1]), i == 0 ? TouchPhase.Began : TouchPhase.Moved);
-			Host.Frame();
-		}
-		Input.SetTouch(new Vector2(xy[xy.Length - 2], xy[xy.Length - 1]), TouchPhase.Ended);
-		Host.Frame();
-	}
-
+public class ViewerFixesTests : GameTest {
 	// The texel under a world point of the canvas (800x500 units, 200x125 texels, centred at 512,330).
 	static Color32 Texel(Texture2D canvas, float x, float y) {
 		return canvas.GetPixels32()[(int)((y - 80) / 4) * canvas.width + (int)((x - 112) / 4)];
@@ -48,7 +10,8 @@ public class ViewerFixesTests : IDisposable {
 
 	[Fact]
 	public void MultiplicationAcceptsItsProductAndRejectsTheFirstOperand() {
-		Open("example/StreamingAssets", "C00026003");
+		Install("C00026", Streaming);
+		Open("C00026003");
 		GameState.Instance.CurrentOperationNumber = 4;	// 2 * 3
 		Player.Start("OpViewer_scene");
 		Player.Wait(0.5f);
@@ -63,7 +26,8 @@ public class ViewerFixesTests : IDisposable {
 
 	[Fact]
 	public void DibujoStrokesPaintTheCanvasAndCountOnlyTheirOwnLength() {
-		Open("stubs/server/workbooks-server.example/cuadernos", "C00027001");
+		Install("C00027", Server);
+		Open("C00027001");
 		Player.Start("SheetViewer_scene");
 		Player.Wait(1);
 		if (Player.Find("Cabecera").transform.position.y < 800) {

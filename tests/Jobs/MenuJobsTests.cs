@@ -1,28 +1,11 @@
 using System;
 using System.IO;
-using Microsoft.Data.Sqlite;
 using UnityEngine;
 using Xunit;
 
 // Jobs 1-4 (intro, main menu, profile, user selection) and job 13's small components, played through the
 // example's scenes as a player would.
-public class MenuJobsTests : IDisposable {
-
-	private readonly string dir = Path.Combine(Path.GetTempPath(), "menujobs-" + Guid.NewGuid().ToString("N"));
-
-	public MenuJobsTests() {
-		Environment.SetEnvironmentVariable("GAME_DATA", dir);
-		Settings.Apply();
-		GameState.Instance.ActiveUserID = 1;
-	}
-
-	public void Dispose() {
-		Host.Reset();
-		Environment.SetEnvironmentVariable("GAME_DATA", null);
-		SqliteConnection.ClearAllPools();
-		Directory.Delete(dir, true);
-	}
-
+public class MenuJobsTests : GameTest {
 	// From the intro (which installs the profile parts) to the main menu.
 	private static void ToMainMenu() {
 		Player.Start();
@@ -44,8 +27,8 @@ public class MenuJobsTests : IDisposable {
 		Player.Wait(4.9f);
 		Assert.Equal(season, Player.Find("AnimacionInicio(Clone)").GetComponent<tk2dSpineSkeleton>().animationName);
 		Assert.Null(Player.Find("BtnCuadernos"));
-		Assert.True(File.Exists(Path.Combine(dir, "Perfil", "pe_cara_01_menu.png")));
-		Assert.True(File.Exists(Path.Combine(dir, "Fondos", "fo_playa.png")));
+		Assert.True(File.Exists(Path.Combine(data, "Perfil", "pe_cara_01_menu.png")));
+		Assert.True(File.Exists(Path.Combine(data, "Fondos", "fo_playa.png")));
 
 		Player.Wait(0.2f);
 		Assert.NotNull(Player.Find("BtnCuadernos"));
@@ -90,7 +73,7 @@ public class MenuJobsTests : IDisposable {
 
 		Player.Type("BoxName", "Ana");
 		Player.Tap("BtnMas");
-		Assert.Equal("7", Player.Find("Age").GetComponent<tk2dTextMesh>().text);
+		Assert.Equal("7", Text("Age"));
 
 		Player.Tap("OpPelo");
 		Player.Wait(0.5f);
@@ -103,7 +86,7 @@ public class MenuJobsTests : IDisposable {
 		UserInfo user = DBManager.ReadUserInfo(1);
 		Assert.Equal("Ana", user.Name);
 		Assert.Equal(7, user.Age);
-		Assert.Equal(part.ComponentPath.Replace(dir, ""), user.AvatarHair);
+		Assert.Equal(part.ComponentPath.Replace(data, ""), user.AvatarHair);
 		Assert.StartsWith(Path.GetFileNameWithoutExtension(part.ComponentPath), Texture("Pelo"));
 
 		Player.Tap(230, 420);
@@ -142,13 +125,13 @@ public class MenuJobsTests : IDisposable {
 		Player.Wait(0.1f);
 
 		for (int n = 1; n <= 4; n++)
-			Assert.Equal("Usuario" + n, Player.Find("TextMesh" + n).GetComponent<tk2dTextMesh>().text);
+			Assert.Equal("Usuario" + n, Text("TextMesh" + n));
 		Assert.StartsWith("pe_cara_01", Texture("CaraSlot3"));
 
 		Player.Tap("Box3");
 		Player.Wait(0.1f);
 		Assert.Equal(3, DBManager.ReadActiveUserBD());
-		Assert.Equal("Usuario3", Player.Find("BoxName1").GetComponent<tk2dTextMesh>().text);
+		Assert.Equal("Usuario3", Text("BoxName1"));
 	}
 
 	[Fact]
@@ -168,7 +151,7 @@ public class MenuJobsTests : IDisposable {
 		} finally {
 			Console.SetOut(console);
 		}
-		Assert.Contains("Loading asset from  file://" + dir + "/C00001/C00001001.assetbundle", log.ToString());
+		Assert.Contains("Loading asset from  file://" + data + "/C00001/C00001001.assetbundle", log.ToString());
 		Assert.Equal(0f, go.renderer.material.GetFloat("_ClippingAngle"));
 		circle.currentValue = 0.5f;
 		circle.UpdateProgress();

@@ -2,41 +2,25 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using Microsoft.Data.Sqlite;
 using UnityEngine;
 using Xunit;
 
 // Jobs 9, 10 and 12: the shop, codes (Credits_scene) and paint, played as a player would.
-public class ShopJobsTests : IDisposable {
-	readonly string data = Path.Combine(Path.GetTempPath(), "shopjobs-" + Guid.NewGuid().ToString("N"));
+public class ShopJobsTests : GameTest {
 	readonly TextWriter console = Console.Out;
 	readonly StringWriter log = new StringWriter();
 
 	public ShopJobsTests() {
-		Environment.SetEnvironmentVariable("GAME_DATA", data);
-		Settings.Apply();
-		GameState.Instance.ActiveUserID = 1;
 		Console.SetOut(log);
 	}
 
-	public void Dispose() {
+	public override void Dispose() {
 		Console.SetOut(console);
-		Host.Reset();
-		Environment.SetEnvironmentVariable("GAME_DATA", null);
-		SqliteConnection.ClearAllPools();
-		Directory.Delete(data, true);
-	}
-
-	static T[] All<T>() where T : Component {
-		return Host.SceneObjects.Where(go => go.activeInHierarchy).Select(go => go.GetComponent<T>()).Where(c => c != null).ToArray();
+		base.Dispose();
 	}
 
 	static string[] Titles() {
 		return All<ShopItem>().Select(i => i.PackName.text).ToArray();
-	}
-
-	static string Text(string name) {
-		return Player.Find(name).GetComponent<tk2dTextMesh>().text;
 	}
 
 	[Fact]

@@ -1,58 +1,10 @@
 using System;
-using System.IO;
 using System.Linq;
-using Microsoft.Data.Sqlite;
 using UnityEngine;
 using Xunit;
 
 // Jobs 5-8 and 11: My workbooks, a workbook's sheets, the sheet and operation viewers, updates.
-public class WorkbookJobsTests : IDisposable {
-	const string Streaming = "example/StreamingAssets/", Server = "stubs/server/workbooks-server.example/cuadernos/";
-	readonly string data = Path.Combine(Path.GetTempPath(), "workbooks-" + Guid.NewGuid().ToString("N"));
-
-	public WorkbookJobsTests() {
-		Environment.SetEnvironmentVariable("GAME_DATA", data);
-		Settings.Apply();
-		GameState.Instance.ActiveUserID = 1;
-		GameState.Instance.FailsOps = 0;
-		GameState.Instance.Operations.Clear();
-	}
-
-	public void Dispose() {
-		Host.Reset();
-		Environment.SetEnvironmentVariable("GAME_DATA", null);
-		SqliteConnection.ClearAllPools();
-		Directory.Delete(data, true);
-	}
-
-	// Installs a workbook as the game does: its zip extracted into the data folder, its version recorded.
-	void Install(string id, string zip) {
-		Zipit.ExtractZipFile(Path.Combine(Settings.RepoRoot, zip + id + ".zip"), string.Empty, data + "/" + id);
-		DBManager.updateWorkbookVersion(id, Utilities.getWorkBookVersion(Utilities.getWorkbokPlistPath(id)));
-	}
-
-	static void Score(string sheet, int stars) {
-		RecordScore rec = new RecordScore();
-		rec.UserID = 1;
-		rec.Workbook = sheet.Substring(0, 6);
-		rec.Sheet = sheet;
-		rec.Stars = stars;
-		DBManager.SaveRecordScore(rec);
-	}
-
-	static void Open(string sheet) {
-		GameState.Instance.CurrentWorkbookCode = sheet.Substring(0, 6);
-		GameState.Instance.CurrentSheetCode = sheet;
-	}
-
-	static T[] All<T>() where T : Component {
-		return Host.SceneObjects.Where(go => go.activeInHierarchy).Select(go => go.GetComponent<T>()).Where(c => c != null).ToArray();
-	}
-
-	static string Text(string name) {
-		return Player.Find(name).GetComponent<tk2dTextMesh>().text;
-	}
-
+public class WorkbookJobsTests : GameTest {
 	[Fact]
 	public void MyWorkbooksListsInstalledWorkbooksWithProgressAndOpensOne() {
 		Install("C00026", Streaming);

@@ -1,33 +1,8 @@
-using System;
 using System.IO;
 using Microsoft.Data.Sqlite;
-using UnityEngine;
 using Xunit;
 
-public class DBManagerTests : IDisposable {
-
-	private readonly string dir = Path.Combine(Path.GetTempPath(), "dbmanager-" + Guid.NewGuid().ToString("N"));
-
-	public DBManagerTests() {
-		Directory.CreateDirectory(dir);
-		Application.persistentDataPath = dir;
-		GameState.Instance.ActiveUserID = 1;
-	}
-
-	public void Dispose() {
-		SqliteConnection.ClearAllPools();
-		Directory.Delete(dir, true);
-	}
-
-	private static void Score(int user, string workbook, string sheet, int stars) {
-		RecordScore rec = new RecordScore();
-		rec.UserID = user;
-		rec.Workbook = workbook;
-		rec.Sheet = sheet;
-		rec.Stars = stars;
-		DBManager.SaveRecordScore(rec);
-	}
-
+public class DBManagerTests : GameTest {
 	[Fact]
 	public void EmptySlotHasUserIdZeroAndSavedUserReadsBack() {
 		Assert.Equal(0, DBManager.ReadUserInfo(3).UserID);
@@ -51,11 +26,11 @@ public class DBManagerTests : IDisposable {
 
 	[Fact]
 	public void BestScoreIsKeptAndStarsAddUpPerWorkbookAndUser() {
-		Score(1, "C00001", "C00001001", 3);
-		Score(1, "C00001", "C00001001", 1);
-		Score(1, "C00001", "C00001002", 2);
-		Score(1, "C00002", "C00002001", 1);
-		Score(2, "C00001", "C00001003", 3);
+		Score("C00001001", 3);
+		Score("C00001001", 1);
+		Score("C00001002", 2);
+		Score("C00002001", 1);
+		Score("C00001003", 3, 2);
 
 		Assert.Equal(3, DBManager.ScoreForSheet("C00001001"));
 		Assert.Equal(0, DBManager.ScoreForSheet("C00001003"));
@@ -91,8 +66,8 @@ public class DBManagerTests : IDisposable {
 
 	[Fact]
 	public void PurchasedWorkbooksAreListedOnlyWhenInstalled() {
-		Directory.CreateDirectory(Path.Combine(dir, "C00001"));
-		File.WriteAllText(Path.Combine(dir, "C00001", "C00001.plist"),
+		Directory.CreateDirectory(Path.Combine(data, "C00001"));
+		File.WriteAllText(Path.Combine(data, "C00001", "C00001.plist"),
 			"<?xml version=\"1.0\" encoding=\"UTF-8\"?><plist version=\"1.0\"><dict>" +
 			"<key>Titulo</key><dict><key>ES</key><string>Letras</string></dict>" +
 			"<key>Nivel</key><string>LENGUA</string><key>Premios</key><array/></dict></plist>");
@@ -111,7 +86,7 @@ public class DBManagerTests : IDisposable {
 
 		Assert.True(DBManager.isDownloadedPack("pack_lengua_1"));
 		Assert.False(DBManager.isDownloadedPack("pack_mates_1"));
-		using (SqliteConnection con = new SqliteConnection("Data Source=" + Path.Combine(dir, "game.db"))) {
+		using (SqliteConnection con = new SqliteConnection("Data Source=" + Path.Combine(data, "game.db"))) {
 			con.Open();
 			SqliteCommand cmd = con.CreateCommand();
 			cmd.CommandText = "SELECT COUNT(*) FROM DownloadedPacks";
