@@ -8,9 +8,6 @@ using UnityEngine;
 
 public static class AppStore {
 
-	// Null: prices.txt in the Store folder beside WWW.ServerRoot.
-	public static string PricesFile;
-
 	private static readonly HashSet<string> paid = new HashSet<string>();
 	private static readonly Queue<KeyValuePair<string, bool>> answers = new Queue<KeyValuePair<string, bool>>();
 
@@ -18,7 +15,7 @@ public static class AppStore {
 	/// The store's price text for a product, null for one it does not sell.
 	/// </summary>
 	public static string LocalizedPrice(string productId) {
-		string file = PricesFile ?? Path.Combine(WWW.ServerRoot, "..", "Store", "prices.txt");
+		string file = Path.Combine(WWW.ServerRoot, "..", "Store", "prices.txt");
 		if (!File.Exists(file)) {
 			return null;
 		}

@@ -1,32 +1,20 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Reflection;
 using Xunit;
 
-public class ShopManagerTests : IDisposable {
+public class ShopManagerTests : GameTest {
 
 	private readonly List<string> succeeded = new List<string>();
 	private readonly List<string> failed = new List<string>();
 
 	public ShopManagerTests() {
-		// Handlers left by other tests' scenes would answer too.
-		foreach (string name in new[] { "purchasedItemSuccessEventShopManager", "purchasedItemFailureEventShopManager" }) {
-			typeof(ShopManager).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-		}
-		string root = AppContext.BaseDirectory;
-		while (!File.Exists(Path.Combine(root, "stubs", "Store", "prices.txt"))) {
-			root = Path.GetDirectoryName(root.TrimEnd('/'));
-		}
-		AppStore.PricesFile = Path.Combine(root, "stubs", "Store", "prices.txt");
 		ShopManager.purchasedItemSuccessEventShopManager += succeeded.Add;
 		ShopManager.purchasedItemFailureEventShopManager += failed.Add;
 	}
 
-	public void Dispose() {
+	public override void Dispose() {
 		ShopManager.purchasedItemSuccessEventShopManager -= succeeded.Add;
 		ShopManager.purchasedItemFailureEventShopManager -= failed.Add;
-		AppStore.PricesFile = null;
+		base.Dispose();
 	}
 
 	private static CatalogPack Pack(string productId) {
