@@ -29,9 +29,10 @@ public static class Kit {
 		return t;
 	}
 
+	// A button sending message to target (to itself when target is null).
 	public static tk2dButton Button(string name, Transform parent, float x, float y, GameObject target, string message, float w = 64, float h = 64) {
 		tk2dButton b = Sprite(name, parent, x, y, w, h, null, true).gameObject.AddComponent<tk2dButton>();
-		b.targetObject = target;
+		b.targetObject = target ?? b.gameObject;
 		b.messageName = message ?? "";
 		return b;
 	}
@@ -41,8 +42,27 @@ public static class Kit {
 		return c;
 	}
 
-	public static tk2dSpriteAnimator Animator(string name, Transform parent, string clip, int frames, float fps) {
-		tk2dSpriteAnimator a = Sprite(name, parent, 0, 0).gameObject.AddComponent<tk2dSpriteAnimator>();
+	// A paint tool button of the toolbox: a colour or tip its message selects.
+	public static PaintToolDetail Tool(string name, Transform parent, float x, float y, GameObject toolbox, string message) {
+		PaintToolDetail tool = Button(name, parent, x, y, null, message, 48, 48).gameObject.AddComponent<PaintToolDetail>();
+		tool.toolbox = toolbox;
+		tool.sprite = tool.GetComponent<tk2dSprite>();
+		return tool;
+	}
+
+	public static T Hidden<T>(T c) where T : Component {
+		c.gameObject.SetActive(false);
+		return c;
+	}
+
+	public static AudioClip Clip(string name) {
+		AudioClip clip = new AudioClip();
+		clip.name = name;
+		return clip;
+	}
+
+	public static tk2dSpriteAnimator Animator(string name, string clip, int frames, float fps) {
+		tk2dSpriteAnimator a = Sprite(name, null, 0, 0).gameObject.AddComponent<tk2dSpriteAnimator>();
 		a.DefaultClip = new tk2dSpriteAnimationClip();
 		a.DefaultClip.name = clip;
 		a.DefaultClip.frames = new tk2dSpriteAnimationFrame[frames];
@@ -51,8 +71,8 @@ public static class Kit {
 		return a;
 	}
 
-	public static tk2dSpineSkeleton Spine(string name, Transform parent, string animationName) {
-		tk2dSpineSkeleton s = Obj(name, parent).AddComponent<tk2dSpineSkeleton>();
+	public static tk2dSpineSkeleton Spine(string name, string animationName, float x, float y, float z) {
+		tk2dSpineSkeleton s = Obj(name, null, x, y, z).AddComponent<tk2dSpineSkeleton>();
 		s.animationName = animationName;
 		return s;
 	}

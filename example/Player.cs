@@ -23,8 +23,8 @@ public static class Player {
 		Tap(p.x, p.y);
 	}
 
-	public static void Drag(string name, float x, float y) {
-		Vector3 p = Where(name, 0);
+	public static void Drag(string name, float x, float y, int n = 0) {
+		Vector3 p = Where(name, n);
 		Touch(p.x, p.y, TouchPhase.Began);
 		for (int i = 1; i <= MoveSteps; i++)
 			Touch(p.x + (x - p.x) * i / MoveSteps, p.y + (y - p.y) * i / MoveSteps, TouchPhase.Moved);
@@ -82,32 +82,31 @@ public static class Player {
 		return sb.ToString();
 	}
 
-	// One command line; false when it is not a command or failed.
-	public static bool Run(string commandLine) {
+	// Plays one command line.
+	public static void Run(string commandLine) {
 		string[] w = commandLine.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 		if (w.Length == 0)
-			return false;
+			return;
 		try {
-			float x, y;
+			float x;
 			switch (w[0]) {
 			case "tap":
-				if (w.Length == 3 && float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x) && float.TryParse(w[2], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
-					Tap(x, y);
+				if (w.Length == 3 && float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x))
+					Tap(x, Float(w[2]));
 				else
 					Tap(w[1], w.Length > 2 ? int.Parse(w[2]) : 0);
-				return true;
-			case "drag": Drag(w[1], Float(w[2]), Float(w[3])); return true;
-			case "type": Type(w[1], string.Join(" ", w, 2, w.Length - 2)); return true;
-			case "back": Back(); return true;
-			case "wait": Wait(Float(w[1])); return true;
-			case "scene": Scene(w[1]); return true;
-			case "show": Host.Frame(); return true;
+				return;
+			case "drag": Drag(w[1], Float(w[w.Length - 2]), Float(w[w.Length - 1]), w.Length > 4 ? int.Parse(w[2]) : 0); return;
+			case "type": Type(w[1], string.Join(" ", w, 2, w.Length - 2)); return;
+			case "back": Back(); return;
+			case "wait": Wait(Float(w[1])); return;
+			case "scene": Scene(w[1]); return;
+			case "show": Host.Frame(); Console.Write(Show()); return;
 			}
-			Console.WriteLine("Commands: tap X Y | tap NAME [N] | drag NAME X Y | type NAME TEXT | back | wait SECONDS | scene NAME | show");
+			Console.WriteLine("Commands: tap X Y | tap NAME [N] | drag NAME [N] X Y | type NAME TEXT | back | wait SECONDS | scene NAME | show");
 		} catch (Exception e) {
 			Console.WriteLine(w[0] + ": " + e.Message);
 		}
-		return false;
 	}
 
 	static void Touch(float x, float y, TouchPhase phase) {

@@ -6,9 +6,7 @@ public static class Program {
 	public static void Main() {
 		Player.Start();
 		string line;
-		while (!Host.HasQuit && (line = Console.ReadLine()) != null) {
-			if (Player.Run(line) && line.Trim() == "show")
-				Console.Write(Player.Show());
-		}
+		while (!Host.HasQuit && (line = Console.ReadLine()) != null)
+			Player.Run(line);
 	}
 }

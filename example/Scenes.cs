@@ -5,8 +5,9 @@ public static class Scenes {
 	public static void Build(string name) {
 		switch (name) {
 		case "Intro_scene": IntroScene.Build(); break;
-		// The S-Pen painter has no script in the project: it loads empty.
-		case "Empty_scene": case "SpenPaint_secene": EmptyScene.Build(); break;
+		// Nothing: the game loads Empty_scene before adding the next scene on top; the S-Pen painter has
+		// no script in the project.
+		case "Empty_scene": case "SpenPaint_secene": break;
 		case "MainMenu_scene": MainMenuScene.Build(); break;
 		case "Avatar_scene": AvatarScene.Build(); break;
 		case "AvatarSelection_scene": AvatarSelectionScene.Build(); break;

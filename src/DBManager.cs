@@ -53,12 +53,12 @@ public static class DBManager {
 		}
 	}
 
-	private static List<string> Column(string sql, params object[] values) {
-		List<string> list = new List<string>();
+	private static List<T> Rows<T>(Func<SqliteDataReader, T> read, string sql, params object[] values) {
+		List<T> list = new List<T>();
 		using (SqliteConnection con = Open())
 		using (SqliteDataReader r = Command(con, sql, values).ExecuteReader()) {
 			while (r.Read()) {
-				list.Add(r.GetString(0));
+				list.Add(read(r));
 			}
 		}
 		return list;
@@ -69,24 +69,22 @@ public static class DBManager {
 	/// An empty slot gives a UserInfo with UserID 0.
 	/// </summary>
 	public static UserInfo ReadUserInfo(int userID) {
-		UserInfo user = new UserInfo();
-		using (SqliteConnection con = Open())
-		using (SqliteDataReader r = Command(con, "SELECT UserID, Name, Age, Lefthanded, Body, Face, Hair, Clothes, Item1, Item2, Item3 FROM Users WHERE UserID = $p0", userID).ExecuteReader()) {
-			if (r.Read()) {
-				user.UserID = r.GetInt32(0);
-				user.Name = Text(r, 1);
-				user.Age = r.GetInt32(2);
-				user.Lefthanded = r.GetInt32(3) != 0;
-				user.AvatarBody = Text(r, 4);
-				user.AvatarFace = Text(r, 5);
-				user.AvatarHair = Text(r, 6);
-				user.AvatarClothes = Text(r, 7);
-				user.AvatarItem1 = Text(r, 8);
-				user.AvatarItem2 = Text(r, 9);
-				user.AvatarItem3 = Text(r, 10);
-			}
-		}
-		return user;
+		List<UserInfo> users = Rows(r => {
+			UserInfo user = new UserInfo();
+			user.UserID = r.GetInt32(0);
+			user.Name = Text(r, 1);
+			user.Age = r.GetInt32(2);
+			user.Lefthanded = r.GetInt32(3) != 0;
+			user.AvatarBody = Text(r, 4);
+			user.AvatarFace = Text(r, 5);
+			user.AvatarHair = Text(r, 6);
+			user.AvatarClothes = Text(r, 7);
+			user.AvatarItem1 = Text(r, 8);
+			user.AvatarItem2 = Text(r, 9);
+			user.AvatarItem3 = Text(r, 10);
+			return user;
+		}, "SELECT * FROM Users WHERE UserID = $p0", userID);
+		return users.Count > 0 ? users[0] : new UserInfo();
 	}
 
 	private static string Text(SqliteDataReader r, int i) {
@@ -124,7 +122,7 @@ public static class DBManager {
 	/// </summary>
 	public static List<Workbook> getPurchasedWorkBooks() {
 		List<Workbook> list = new List<Workbook>();
-		foreach (string id in Column("SELECT WorkbookID FROM PurchasedWorkbooks ORDER BY rowid")) {
+		foreach (string id in Rows(r => r.GetString(0), "SELECT WorkbookID FROM PurchasedWorkbooks ORDER BY rowid")) {
 			if (File.Exists(Utilities.getWorkbokPlistPath(id))) {
 				list.Add(new Workbook(id));
 			}
@@ -137,17 +135,12 @@ public static class DBManager {
 	}
 
 	public static List<WorkbookVersion> getInstalledWorkbookVersions() {
-		List<WorkbookVersion> list = new List<WorkbookVersion>();
-		using (SqliteConnection con = Open())
-		using (SqliteDataReader r = Command(con, "SELECT WorkbookID, Version FROM WorkbookVersions").ExecuteReader()) {
-			while (r.Read()) {
-				WorkbookVersion v = new WorkbookVersion();
-				v.Identifier = r.GetString(0);
-				v.Version = r.GetInt32(1);
-				list.Add(v);
-			}
-		}
-		return list;
+		return Rows(r => {
+			WorkbookVersion v = new WorkbookVersion();
+			v.Identifier = r.GetString(0);
+			v.Version = r.GetInt32(1);
+			return v;
+		}, "SELECT WorkbookID, Version FROM WorkbookVersions");
 	}
 
 	/// <summary>
@@ -181,21 +174,15 @@ public static class DBManager {
 	/// e.g. "/C00001/Perfil/C00001/pe_pelo_02.png".
 	/// </summary>
 	public static List<Prize> UnlockedPrizesForCurrentUser(int type) {
-		List<Prize> list = new List<Prize>();
-		using (SqliteConnection con = Open())
-		using (SqliteDataReader r = Command(con, "SELECT WorkbookID, Name FROM Prizes WHERE UserID = $p0 AND Type = $p1 ORDER BY rowid",
-			GameState.Instance.ActiveUserID, type).ExecuteReader()) {
-			while (r.Read()) {
-				Prize prize = new Prize();
-				prize.WorkbookID = r.GetString(0);
-				prize.Name = r.GetString(1);
-				prize.PrizeElementType = (tPrizeElementType)type;
-				prize.Unlocked = true;
-				prize.Path = "/" + prize.WorkbookID + "/" + PrizeFolders[type] + "/" + prize.WorkbookID + "/" + prize.Name;
-				list.Add(prize);
-			}
-		}
-		return list;
+		return Rows(r => {
+			Prize prize = new Prize();
+			prize.WorkbookID = r.GetString(0);
+			prize.Name = r.GetString(1);
+			prize.PrizeElementType = (tPrizeElementType)type;
+			prize.Unlocked = true;
+			prize.Path = "/" + prize.WorkbookID + "/" + PrizeFolders[type] + "/" + prize.WorkbookID + "/" + prize.Name;
+			return prize;
+		}, "SELECT WorkbookID, Name FROM Prizes WHERE UserID = $p0 AND Type = $p1 ORDER BY rowid", GameState.Instance.ActiveUserID, type);
 	}
 	#endregion
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System;
 
 /// <summary>
 /// Progress bar that shows a fraction by scaling its bar sprite along x; the sprite's own scale
@@ -15,7 +14,7 @@ public class HealthBar : MonoBehaviour {
 			fullWidth = bar.scale.x;
 		}
 		Vector3 s = bar.scale;
-		s.x = fullWidth * Math.Max(0f, Math.Min(1f, fraction));
+		s.x = fullWidth * Mathf.Clamp01(fraction);
 		bar.scale = s;
 	}
 }

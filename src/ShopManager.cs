@@ -34,9 +34,6 @@ public class ShopManager {
 
 	public void GetPrices(List<CatalogPack> packs) {
 		foreach (CatalogPack pack in packs) {
-			if (pack.Producto == null || pack.Producto.PackId == string.Empty) {
-				continue;
-			}
 			pack.Producto.LocalizedPrice = AppStore.LocalizedPrice(pack.Producto.PackId);
 			pack.Producto.Purchased = AppStore.IsOwned(pack.Producto.PackId);
 		}

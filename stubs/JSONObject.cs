@@ -13,7 +13,7 @@ public class JSONObject {
 	public float n;
 	public bool b;
 
-	public JSONObject(string text, bool strict = false) {
+	public JSONObject(string text, bool strict) {
 		using (JsonDocument doc = JsonDocument.Parse(text))
 			Read(doc.RootElement);
 	}

@@ -1,7 +1,6 @@
 // Stand-in for the PList plug-in: reads an XML property list file; the root dict is the PList itself,
 // dict -> Dictionary<object,object>, array -> List<object>, integer -> int, real -> float,
-// true/false -> bool, string -> string, date -> DateTime.
-using System;
+// true/false -> bool, string -> string.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Xml;
@@ -46,7 +45,6 @@ public class PList : Dictionary<object, object> {
 		case "real": return float.Parse(node.InnerText, CultureInfo.InvariantCulture);
 		case "true": return true;
 		case "false": return false;
-		case "date": return DateTime.Parse(node.InnerText, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal);
 		default: return node.InnerText;
 		}
 	}

@@ -6,7 +6,7 @@ using System.Collections;
 using UnityEngine;
 
 public class iTween : MonoBehaviour {
-	public enum EaseType { linear, easeInSine, easeOutElastic }
+	public enum EaseType { easeInSine, easeOutElastic }
 
 	enum Kind { Move, Scale, Rotate }
 
@@ -24,13 +24,17 @@ public class iTween : MonoBehaviour {
 	}
 
 	public static void MoveTo(GameObject target, Hashtable args) { Launch(target, Kind.Move, false, args); }
-	public static void MoveTo(GameObject target, Vector3 position, float time) { MoveTo(target, Hash("position", position, "time", time)); }
-	public static void MoveBy(GameObject target, Vector3 amount, float time) { Launch(target, Kind.Move, true, Hash("amount", amount, "time", time)); }
+	public static void MoveTo(GameObject target, Vector3 position, float time) { MoveTo(target, Xyz(position, time)); }
+	public static void MoveBy(GameObject target, Vector3 amount, float time) { Launch(target, Kind.Move, true, Xyz(amount, time)); }
 	public static void ScaleTo(GameObject target, Hashtable args) { Launch(target, Kind.Scale, false, args); }
-	public static void ScaleTo(GameObject target, Vector3 scale, float time) { ScaleTo(target, Hash("scale", scale, "time", time)); }
+	public static void ScaleTo(GameObject target, Vector3 scale, float time) { ScaleTo(target, Xyz(scale, time)); }
 	public static void RotateTo(GameObject target, Hashtable args) { Launch(target, Kind.Rotate, false, args); }
 	// RotateBy amounts are whole turns.
 	public static void RotateBy(GameObject target, Hashtable args) { Launch(target, Kind.Rotate, true, args); }
+
+	static Hashtable Xyz(Vector3 v, float time) {
+		return Hash("x", v.x, "y", v.y, "z", v.z, "time", time);
+	}
 
 	static void Launch(GameObject target, Kind kind, bool relative, Hashtable args) {
 		Hashtable lower = new Hashtable();
@@ -63,13 +67,10 @@ public class iTween : MonoBehaviour {
 			if (other != this && other.started && other.kind == kind)
 				Destroy(other);
 		from = Current;
-		string whole = kind == Kind.Move ? "position" : kind == Kind.Scale ? "scale" : "rotation";
-		if (args.ContainsKey("amount")) to = from + (Vector3)args["amount"];
-		else if (args.ContainsKey(whole)) to = (Vector3)args[whole];
-		else {
-			to = relative ? from + new Vector3(Value("x", 0f), Value("y", 0f), Value("z", 0f)) * 360f
-				: new Vector3(Value("x", from.x), Value("y", from.y), Value("z", from.z));
-		}
+		if (relative)
+			to = from + new Vector3(Value("x", 0f), Value("y", 0f), Value("z", 0f)) * (kind == Kind.Rotate ? 360f : 1f);
+		else
+			to = new Vector3(Value("x", from.x), Value("y", from.y), Value("z", from.z));
 	}
 
 	float Value(string key, float otherwise) {

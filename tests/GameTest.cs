@@ -5,12 +5,16 @@ using Microsoft.Data.Sqlite;
 using UnityEngine;
 using Xunit;
 
-// What the game's tests share: a fresh data folder and game state per test, and small player helpers.
+// What the game's tests share: a fresh data folder and game state per test, the game's log, and small
+// player helpers.
 public abstract class GameTest : IDisposable {
 	protected const string Streaming = "example/StreamingAssets", Server = "stubs/server/workbooks-server.example/cuadernos";
 	protected readonly string data = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
+	protected readonly StringWriter log = new StringWriter();
+	readonly TextWriter console = Console.Out;
 
 	protected GameTest() {
+		Console.SetOut(log);
 		Environment.SetEnvironmentVariable("GAME_DATA", data);
 		Settings.Apply();
 		GameState.Instance.ActiveUserID = 1;
@@ -19,6 +23,7 @@ public abstract class GameTest : IDisposable {
 	}
 
 	public virtual void Dispose() {
+		Console.SetOut(console);
 		Host.Reset();
 		Environment.SetEnvironmentVariable("GAME_DATA", null);
 		SqliteConnection.ClearAllPools();

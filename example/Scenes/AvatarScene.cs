@@ -54,7 +54,6 @@ public static class AvatarScene {
 
 		// Avatar part template: a button that adds its part to the avatar.
 		tk2dButton item = Kit.Button("AvatarComponent", null, 0, 0, null, "addToAvatar", 150, 140);
-		item.targetObject = item.gameObject;
 		item.gameObject.AddComponent<ScrollItem>();
 		AvatarComponent ac = item.gameObject.AddComponent<AvatarComponent>();
 		ac.AvComponentBox = item.GetComponent<tk2dSprite>();

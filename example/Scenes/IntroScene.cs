@@ -7,7 +7,6 @@ public static class IntroScene {
 		GameObject intro = Kit.Obj("Intro");
 		intro.AddComponent<Starter>();
 		introController c = intro.AddComponent<introController>();
-		c.animationIntro = Kit.Prefab(Kit.Spine("AnimacionInicio", null, "inicio_generica"));
-		c.animationIntro.transform.position = new Vector3(512, 384, 0);
+		c.animationIntro = Kit.Prefab(Kit.Spine("AnimacionInicio", "inicio_generica", 512, 384, 0));
 	}
 }

@@ -19,12 +19,10 @@ public static class MainMenuScene {
 		for (int i = 0; i < Kit.Layers.Length; i++)
 			Kit.Sprite(Kit.Layers[i], c.cellophane_Avatar, 0, 0, 300, 400).transform.localPosition = new Vector3(0, 0, -0.1f * i);
 
-		c.animSubrayado = Kit.Animator("AnimSubrayado", null, "subrayado", 10, 20);
+		c.animSubrayado = Kit.Hidden(Kit.Animator("AnimSubrayado", "subrayado", 10, 20));
 		c.animSubrayado.transform.position = new Vector3(724, 420, -1);
-		c.animSubrayado.gameObject.SetActive(false);
-		c.animPincel = Kit.Animator("AnimPincel", null, "pincel", 10, 20);
+		c.animPincel = Kit.Hidden(Kit.Animator("AnimPincel", "pincel", 10, 20));
 		c.animPincel.transform.position = new Vector3(300, 160, -1);
-		c.animPincel.gameObject.SetActive(false);
 
 		c.trenAnim = Ambient("Tren", 512, 60);
 		c.barcoAnim = Ambient("Barco", 512, 700);
@@ -33,8 +31,6 @@ public static class MainMenuScene {
 	}
 
 	static tk2dSpineSkeleton Ambient(string name, float x, float y) {
-		tk2dSpineSkeleton s = Kit.Prefab(Kit.Spine(name, null, "animation"));
-		s.transform.position = new Vector3(x, y, 1);
-		return s;
+		return Kit.Prefab(Kit.Spine(name, "animation", x, y, 1));
 	}
 }

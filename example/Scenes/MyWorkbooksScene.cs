@@ -15,7 +15,6 @@ public static class MyWorkbooksScene {
 		c.Scroll.Background.transform.position = new Vector3(512, 384, 10);
 
 		tk2dButton item = Kit.Button("WorkbookItem", null, 0, 0, null, "gotoSheets", 200, 220);
-		item.targetObject = item.gameObject;
 		item.gameObject.AddComponent<ScrollItem>();
 		WorkbookItem w = item.gameObject.AddComponent<WorkbookItem>();
 		Transform t = item.transform;
@@ -25,21 +24,16 @@ public static class MyWorkbooksScene {
 		w.clippedProgress = Kit.Obj("Progress", t, 90, 15, -0.1f).AddComponent<tk2dClippedSprite>();
 		w.clippedProgress.PlaceholderSize = new Vector2(12, 200);
 		w.objProgress = w.clippedProgress.transform;
-		w.objRibbon = Hidden(Kit.Sprite("Ribbon", t, 55, 80, 80, 80, "ge_cinta"));
-		w.objCompleted = Hidden(Kit.Sprite("Completed", t, 90, 15, 12, 200, "ge_completado"));
+		w.objRibbon = Kit.Hidden(Kit.Sprite("Ribbon", t, 55, 80, 80, 80, "ge_cinta")).transform;
+		w.objCompleted = Kit.Hidden(Kit.Sprite("Completed", t, 90, 15, 12, 200, "ge_completado")).transform;
 		w.ProgressMask = Kit.Sprite("ProgressMask", t, 0, 15, 150, 200);
 		w.DownloadMask = Kit.Sprite("DownloadMask", t, 0, 15, 150, 200);
 		w.progressBar = Kit.Obj("DownloadBar", t, 0, -60, -0.2f).AddComponent<HealthBar>();
 		w.progressBar.bar = Kit.Sprite("Bar", w.progressBar.transform, 0, 0, 140, 12);
 		w.ProgressText = Kit.Text("ProgressText", w.progressBar.transform, 0, 20);
-		Hidden(w.ProgressMask);
-		Hidden(w.DownloadMask);
-		Hidden(w.progressBar);
+		Kit.Hidden(w.ProgressMask);
+		Kit.Hidden(w.DownloadMask);
+		Kit.Hidden(w.progressBar);
 		c.Workbook = Kit.Prefab(t);
-	}
-
-	static Transform Hidden(Component c) {
-		c.gameObject.SetActive(false);
-		return c.transform;
 	}
 }

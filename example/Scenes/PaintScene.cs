@@ -29,13 +29,12 @@ public static class PaintScene {
 		Color[] colors = { Color.red, Color.blue };
 		for (int t = 0; t < 3; t++) {
 			float y = 700 - 140 * t;
-			for (int c = 0; c < 2; c++) {
-				Tool(tools[t] + (c == 0 ? "Red" : "Blue"), 880, y - 50 * c, menu, colorMessages[t]).sprite.color = colors[c];
-			}
-			Tool(tools[t] + "SmallTip", 960, y, menu, "selectSmall" + tipMessages[t]);
-			Tool(tools[t] + "BigTip", 960, y - 50, menu, "selectBig" + tipMessages[t]);
+			for (int c = 0; c < 2; c++)
+				Kit.Tool(tools[t] + (c == 0 ? "Red" : "Blue"), null, 880, y - 50 * c, menu.gameObject, colorMessages[t]).sprite.color = colors[c];
+			Kit.Tool(tools[t] + "SmallTip", null, 960, y, menu.gameObject, "selectSmall" + tipMessages[t]);
+			Kit.Tool(tools[t] + "BigTip", null, 960, y - 50, menu.gameObject, "selectBig" + tipMessages[t]);
 		}
-		Tool("BtnSnapshot", 920, 260, menu, "takeSnapShot");
+		Kit.Tool("BtnSnapshot", null, 920, 260, menu.gameObject, "takeSnapShot");
 		Kit.Button("BtnEraser", null, 920, 200, painter.gameObject, "SelectBigEraser", 48, 48);
 
 		// Background picker over the canvas until a background is chosen
@@ -53,14 +52,5 @@ public static class PaintScene {
 		mi.BackgroundImage = bg;
 		mi.CPMenu = menu;
 		backgrounds.Background_Menu_Item_Object = Kit.Prefab(item.transform);
-	}
-
-	static PaintToolDetail Tool(string name, float x, float y, ControllerPaintMenu menu, string message) {
-		tk2dButton button = Kit.Button(name, null, x, y, null, message, 48, 48);
-		PaintToolDetail tool = button.gameObject.AddComponent<PaintToolDetail>();
-		button.targetObject = button.gameObject;
-		tool.toolbox = menu.gameObject;
-		tool.sprite = button.GetComponent<tk2dSprite>();
-		return tool;
 	}
 }

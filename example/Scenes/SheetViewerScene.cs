@@ -22,23 +22,23 @@ public static class SheetViewerScene {
 		v.PuzzleItem = Template("PuzzleItem", v);
 		v.TextItem = Kit.Prefab(Kit.Text("TextItem", null, 0, 0).transform);
 
-		v.leftPanel = Hidden(Kit.Sprite("PanelIzquierdo", null, 40, 330, 80, 560));
-		v.rightPanel = Hidden(Kit.Sprite("PanelDerecho", null, 984, 330, 80, 560));
+		v.leftPanel = Kit.Hidden(Kit.Sprite("PanelIzquierdo", null, 40, 330, 80, 560));
+		v.rightPanel = Kit.Hidden(Kit.Sprite("PanelDerecho", null, 984, 330, 80, 560));
 		Kit.Button("BtnTerminar", v.rightPanel.transform, 0, -200, go, "DrawEnd", 64, 64);
 
 		tk2dSprite panel = Kit.Sprite("SuccessPanel", null, 512, 384, 500, 350);
 		panel.gameObject.AddComponent<AudioSource>();
 		SuccessAudio sounds = panel.gameObject.AddComponent<SuccessAudio>();
-		sounds.snd1star = Clip("estrella1");
-		sounds.snd2star = Clip("estrella2");
-		sounds.snd3star = Clip("estrella3");
+		sounds.snd1star = Kit.Clip("estrella1");
+		sounds.snd2star = Kit.Clip("estrella2");
+		sounds.snd3star = Kit.Clip("estrella3");
 		Kit.Text("Message", panel.transform, 0, -100);
 		for (int i = 1; i <= 3; i++) {
 			GameObject star = Kit.Obj("Star" + i + "Anim", panel.transform, 120 * i - 240, 40);
 			star.AddComponent<tk2dAnimatedSprite>().PlaceholderSize = new Vector2(100, 100);
 			star.SetActive(false);
 		}
-		v.SuccessItem = Hidden(panel).transform;
+		v.SuccessItem = Kit.Hidden(panel).transform;
 
 		v.VirutilloMal1 = Character("VirutilloMal1");
 		v.VirutilloMal2 = Character("VirutilloMal2");
@@ -59,32 +59,32 @@ public static class SheetViewerScene {
 		go.AddComponent<AudioSource>();
 		ViewerController v = go.AddComponent<ViewerController>();
 		v.ViewerType = type;
-		v.ErrorSound = Clip("error");
-		v.SuccessSound = Clip("acierto");
+		v.ErrorSound = Kit.Clip("error");
+		v.SuccessSound = Kit.Clip("acierto");
 		tk2dFont[] f = new tk2dFont[FontSizes.Length];
 		for (int i = 0; i < f.Length; i++)
 			f[i] = Kit.Obj("Font" + FontSizes[i]).AddComponent<tk2dFont>();
 		v.f20 = f[0]; v.f21 = f[1]; v.f24 = f[2]; v.f26 = f[3]; v.f30 = f[4];
 		Kit.Button("BtnBack", null, 32, 736, go, "gotoBack");
-		v.animExplosion = Hidden(Kit.Animator("AnimExplosion", null, "explosion", 8, 20));
-		v.animCheck = Hidden(Kit.Animator("AnimCheck", null, "check", 11, 20));
-		v.FloatingNumber = Hidden(Kit.Sprite("FloatingNumber", null, 0, 0, 84, 106)).transform;
+		v.animExplosion = Kit.Hidden(Kit.Animator("AnimExplosion", "explosion", 8, 20));
+		v.animCheck = Kit.Hidden(Kit.Animator("AnimCheck", "check", 11, 20));
+		v.FloatingNumber = Kit.Hidden(Kit.Sprite("FloatingNumber", null, 0, 0, 84, 106)).transform;
 		v.Operator = Kit.Sprite("Operator", null, -100, -100, 60, 60).transform;
 		v.OpLine = Kit.Sprite("OpLine", null, -100, -100, 42, 20).transform;
 
 		tk2dSprite box = Kit.Sprite("NumberBox", null, 0, 0, 84, 106, null, true);
 		Item(box, v);
-		Hidden(Kit.Sprite("Number", box.transform, 0, 0, 60, 80));
+		Kit.Hidden(Kit.Sprite("Number", box.transform, 0, 0, 60, 80));
 		v.NumberBox = Kit.Prefab(box.transform);
 
 		v.MathBar = Kit.Sprite("MathBar", null, 512, 60, 1000, 110).transform;
 		for (int i = 0; i < 10; i++) {
-			Hidden(Kit.Sprite("fondo" + i, v.MathBar, 90 * i - 405, 0, 84, 106));
+			Kit.Hidden(Kit.Sprite("fondo" + i, v.MathBar, 90 * i - 405, 0, 84, 106));
 			SheetItem digit = Item(Kit.Sprite("Numero" + i, v.MathBar, 90 * i - 405, 0, 70, 90, "fo_1_num_" + i, true), v);
 			digit.SheetItemType = "NUMBERSLIDE";
 			digit.NumberSlideValue = i;
 		}
-		Hidden(v.MathBar);
+		Kit.Hidden(v.MathBar);
 
 		PaintToolController painter = Kit.Obj("Painter").AddComponent<PaintToolController>();
 		GameObject canvas = Kit.Obj("Lienzo", null, 512, 330, 3);
@@ -97,27 +97,14 @@ public static class SheetViewerScene {
 		menu.painter = painter;
 		menu.viewer = v;
 		v.PaintToolBox = tools;
-		Color[] colors = { new Color(1, 0, 0), new Color(0, 0, 1) };
-		for (int i = 0; i < colors.Length; i++) {
-			tk2dButton b = Kit.Button(i == 0 ? "ColorRojo" : "ColorAzul", tools.transform, 40, 620 - 60 * i, null, "selectPencilColor", 50, 50);
-			b.targetObject = b.gameObject;
-			PaintToolDetail detail = b.gameObject.AddComponent<PaintToolDetail>();
-			detail.toolbox = tools;
-			detail.sprite = b.GetComponent<tk2dSprite>();
-			detail.sprite.color = colors[i];
-		}
+		Kit.Tool("ColorRojo", tools.transform, 40, 620, tools, "selectPencilColor").sprite.color = Color.red;
+		Kit.Tool("ColorAzul", tools.transform, 40, 560, tools, "selectPencilColor").sprite.color = Color.blue;
 		Kit.Button("BtnLapiz", tools.transform, 40, 440, go, "SelectPencil", 56, 56);
 		Kit.Button("BtnGoma", tools.transform, 40, 370, go, "SelectEraser", 56, 56);
 		v.Pencil = Kit.Sprite("Pencil", tools.transform, 80, 440, 20, 20).transform;
 		v.Eraser = Kit.Sprite("Eraser", tools.transform, 80, 370, 20, 20).transform;
 		v.go_ActiveTool = Kit.Sprite("ActiveTool", tools.transform, 40, 300, 56, 56).gameObject;
 		return v;
-	}
-
-	internal static AudioClip Clip(string name) {
-		AudioClip clip = new AudioClip();
-		clip.name = name;
-		return clip;
 	}
 
 	// A sheet item template: its image sprite and label.
@@ -137,13 +124,6 @@ public static class SheetViewerScene {
 	}
 
 	static tk2dSpineSkeleton Character(string name) {
-		tk2dSpineSkeleton s = Kit.Spine(name, null, "animation");
-		s.transform.position = new Vector3(150, 150, -9);
-		return Hidden(s);
-	}
-
-	static T Hidden<T>(T c) where T : Component {
-		c.gameObject.SetActive(false);
-		return c;
+		return Kit.Hidden(Kit.Spine(name, "animation", 150, 150, -9));
 	}
 }

@@ -9,15 +9,13 @@ public static class SheetsWorkbookScene {
 		ThumbnailController c = sheets.AddComponent<ThumbnailController>();
 		Kit.Button("BtnBack", null, 32, 736, sheets, "gotoBack");
 		c.WorkbookTitle = Kit.Text("WorkbookTitle", null, 512, 700);
-		c.animExplosion = Kit.Animator("AnimExplosion", null, "explosion", 8, 20);
-		c.animExplosion.gameObject.SetActive(false);
+		c.animExplosion = Kit.Hidden(Kit.Animator("AnimExplosion", "explosion", 8, 20));
 		// Slides in to y 660 when a prize is unlocked.
 		GameObject message = Kit.Sprite("PrizeMessage", null, 512, 880, 600, 100).gameObject;
 		Kit.Text("Mensaje", message.transform, 0, 0);
 		message.SetActive(false);
 
 		tk2dButton thumb = Kit.Button("Thumbnail", null, 0, 0, null, "gotoSheets", 180, 170);
-		thumb.targetObject = thumb.gameObject;
 		Thumbnail th = thumb.gameObject.AddComponent<Thumbnail>();
 		th.ThumbnailCover = Kit.Sprite("ThumbnailCover", thumb.transform, 0, 15, 160, 120);
 		th.star1 = Kit.Sprite("Star1", thumb.transform, -40, -65, 30, 30, "ge_estrella_fichas");
@@ -26,12 +24,11 @@ public static class SheetsWorkbookScene {
 		c.Thumbnail = Kit.Prefab(thumb.transform);
 
 		tk2dButton prize = Kit.Button("Prize", null, 0, 0, null, "gotoPrize", 120, 120);
-		prize.targetObject = prize.gameObject;
 		prize.gameObject.AddComponent<AudioSource>();
 		ItemPrize p = prize.gameObject.AddComponent<ItemPrize>();
 		p.PrizeCover = Kit.Sprite("PrizeCover", prize.transform, 0, 0, 110, 110);
 		p.LockSprite = Kit.Sprite("Lock", prize.transform, 40, -40, 40, 40, "ge_candado");
-		p.tintineo = SheetViewerScene.Clip("tintineo");
+		p.tintineo = Kit.Clip("tintineo");
 		p.animExplosion = c.animExplosion;
 		p.Message = message;
 		c.Prize = Kit.Prefab(prize.transform);

@@ -1,7 +1,6 @@
 // Stand-in for the Android app store's billing service (used by ShopManager): localized prices come
 // from stubs/Store/prices.txt (lines "productId<TAB>price"); every purchase answers unpaid, unless a
 // test's own call marked the product paid.
-using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -9,7 +8,7 @@ using UnityEngine;
 public static class AppStore {
 
 	private static readonly HashSet<string> paid = new HashSet<string>();
-	private static readonly Queue<KeyValuePair<string, bool>> answers = new Queue<KeyValuePair<string, bool>>();
+	private static readonly Queue<string> answers = new Queue<string>();
 
 	/// <summary>
 	/// The store's price text for a product, null for one it does not sell.
@@ -32,19 +31,13 @@ public static class AppStore {
 	/// Starts a purchase; its answer is taken later with NextAnswer.
 	/// </summary>
 	public static void Purchase(string productId) {
-		answers.Enqueue(new KeyValuePair<string, bool>(productId, paid.Contains(productId)));
+		answers.Enqueue(productId);
 	}
 
 	public static bool NextAnswer(out string productId, out bool isPaid) {
-		productId = null;
-		isPaid = false;
-		if (answers.Count == 0) {
-			return false;
-		}
-		KeyValuePair<string, bool> a = answers.Dequeue();
-		productId = a.Key;
-		isPaid = a.Value;
-		return true;
+		productId = answers.Count > 0 ? answers.Dequeue() : null;
+		isPaid = IsOwned(productId);
+		return productId != null;
 	}
 
 	public static bool IsOwned(string productId) {

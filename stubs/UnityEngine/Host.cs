@@ -11,16 +11,16 @@ namespace UnityEngine {
 		public static bool HasQuit;
 		internal static List<GameObject> objects = new List<GameObject>();
 		internal static List<Coroutine> routines = new List<Coroutine>();
-		internal static List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
+		internal static List<Object> destroyQueue = new List<Object>();
 		internal static List<KeyValuePair<string, bool>> levelQueue = new List<KeyValuePair<string, bool>>();
 		internal static int frameCount;
 		static List<GameObject> pendingWake = new List<GameObject>();
 		static bool inFrame;
 		static int building;
-		static Dictionary<string, MethodInfo[]> methods = new Dictionary<string, MethodInfo[]>();
+		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
 		public static IEnumerable<GameObject> SceneObjects {
-			get { foreach (GameObject go in objects.ToArray()) if (!go.destroyed && !go.IsTemplate) yield return go; }
+			get { foreach (GameObject go in objects.ToArray()) if (!go.IsTemplate) yield return go; }
 		}
 
 		public static void MakePrefab(GameObject go) { go.template = true; }
@@ -29,7 +29,7 @@ namespace UnityEngine {
 			inFrame = true;
 			WakePending();
 			Event.current = Input.GuiEvent();
-			foreach (Behaviour b in Live()) if (!b.started) { b.started = true; Call(b, "Start", null); }
+			foreach (Behaviour b in Live()) if (!b.started) { b.started = true; Call(b, "Start"); }
 			Send("FixedUpdate");
 			Send("Update");
 			// Again while some resume, so one waiting for a coroutine that just ended goes on in the same frame.
@@ -42,7 +42,6 @@ namespace UnityEngine {
 				}
 			}
 			routines.RemoveAll(c => c.done);
-			Send("LateUpdate");
 			Send("OnGUI");
 			EndOfFrame();
 			inFrame = false;
@@ -57,7 +56,7 @@ namespace UnityEngine {
 		}
 
 		public static void Reset() {
-			foreach (GameObject go in objects.ToArray()) Kill(go, true);
+			foreach (GameObject go in objects.ToArray()) Kill(go);
 			objects.Clear();
 			routines.Clear();
 			destroyQueue.Clear();
@@ -67,25 +66,21 @@ namespace UnityEngine {
 			Time.time = 0f;
 			HasQuit = false;
 			inFrame = false;
-			Application.loadedLevelName = null;
 			Input.Clear();
 		}
 
 		static void EndOfFrame() {
-			foreach (KeyValuePair<Object, float> d in destroyQueue.ToArray()) {
-				if (d.Value > Time.time + 1e-4f) continue;
-				destroyQueue.Remove(d);
-				if (d.Key is GameObject) Kill((GameObject)d.Key, true);
-				else if (d.Key is Component && !(d.Key is Transform)) KillComponent((Component)d.Key, true);
-				else if (d.Key != null) d.Key.destroyed = true;
+			Object[] dead = destroyQueue.ToArray();
+			destroyQueue.Clear();
+			foreach (Object o in dead) {
+				if (o is GameObject) Kill((GameObject)o);
+				else if (!(o is Transform)) KillComponent((Component)o);
 			}
 			while (levelQueue.Count > 0) {
 				KeyValuePair<string, bool> level = levelQueue[0];
 				levelQueue.RemoveAt(0);
-				if (!level.Value) {
-					foreach (GameObject go in SceneObjects) if (go.transform.parent == null && !go.IsKept) Kill(go, true);
-					Application.loadedLevelName = level.Key;
-				}
+				if (!level.Value)
+					foreach (GameObject go in SceneObjects) if (go.transform.parent == null && !go.keep) Kill(go);
 				building++;
 				try {
 					if (Application.SceneBuilder != null) Application.SceneBuilder(level.Key);
@@ -94,21 +89,21 @@ namespace UnityEngine {
 			}
 		}
 
-		static void Kill(GameObject go, bool callbacks) {
+		static void Kill(GameObject go) {
 			if (go.destroyed) return;
-			foreach (Transform child in go.transform.children.ToArray()) Kill(child.gameObject, callbacks);
-			foreach (Component c in go.components.ToArray()) KillComponent(c, callbacks);
+			foreach (Transform child in go.transform.children.ToArray()) Kill(child.gameObject);
+			foreach (Component c in go.components.ToArray()) KillComponent(c);
 			go.destroyed = true;
 			go.transform.AttachTo(null);
 			objects.Remove(go);
 		}
 
-		static void KillComponent(Component c, bool callbacks) {
+		static void KillComponent(Component c) {
 			if (c.destroyed) return;
-			if (callbacks && c is Behaviour) Disable((Behaviour)c);
-			if (callbacks && c.awoken) Call(c, "OnDestroy", null);
+			if (c is Behaviour) ((Behaviour)c).live = false;
+			if (c.awoken) Call(c, "OnDestroy");
 			c.destroyed = true;
-			if (!(c is Transform)) c.go.components.Remove(c);
+			c.go.components.Remove(c);
 			Stop(r => r.owner == c);
 		}
 
@@ -121,13 +116,13 @@ namespace UnityEngine {
 		static List<Behaviour> Live() {
 			List<Behaviour> l = new List<Behaviour>();
 			foreach (GameObject go in objects.ToArray())
-				if (!go.destroyed && go.activeInHierarchy && !go.IsTemplate)
+				if (go.activeInHierarchy && !go.IsTemplate)
 					foreach (Component c in go.components) if (c is Behaviour && c.awoken) l.Add((Behaviour)c);
 			return l;
 		}
 
 		static void Send(string message) {
-			foreach (Behaviour b in Live()) if (b.started && b.enabled && !b.destroyed && b.go.activeInHierarchy) Call(b, message, null);
+			foreach (Behaviour b in Live()) if (b.started && b.enabled && b.go.activeInHierarchy) Call(b, message);
 		}
 
 		// Awake (and OnEnable) of new components of an object that is active, now or when the host is building.
@@ -147,8 +142,7 @@ namespace UnityEngine {
 		static void WakeNow(GameObject go) {
 			if (go.destroyed || !go.activeInHierarchy || go.IsTemplate) return;
 			foreach (Component c in go.components.ToArray()) {
-				if (c.destroyed) continue;
-				if (!c.awoken) { c.awoken = true; Call(c, "Awake", null); }
+				if (!c.awoken) { c.awoken = true; Call(c, "Awake"); }
 				if (c is Behaviour && ((Behaviour)c).enabled && go.activeInHierarchy) Enable((Behaviour)c);
 			}
 			foreach (Transform child in go.transform.children.ToArray()) WakeNow(child.gameObject);
@@ -157,13 +151,12 @@ namespace UnityEngine {
 		// Unity stops the coroutines of an object that becomes inactive.
 		internal static void Deactivated(GameObject go) {
 			Stop(r => r.owner.go == go);
-			foreach (Component c in go.components.ToArray()) if (c is Behaviour) Disable((Behaviour)c);
+			foreach (Component c in go.components) if (c is Behaviour) ((Behaviour)c).live = false;
 			foreach (Transform child in go.transform.children) if (child.gameObject.activeSelf) Deactivated(child.gameObject);
 		}
 
-		// OnEnable and OnDisable come in pairs: an enabled behaviour of an active object is live.
-		internal static void Enable(Behaviour b) { if (!b.live) { b.live = true; Call(b, "OnEnable", null); } }
-		internal static void Disable(Behaviour b) { if (b.live) { b.live = false; Call(b, "OnDisable", null); } }
+		// An enabled behaviour of an active object is live; OnEnable comes each time it becomes live.
+		internal static void Enable(Behaviour b) { if (!b.live) { b.live = true; Call(b, "OnEnable"); } }
 
 		// As Unity's serializer: null public strings become "" and null public lists empty lists.
 		internal static void SerializerDefaults(Component c) {
@@ -174,23 +167,19 @@ namespace UnityEngine {
 			}
 		}
 
-		// Calls a method by name (private ones too, declared anywhere in the script's classes); an
-		// IEnumerator result runs as a coroutine. Exceptions are logged and the frame goes on, as in Unity.
-		internal static bool Call(Component c, string name, object arg) {
+		// Calls a method without parameters by name (private ones too, declared anywhere in the script's classes);
+		// an IEnumerator result runs as a coroutine. Exceptions are logged and the frame goes on, as in Unity.
+		internal static bool Call(Component c, string name) {
 			string key = c.GetType().FullName + ":" + name;
-			MethodInfo[] found;
-			if (!methods.TryGetValue(key, out found)) {
-				List<MethodInfo> l = new List<MethodInfo>();
-				for (Type t = c.GetType(); t != null && t.Namespace != "UnityEngine"; t = t.BaseType)
-					foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						if (m.Name == name && m.GetParameters().Length <= 1) l.Add(m);
-				methods[key] = found = l.ToArray();
+			MethodInfo method;
+			if (!methods.TryGetValue(key, out method)) {
+				for (Type t = c.GetType(); method == null && t.Namespace != "UnityEngine"; t = t.BaseType)
+					method = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+				methods[key] = method;
 			}
-			if (found.Length == 0) return false;
-			MethodInfo method = found[0];
-			foreach (MethodInfo m in found) if (m.GetParameters().Length == (arg == null ? 0 : 1)) { method = m; break; }
+			if (method == null) return false;
 			try {
-				object result = method.Invoke(c, method.GetParameters().Length == 0 ? null : new object[] { arg });
+				object result = method.Invoke(c, null);
 				if (result is IEnumerator && c is MonoBehaviour) StartRoutine((MonoBehaviour)c, (IEnumerator)result);
 			} catch (Exception e) {
 				LogException(e is TargetInvocationException ? e.InnerException : e);
@@ -226,7 +215,6 @@ namespace UnityEngine {
 				return;
 			}
 			object y = c.routine.Current;
-			if (y is IEnumerator) y = StartRoutine(c.owner, (IEnumerator)y);
 			if (y is WaitForSeconds) c.until = Time.time + ((WaitForSeconds)y).seconds;
 			c.wait = y;
 			c.frame = frameCount + 1;
@@ -245,13 +233,12 @@ namespace UnityEngine {
 		public static float time { get; internal set; }
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
+	public enum RuntimePlatform { Android = 11 }
 
 	public static class Application {
 		public static Action<string> SceneBuilder;
 		public static string persistentDataPath = "data";
 		public static string streamingAssetsPath = "file://StreamingAssets";
-		public static string loadedLevelName { get; internal set; }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static void LoadLevel(string name) { Host.levelQueue.Add(new KeyValuePair<string, bool>(name, false)); }
 		public static void LoadLevelAdditive(string name) { Host.levelQueue.Add(new KeyValuePair<string, bool>(name, true)); }

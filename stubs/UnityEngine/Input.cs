@@ -6,15 +6,12 @@ using System.Collections.Generic;
 namespace UnityEngine {
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-	public enum KeyCode { None = 0, Escape = 27 }
+	public enum KeyCode { Escape = 27 }
 
 	public struct Touch {
-		internal int finger;
-		internal Vector2 pos;
-		internal TouchPhase ph;
-		public int fingerId { get { return finger; } }
-		public Vector2 position { get { return pos; } }
-		public TouchPhase phase { get { return ph; } }
+		public int fingerId { get { return 0; } }
+		public Vector2 position { get; internal set; }
+		public TouchPhase phase { get; internal set; }
 	}
 
 	public static class Input {
@@ -23,22 +20,22 @@ namespace UnityEngine {
 		static Vector2 lastPosition;
 		static List<KeyCode> keys = new List<KeyCode>();
 
-		public static bool multiTouchEnabled { get { return true; } set { } }
+		public static bool multiTouchEnabled { get { return true; } }
 		public static int touchCount { get { return touching ? 1 : 0; } }
 		public static Touch GetTouch(int index) {
 			if (!touching || index != 0) throw new ArgumentException("Index out of bounds.");
 			return touch;
 		}
 		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
-		public static bool GetMouseButtonDown(int button) { return button == 0 && touching && touch.ph == TouchPhase.Began; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && touching && touch.ph == TouchPhase.Ended; }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && touching && touch.phase == TouchPhase.Began; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && touching && touch.phase == TouchPhase.Ended; }
 		public static Vector3 mousePosition { get { return lastPosition; } }
 
 		// Host hooks: a finger (id 0) for the next frame only; a key held for the next frame only.
 		public static void SetTouch(Vector2 position, TouchPhase phase) {
 			touch = new Touch();
-			touch.pos = position;
-			touch.ph = phase;
+			touch.position = position;
+			touch.phase = phase;
 			lastPosition = position;
 			touching = true;
 		}
@@ -53,8 +50,8 @@ namespace UnityEngine {
 		internal static Event GuiEvent() {
 			Event e = new Event();
 			e.mousePosition = new Vector2(lastPosition.x, Screen.height - lastPosition.y);
-			e.type = !touching ? EventType.Repaint : touch.ph == TouchPhase.Began ? EventType.MouseDown
-				: touch.ph == TouchPhase.Ended || touch.ph == TouchPhase.Canceled ? EventType.MouseUp : EventType.MouseDrag;
+			e.type = !touching ? EventType.Repaint : touch.phase == TouchPhase.Began ? EventType.MouseDown
+				: touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled ? EventType.MouseUp : EventType.MouseDrag;
 			return e;
 		}
 	}

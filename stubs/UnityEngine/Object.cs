@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine {
@@ -19,32 +20,25 @@ namespace UnityEngine {
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-		public static Object Instantiate(Object original) { return Clone(original, null, Quaternion.identity); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, position, rotation); }
-		public static void Destroy(Object obj) { Destroy(obj, 0f); }
-		public static void Destroy(Object obj, float t) { if (obj) Host.destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + t)); }
-		public static void DontDestroyOnLoad(Object target) {
-			GameObject go = target is Component ? ((Component)target).gameObject : target as GameObject;
-			if (go) go.keep = true;
-		}
+		public static Object Instantiate(Object original) { return Clone(original, null); }
+		// Quaternion.identity is the only rotation there is: the copy is not turned.
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, position); }
+		public static void Destroy(Object obj) { if (obj) Host.destroyQueue.Add(obj); }
+		public static void DontDestroyOnLoad(Object target) { ((Component)target).gameObject.keep = true; }
 
 		// Deep copy of a GameObject hierarchy; references into the copied hierarchy point at the copy.
-		static Object Clone(Object original, Vector3? position, Quaternion rotation) {
-			GameObject src = original is Component ? ((Component)original).gameObject : original as GameObject;
-			if (src == null) {
-				Object copy = (Object)original.MemberwiseClone();
-				copy.name = original.name + "(Clone)";
-				return copy;
-			}
+		static Object Clone(Object original, Vector3? position) {
+			GameObject src = original is Component ? ((Component)original).gameObject : (GameObject)original;
 			Dictionary<object, object> map = new Dictionary<object, object>();
 			GameObject root = CopyTree(src, null, map);
 			root.name = src.name + "(Clone)";
 			root.transform.localPosition = position ?? src.transform.position;
-			root.transform.rotation = position.HasValue ? rotation : src.transform.rotation;
+			if (position.HasValue) root.transform.eulerAngles = Vector3.zero;
 			foreach (KeyValuePair<object, object> p in map)
-				if (p.Key is Component && !(p.Key is Transform)) CopyFields((Component)p.Key, (Component)p.Value, map);
-			foreach (KeyValuePair<object, object> p in map)
-				if (p.Value is Component) Host.SerializerDefaults((Component)p.Value);
+				if (p.Key is Component && !(p.Key is Transform)) {
+					CopyFields((Component)p.Key, (Component)p.Value, map);
+					Host.SerializerDefaults((Component)p.Value);
+				}
 			Host.Wake(root);
 			return (Object)map[original];
 		}
@@ -56,7 +50,7 @@ namespace UnityEngine {
 			map[src.transform] = go.transform;
 			go.transform.AttachTo(parent);
 			go.transform.localPosition = src.transform.localPosition;
-			go.transform.rotation = src.transform.rotation;
+			go.transform.eulerAngles = src.transform.eulerAngles;
 			go.transform.localScale = src.transform.localScale;
 			foreach (Component c in src.components) {
 				if (c is Transform) continue;
@@ -109,10 +103,11 @@ namespace UnityEngine {
 
 		internal void Attach(Component c) { c.go = this; components.Add(c); }
 		internal bool IsTemplate { get { return template || (tr.parent != null && tr.parent.gameObject.IsTemplate); } }
-		internal bool IsKept { get { return keep || (tr.parent != null && tr.parent.gameObject.IsKept); } }
 
 		public Transform transform { get { return tr; } }
 		public GameObject gameObject { get { return this; } }
+		public Renderer renderer { get { return GetComponent<Renderer>(); } }
+		public Collider collider { get { return GetComponent<Collider>(); } }
 		public bool activeSelf { get { return activeFlag; } }
 		public bool activeInHierarchy { get { return activeFlag && (tr.parent == null || tr.parent.gameObject.activeInHierarchy); } }
 
@@ -124,16 +119,11 @@ namespace UnityEngine {
 			else if (!was && activeInHierarchy) Host.Wake(this);
 		}
 
-		public Component GetComponent(Type type) {
-			foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
+		public T GetComponent<T>() where T : Component {
+			foreach (Component c in components) if (c is T) return (T)c;
 			return null;
 		}
-		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
-		public T[] GetComponents<T>() where T : Component {
-			List<T> l = new List<T>();
-			foreach (Component c in components) if (c is T && !c.destroyed) l.Add((T)c);
-			return l.ToArray();
-		}
+		public T[] GetComponents<T>() where T : Component { return components.OfType<T>().ToArray(); }
 		public T GetComponentInChildren<T>() where T : Component {
 			T c = activeInHierarchy ? GetComponent<T>() : null;
 			foreach (Transform child in tr.children) if (c == null) c = child.gameObject.GetComponentInChildren<T>();
@@ -150,48 +140,40 @@ namespace UnityEngine {
 			return c;
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null); }
-		public void SendMessage(string methodName, object value) {
+		public void SendMessage(string methodName) {
 			if (!activeInHierarchy || IsTemplate) return;
 			bool found = false;
-			foreach (Component c in components.ToArray()) found |= Host.Call(c, methodName, value);
+			foreach (Component c in components.ToArray()) found |= Host.Call(c, methodName);
 			if (!found) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
+	}
 
+	public class Component : Object {
+		internal GameObject go;
+		internal bool awoken;
+		internal virtual void OnAdded() { }
+
+		public GameObject gameObject { get { return go; } }
+		public Transform transform { get { return go.transform; } }
+		public override string name { get { return go.name; } set { go.name = value; } }
+		public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
+		public T[] GetComponents<T>() where T : Component { return go.GetComponents<T>(); }
+		public T GetComponentInChildren<T>() where T : Component { return go.GetComponentInChildren<T>(); }
+		public void SendMessage(string methodName) { go.SendMessage(methodName); }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 	}
 
-	public class Component : Object {
-		internal GameObject go;
-		internal bool awoken, started;
-		internal virtual void OnAdded() { }
-
-		public GameObject gameObject { get { return go; } }
-		public Transform transform { get { return go.transform; } }
-		public override string name { get { return go.name; } set { go.name = value; } }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
-		public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
-		public T[] GetComponents<T>() where T : Component { return go.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() where T : Component { return go.GetComponentInChildren<T>(); }
-		public void SendMessage(string methodName) { go.SendMessage(methodName, null); }
-		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
-		public Renderer renderer { get { return go.renderer; } }
-		public Collider collider { get { return go.collider; } }
-		public AudioSource audio { get { return go.audio; } }
-		public Camera camera { get { return go.camera; } }
-	}
-
 	public class Behaviour : Component {
-		internal bool on = true, live;
+		internal bool on = true, live, started;
 		public bool enabled {
 			get { return on; }
 			set {
 				on = value;
-				if (value && awoken && go.activeInHierarchy && !go.IsTemplate) Host.Enable(this);
-				else if (!value) Host.Disable(this);
+				if (!value) live = false;
+				else if (awoken && go.activeInHierarchy && !go.IsTemplate) Host.Enable(this);
 			}
 		}
 	}
@@ -202,8 +184,7 @@ namespace UnityEngine {
 	}
 
 	public class Transform : Component, IEnumerable {
-		Vector3 pos, scale = Vector3.one;
-		Quaternion rot = Quaternion.identity;
+		Vector3 pos, angles, scale = Vector3.one;
 		Transform par;
 		internal List<Transform> children = new List<Transform>();
 
@@ -213,30 +194,28 @@ namespace UnityEngine {
 			if (p != null) p.children.Add(this);
 		}
 
-		// The world position is the parent's plus the local one (a 2D stand-in: no rotation or scale of the offset).
+		// The world position and angles are the parent's plus the local ones (a 2D stand-in: no rotation or scale of the offset).
 		public Vector3 position {
 			get { return par == null ? pos : par.position + pos; }
 			set { pos = par == null ? value : value - par.position; }
 		}
+		public Vector3 eulerAngles {
+			get { return par == null ? angles : par.eulerAngles + angles; }
+			set { angles = par == null ? value : value - par.eulerAngles; }
+		}
 		public Vector3 localPosition { get { return pos; } set { pos = value; } }
 		public Vector3 localScale { get { return scale; } set { scale = value; } }
 		public Vector3 lossyScale { get { return par == null ? scale : Vector3.Scale(par.lossyScale, scale); } }
-		public Quaternion rotation {
-			get { return par == null ? rot : par.rotation * rot; }
-			set { rot = par == null ? value : Quaternion.Inverse(par.rotation) * value; }
-		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 
-		// Setting the parent keeps the world position, rotation and scale, as in Unity.
+		// Setting the parent keeps the world position, angles and scale, as in Unity.
 		public Transform parent {
 			get { return par; }
 			set {
-				Vector3 p = position, s = lossyScale;
-				Quaternion r = rotation;
+				Vector3 p = position, a = eulerAngles, s = lossyScale;
 				bool was = go.activeInHierarchy;
 				AttachTo(value);
 				position = p;
-				rotation = r;
+				eulerAngles = a;
 				Vector3 ps = value == null ? Vector3.one : value.lossyScale;
 				scale = new Vector3(ps.x == 0 ? s.x : s.x / ps.x, ps.y == 0 ? s.y : s.y / ps.y, ps.z == 0 ? s.z : s.z / ps.z);
 				if (was && !go.activeInHierarchy) Host.Deactivated(go);
@@ -245,17 +224,10 @@ namespace UnityEngine {
 		}
 
 		public int childCount { get { return children.Count; } }
-		public Transform Find(string name) {
-			Transform t = this;
-			foreach (string part in name.Split('/')) {
-				Transform next = null;
-				foreach (Transform c in t.children) if (c.name == part) { next = c; break; }
-				if (next == null) return null;
-				t = next;
-			}
-			return t;
+		public Transform FindChild(string name) {
+			foreach (Transform c in children) if (c.name == name) return c;
+			return null;
 		}
-		public Transform FindChild(string name) { return Find(name); }
 
 		// Index based like Unity's, so detaching children while iterating does not throw.
 		public IEnumerator GetEnumerator() {
@@ -263,14 +235,12 @@ namespace UnityEngine {
 		}
 	}
 
-	public class YieldInstruction { }
-
-	public sealed class WaitForSeconds : YieldInstruction {
+	public sealed class WaitForSeconds {
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class Coroutine : YieldInstruction {
+	public sealed class Coroutine {
 		internal IEnumerator routine;
 		internal MonoBehaviour owner;
 		internal bool done;

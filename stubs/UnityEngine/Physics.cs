@@ -10,16 +10,11 @@ namespace UnityEngine {
 
 	public struct RaycastHit {
 		public Collider collider;
-		public Vector3 point;
 		public float distance;
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}
 
-	public class Collider : Component {
-		public virtual bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) {
-			hitInfo = new RaycastHit();
-			return false;
-		}
+	public abstract class Collider : Component {
+		public abstract bool Raycast(Ray ray, out RaycastHit hitInfo, float distance);
 	}
 
 	public class BoxCollider : Collider {
@@ -40,36 +35,30 @@ namespace UnityEngine {
 		// The box lies in the plane z = position.z; its x,y extent is size times the lossy scale.
 		public override bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) {
 			hitInfo = new RaycastHit();
-			if (!gameObject.activeInHierarchy || ray.direction.z == 0) return false;
+			if (!gameObject.activeInHierarchy) return false;
 			Vector3 c = transform.position + center, s = Vector3.Scale(size, transform.lossyScale);
 			float t = (transform.position.z - ray.origin.z) / ray.direction.z;
 			Vector3 p = ray.GetPoint(t);
 			if (t < 0 || t > distance || Math.Abs(p.x - c.x) > Math.Abs(s.x) / 2 || Math.Abs(p.y - c.y) > Math.Abs(s.y) / 2) return false;
 			hitInfo.collider = this;
-			hitInfo.point = p;
 			hitInfo.distance = t;
 			return true;
 		}
 	}
 
 	public static class Physics {
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) {
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo) {
 			hitInfo = new RaycastHit();
-			bool any = false;
 			foreach (GameObject go in Host.SceneObjects)
 				foreach (Collider c in go.GetComponents<Collider>()) {
 					RaycastHit h;
-					if (c.Raycast(ray, out h, distance) && (!any || h.distance < hitInfo.distance)) { hitInfo = h; any = true; }
+					if (c.Raycast(ray, out h, Mathf.Infinity) && (hitInfo.collider == null || h.distance < hitInfo.distance)) hitInfo = h;
 				}
-			return any;
+			return hitInfo.collider != null;
 		}
 	}
 
 	public class Camera : Behaviour {
-		public bool orthographic = true;
-		public float orthographicSize = Screen.height / 2f;
-
 		// The first camera of the scene, else a default one made on demand.
 		public static Camera main {
 			get {

@@ -6,11 +6,11 @@ using System.IO;
 using System.IO.Compression;
 
 namespace UnityEngine {
-	public enum FilterMode { Point, Bilinear, Trilinear }
+	public enum FilterMode { Point, Bilinear }
 
 	public enum RenderTextureFormat { ARGB32 = 0 }
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight }
 
 	public class Texture : Object {
 		protected int w, h;
@@ -31,7 +31,7 @@ namespace UnityEngine {
 		public void SetPixels32(Color32[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
 		// Coordinates outside the texture wrap around (Unity's default repeat mode).
 		int Index(int x, int y) { return (((y % h) + h) % h) * w + ((x % w) + w) % w; }
-		public void SetPixel(int x, int y, Color color) { if (w > 0 && h > 0) pixels[Index(x, y)] = color; }
+		public void SetPixel(int x, int y, Color color) { pixels[Index(x, y)] = color; }
 		public void Apply() { }
 		// Nothing is drawn into render textures here, so there is nothing to read back.
 		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
@@ -82,12 +82,7 @@ namespace UnityEngine {
 
 	public class RenderTexture : Texture {
 		public static RenderTexture active;
-		public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format) {
-			RenderTexture t = new RenderTexture();
-			t.w = width;
-			t.h = height;
-			return t;
-		}
+		public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format) { return new RenderTexture(); }
 		public void Release() { }
 	}
 
@@ -97,27 +92,19 @@ namespace UnityEngine {
 	}
 
 	public class Shader : Object {
-		static Dictionary<string, Shader> shaders = new Dictionary<string, Shader>();
-		public static Shader Find(string name) {
-			Shader s;
-			if (!shaders.TryGetValue(name, out s)) { s = new Shader(); s.name = name; shaders[name] = s; }
-			return s;
-		}
+		public static Shader Find(string name) { return new Shader(); }
 	}
 
 	public class Material : Object {
-		public Shader shader;
 		public Texture mainTexture;
 		Dictionary<string, float> floats = new Dictionary<string, float>();
-		public Material(Shader shader) { this.shader = shader; }
+		public Material(Shader shader) { }
 		public void SetFloat(string propertyName, float value) { floats[propertyName] = value; }
 		public float GetFloat(string propertyName) { float v; floats.TryGetValue(propertyName, out v); return v; }
 	}
 
 	public class Renderer : Component {
 		Material mat;
-		bool on = true;
-		public bool enabled { get { return on; } set { on = value; } }
 		// As in Unity, reading material gives the renderer its own one if it has none.
 		public Material material { get { return mat ?? (mat = new Material(Shader.Find("Diffuse"))); } set { mat = value; } }
 	}

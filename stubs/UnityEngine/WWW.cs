@@ -13,11 +13,11 @@ namespace UnityEngine {
 
 		public WWW(string url) {
 			frame = Host.frameCount;
+			bool local = url.StartsWith("file://", StringComparison.Ordinal);
 			int scheme = url.IndexOf("://", StringComparison.Ordinal);
-			if (url.StartsWith("file://", StringComparison.Ordinal)) file = url.Substring(7);
-			else if (scheme > 0) file = Path.Combine(ServerRoot, url.Substring(scheme + 3));
+			file = local ? url.Substring(7) : scheme > 0 ? Path.Combine(ServerRoot, url.Substring(scheme + 3)) : null;
 			if (file != null && File.Exists(file)) data = File.ReadAllBytes(file);
-			else err = file == null ? "Invalid URL: " + url : url.StartsWith("file://", StringComparison.Ordinal) ? "Couldn't open file " + file : "404 Not Found";
+			else err = file == null ? "Invalid URL: " + url : local ? "Couldn't open file " + file : "404 Not Found";
 		}
 
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
@@ -53,7 +53,7 @@ namespace UnityEngine {
 
 	public class AssetBundle : Object { }
 
-	public enum AudioType { UNKNOWN = 0, MPEG = 13, OGGVORBIS = 14, WAV = 20 }
+	public enum AudioType { MPEG = 13 }
 
 	public class AudioClip : Object {
 		internal bool ready = true;

@@ -19,21 +19,15 @@ public class tk2dSpriteAnimator : MonoBehaviour {
 	tk2dSpriteAnimationClip clip;
 	float endTime;
 
-	public bool Playing { get { return clip != null; } }
-
 	void OnEnable() {
 		if (playAutomatically)
 			Play();
 	}
 
 	public void Play() {
-		Play(DefaultClip);
-	}
-
-	public void Play(tk2dSpriteAnimationClip c) {
-		clip = c;
-		if (c != null)
-			endTime = Time.time + (c.fps > 0 ? c.frames.Length / c.fps : 0);
+		clip = DefaultClip;
+		if (clip != null)
+			endTime = Time.time + clip.frames.Length / clip.fps;
 	}
 
 	void Update() {
@@ -48,5 +42,4 @@ public class tk2dSpriteAnimator : MonoBehaviour {
 
 public class tk2dSpineSkeleton : MonoBehaviour {
 	public string animationName = "";
-	public bool loop = true;
 }

@@ -66,17 +66,15 @@ public class tk2dBaseSprite : MonoBehaviour, IBoundsSource {
 	public Vector3 scale = new Vector3(1, 1, 1);
 	public Color color = Color.white;
 	string current = "";
-	int id = -1;
 	Texture2D tex;
 
 	public string spriteName { get { return current; } }
 	public Texture2D texture { get { return tex; } }
 	public tk2dSpriteDefinition CurrentSprite { get { return new tk2dSpriteDefinition(current, PlaceholderSize); } }
 
+	// An unknown id (-1) leaves the sprite as it is.
 	public int spriteId {
-		get { return id; }
 		set {
-			// An unknown id (-1) leaves the sprite as it is.
 			if (value >= 0 && value < tk2dSpriteCollectionData.Atlas.spriteDefinitions.Count)
 				SetSprite(tk2dSpriteCollectionData.Atlas.spriteDefinitions[value].name);
 		}
@@ -88,14 +86,12 @@ public class tk2dBaseSprite : MonoBehaviour, IBoundsSource {
 
 	// Missing art: a blank placeholder of the current size.
 	public void SetSprite(string name) {
-		id = GetSpriteIdByName(name);
 		current = name;
 		tex = null;
 	}
 
 	public void SetSprite(tk2dSpriteCollectionData data, int spriteId) {
 		tk2dSpriteDefinition def = data.spriteDefinitions[spriteId];
-		id = spriteId;
 		current = def.name;
 		tex = data.texture;
 		Vector3 size = def.untrimmedBoundsData[1];

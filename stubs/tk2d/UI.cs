@@ -21,7 +21,6 @@ public class tk2dTextMesh : MonoBehaviour {
 	}
 
 	public void ForceBuild() {
-		Commit();
 	}
 }
 
@@ -64,15 +63,9 @@ public class tk2dCamera : MonoBehaviour {
 	public float nativeResolutionWidth = 1024;
 	public float nativeResolutionHeight = 768;
 
-	// The scene's tk2d camera, else one put on the main camera.
+	// The scene's tk2d camera.
 	public static tk2dCamera Instance {
-		get {
-			if (!inst) {
-				GameObject cam = Camera.main.gameObject;
-				inst = cam.GetComponent<tk2dCamera>() ? cam.GetComponent<tk2dCamera>() : cam.AddComponent<tk2dCamera>();
-			}
-			return inst;
-		}
+		get { return inst; }
 	}
 
 	void Awake() {

@@ -143,14 +143,7 @@ public class MenuJobsTests : GameTest {
 		circularProgress circle = go.AddComponent<circularProgress>();
 		go.AddComponent<FreeMemory>();
 		go.AddComponent<SheetLoader>().sheetCode = "/C00001/C00001001";
-		StringWriter log = new StringWriter();
-		TextWriter console = Console.Out;
-		Console.SetOut(log);
-		try {
-			Player.Wait(0.1f);
-		} finally {
-			Console.SetOut(console);
-		}
+		Player.Wait(0.1f);
 		Assert.Contains("Loading asset from  file://" + data + "/C00001/C00001001.assetbundle", log.ToString());
 		Assert.Equal(0f, go.renderer.material.GetFloat("_ClippingAngle"));
 		circle.currentValue = 0.5f;

@@ -1,24 +1,11 @@
-using System;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 9, 10 and 12: the shop, codes (Credits_scene) and paint, played as a player would.
+// Jobs 9-12: the shop, codes (Credits_scene) with the updates they check, and paint, played as a player would.
 public class ShopJobsTests : GameTest {
-	readonly TextWriter console = Console.Out;
-	readonly StringWriter log = new StringWriter();
-
-	public ShopJobsTests() {
-		Console.SetOut(log);
-	}
-
-	public override void Dispose() {
-		Console.SetOut(console);
-		base.Dispose();
-	}
-
 	static string[] Titles() {
 		return All<ShopItem>().Select(i => i.PackName.text).ToArray();
 	}
@@ -68,7 +55,7 @@ public class ShopJobsTests : GameTest {
 	}
 
 	[Fact]
-	public void ATypedCodeInstallsItsCountrysWorkbooksAndGoesBackToTheMenu() {
+	public void ATypedCodeInstallsItsCountrysWorkbooksWhoseNewerServerVersionIsDownloadedAgain() {
 		Player.Start("Credits_scene");
 		Player.Type("CodeInput", "SAM");
 		Player.Tap("BtnSend");
@@ -79,6 +66,11 @@ public class ShopJobsTests : GameTest {
 		Assert.Contains(DBManager.getPurchasedWorkBooks(), w => w.WorkbokId == "C00026");
 		Assert.NotNull(Player.Find("BtnCuadernos"));
 		Assert.Null(Player.Find("BtnSend"));
+		// The streaming assets' C00026 is version 1, the server's 2.
+		Player.Wait(0.5f);
+		Assert.Equal(2, Utilities.getWorkBookVersion(Utilities.getWorkbokPlistPath("C00026")));
+		Assert.Equal(2, DBManager.getInstalledWorkbookVersions().Single(v => v.Identifier == "C00026").Version);
+		Assert.Empty(DownloadsManager.Instance.ActiveDownloads);
 	}
 
 	[Fact]

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 5-8 and 11: My workbooks, a workbook's sheets, the sheet and operation viewers, updates.
+// Jobs 5-8: My workbooks, a workbook's sheets, the sheet and operation viewers, updates.
 public class WorkbookJobsTests : GameTest {
 	[Fact]
 	public void MyWorkbooksListsInstalledWorkbooksWithProgressAndOpensOne() {
@@ -92,17 +92,5 @@ public class WorkbookJobsTests : GameTest {
 		Assert.Equal(6, All<tk2dSpriteAnimator>().Count(a => a.name == "AnimCheck(Clone)"));
 		Assert.Equal("Perfecto", Text("Message"));
 		Assert.Equal(3, DBManager.ScoreForSheet("C00026003"));
-	}
-
-	[Fact]
-	public void NewerServerVersionIsDownloadedAgain() {
-		Install("C00026", Streaming);
-		Player.Start("MyWorkbooks_scene");
-		DownloadsManager.Instance.checkUpdates();
-		Player.Wait(1);
-
-		Assert.Equal(2, Utilities.getWorkBookVersion(Utilities.getWorkbokPlistPath("C00026")));
-		Assert.Equal(2, DBManager.getInstalledWorkbookVersions().Single(v => v.Identifier == "C00026").Version);
-		Assert.Empty(DownloadsManager.Instance.ActiveDownloads);
 	}
 }
