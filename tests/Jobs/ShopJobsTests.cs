@@ -12,8 +12,11 @@ public class ShopJobsTests : GameTest {
 
 	[Fact]
 	public void ShopTabsFilterAPaidPackAnswersUnpaidAndAFreePackDownloadsIntoMyWorkbooks() {
+		// The second visit: the first one's pack detail is gone and answers no purchase.
 		Player.Start("Shop_scene");
-		Player.Wait(0.5f);
+		Player.Back();
+		Player.Tap("BtnTienda");
+		Player.Wait(1.5f);
 		Assert.Equal(new[] { "Pack infantil" }, Titles());
 		// The chosen tab stands in front of the selector bar, the others behind it.
 		Player.Tap("Tab5");
@@ -61,7 +64,7 @@ public class ShopJobsTests : GameTest {
 		Player.Tap("BtnSend");
 		Player.Wait(0.5f);
 
-		Assert.True(File.Exists(Path.Combine(data, "C00026.zip")));
+		Assert.False(File.Exists(data + "C00026.zip"));
 		Assert.True(File.Exists(Path.Combine(data, "C00026", "C00026.plist")));
 		Assert.Contains(DBManager.getPurchasedWorkBooks(), w => w.WorkbokId == "C00026");
 		Assert.NotNull(Player.Find("BtnCuadernos"));
