@@ -59,12 +59,14 @@ public class PaintToolController : MonoBehaviour {
 			hasPrevious = false;
 			return;
 		}
+		// Solo se pinta si el primer objeto bajo el toque es el lienzo.
+		Ray ray = viewCamera.ScreenPointToRay(touch.position);
+		RaycastHit hit;
+		if (!painting || !Physics.Raycast(ray, out hit) || hit.collider.transform != Lienzo) return;
 		// Punto del toque en unidades locales del lienzo, desde su esquina inferior izquierda.
-		Vector3 p = viewCamera.ScreenPointToRay(touch.position).GetPoint(0) - Lienzo.position;
-		Vector2 point = new Vector2(p.x + Lienzo.localScale.x / 2, p.y + Lienzo.localScale.y / 2);
-		if (!painting || point.x < 0 || point.y < 0 || point.x >= Lienzo.localScale.x || point.y >= Lienzo.localScale.y) return;
+		Vector3 p = ray.GetPoint(0) - Lienzo.position;
 		if (!hasPrevious) FillBrush();
-		Draw(point);
+		Draw(new Vector2(p.x + Lienzo.localScale.x / 2, p.y + Lienzo.localScale.y / 2));
 	}
 
 	void FillBrush() {

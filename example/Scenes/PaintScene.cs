@@ -17,6 +17,7 @@ public static class PaintScene {
 		PaintToolController painter = Kit.Obj("Painter").AddComponent<PaintToolController>();
 		GameObject canvas = Kit.Obj("Lienzo", null, 420, 384, -1);
 		canvas.transform.localScale = new Vector3(800, 600, 1);
+		canvas.AddComponent<BoxCollider>();
 		canvas.AddComponent<MeshRenderer>().material.mainTexture = new Texture2D(400, 300);
 		painter.Lienzo = canvas.transform;
 		painter.Brush = Kit.Prefab(Kit.Sprite("Brush", null, 0, 0, 8, 8).transform);

@@ -87,8 +87,10 @@ public static class SheetViewerScene {
 		Kit.Hidden(v.MathBar);
 
 		PaintToolController painter = Kit.Obj("Painter").AddComponent<PaintToolController>();
-		GameObject canvas = Kit.Obj("Lienzo", null, 512, 330, 3);
+		// The canvas is a clear layer over the sheet items (z 1), under the MathBar.
+		GameObject canvas = Kit.Obj("Lienzo", null, 512, 330, 0.5f);
 		canvas.transform.localScale = new Vector3(800, 500, 1);
+		canvas.AddComponent<BoxCollider>();
 		canvas.AddComponent<MeshRenderer>().material.mainTexture = new Texture2D(200, 125);
 		painter.Lienzo = canvas.transform;
 		v.Painter = painter.transform;

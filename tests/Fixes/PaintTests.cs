@@ -15,9 +15,12 @@ public class PaintTests : GameTest {
 		ZipFile.ExtractToDirectory(Path.Combine(Settings.RepoRoot, "example/StreamingAssets/Fondos.zip"), data);
 		Player.Start("Paint_scene");
 		Player.Wait(0.2f);
+		Vector3 item = Player.Find("BackgroundItem(Clone)").transform.position;
 		Player.Tap("BackgroundItem(Clone)");
 		Player.Wait(0.2f);
 		Texture2D canvas = Player.Find("Lienzo").renderer.material.mainTexture as Texture2D;
+		// The picker over the canvas takes its tap.
+		Assert.Equal(0, Texel(canvas, item.x, item.y).a);
 
 		Player.Tap("BrushRed");
 		Stroke(100, 200, 300, 200);
