@@ -86,7 +86,8 @@ public static class SheetViewerScene {
 		}
 		Kit.Hidden(v.MathBar);
 
-		PaintToolController painter = Kit.Obj("Painter").AddComponent<PaintToolController>();
+		// The painter starts off and the pencil is the starting tool: the sheet turns them on.
+		PaintToolController painter = Kit.Hidden(Kit.Obj("Painter").AddComponent<PaintToolController>());
 		// The canvas is a clear layer over the sheet items (z 1), under the MathBar.
 		GameObject canvas = Kit.Obj("Lienzo", null, 512, 330, 0.5f);
 		canvas.transform.localScale = new Vector3(800, 500, 1);
@@ -104,7 +105,7 @@ public static class SheetViewerScene {
 		Kit.Button("BtnLapiz", tools.transform, 40, 440, go, "SelectPencil", 56, 56);
 		Kit.Button("BtnGoma", tools.transform, 40, 370, go, "SelectEraser", 56, 56);
 		v.Pencil = Kit.Sprite("Pencil", tools.transform, 80, 440, 20, 20).transform;
-		v.Eraser = Kit.Sprite("Eraser", tools.transform, 80, 370, 20, 20).transform;
+		v.Eraser = Kit.Hidden(Kit.Sprite("Eraser", tools.transform, 80, 370, 20, 20)).transform;
 		v.go_ActiveTool = Kit.Sprite("ActiveTool", tools.transform, 40, 300, 56, 56).gameObject;
 		return v;
 	}

@@ -44,6 +44,8 @@ public class ViewerFixesTests : GameTest {
 		Assert.Equal(100f, viewer.DrawQuantity, 0);
 		Assert.Equal(255, Texel(canvas, 430, 300).r);
 		Assert.Equal(0, Texel(canvas, 430, 300).g);
+		Assert.Equal(255, Texel(canvas, 600, 420).r);
+		Assert.Equal(255, Texel(canvas, 600, 420).a);
 		Assert.Equal(0, Texel(canvas, 530, 350).a);
 
 		// Two colours and over 4000 units drawn give two stars.

@@ -56,12 +56,16 @@ public class WorkbookJobsTests : GameTest {
 		Open("C00026001");
 		Player.Start("SheetViewer_scene");
 		Player.Wait(1);
+		Texture2D canvas = Player.Find("Lienzo").renderer.material.mainTexture as Texture2D;
 
 		Player.Drag("SlideItem(Clone)", 850, 350);
 		Player.Wait(1);
 		Assert.Null(Player.Find("SuccessPanel"));
 		Player.Drag("SlideItem(Clone)", 600, 350);
 		Player.Wait(2.5f);
+
+		// The painter stays off on a sheet without paint tools: a drag leaves the canvas clear.
+		Assert.DoesNotContain(canvas.GetPixels32(), c => c.a != 0);
 
 		Assert.Equal("Genial", Text("Message"));
 		Assert.NotNull(Player.Find("Star2Anim"));
