@@ -36,8 +36,10 @@ public static class Player {
 		Host.Frame();
 	}
 
+	// Pressed for a frame, released in the next.
 	public static void Back() {
 		Input.SetKey(KeyCode.Escape);
+		Host.Frame();
 		Host.Frame();
 	}
 

@@ -147,7 +147,7 @@ public class AvatarController : MonoBehaviour
             }
         }
 		// The Android back key returns to the main menu.
-		if (Application.platform == RuntimePlatform.Android && Input.GetKey (KeyCode.Escape)){gotoBack();return;}
+		if (Application.platform == RuntimePlatform.Android && Event.current.type == EventType.KeyUp && Event.current.keyCode == KeyCode.Escape){gotoBack();return;}
 
 	}
 

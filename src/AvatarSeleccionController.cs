@@ -92,7 +92,7 @@ public class AvatarSeleccionController : MonoBehaviour
 	}
 
 	void OnGUI(){
-		if (Application.platform == RuntimePlatform.Android && Input.GetKey(KeyCode.Escape)) {
+		if (Application.platform == RuntimePlatform.Android && Event.current.type == EventType.KeyUp && Event.current.keyCode == KeyCode.Escape) {
 			gotoBack();
 			return;
 		}

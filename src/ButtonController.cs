@@ -13,7 +13,7 @@ public class ButtonController : MonoBehaviour
 	private void OnGUI ()
 	{
 		// Escape is how Unity reports the Android back button.
-		if (Application.platform == RuntimePlatform.Android && Input.GetKey (KeyCode.Escape)) {
+		if (Application.platform == RuntimePlatform.Android && Event.current.type == EventType.KeyUp && Event.current.keyCode == KeyCode.Escape) {
 			gotoBack ();
 			return ;
 		}

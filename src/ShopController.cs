@@ -728,7 +728,7 @@ public class ShopController : MonoBehaviour
     void OnGUI()
     {       
         // The Android back key returns to the main menu.
-        if(Application.platform == RuntimePlatform.Android && Input.GetKey(KeyCode.Escape)){
+        if(Application.platform == RuntimePlatform.Android && Event.current.type == EventType.KeyUp && Event.current.keyCode == KeyCode.Escape){
             gotoMainMenu();
             return;
         }

@@ -203,7 +203,7 @@ public class ThumbnailController : MonoBehaviour {
 
 	void OnGUI() {
 		if((Application.platform == RuntimePlatform.Android) && 
-			 (Input.GetKey(KeyCode.Escape)) )
+			 (Event.current.type == EventType.KeyUp && Event.current.keyCode == KeyCode.Escape) )
 		{
 			gotoBack();
 			return;

@@ -172,7 +172,7 @@ public class ViewerController : MonoBehaviour {
 	void OnGUI()
 	{
 		// Android reports its back button as KeyCode.Escape.
-		if (Application.platform == RuntimePlatform.Android && Input.GetKey(KeyCode.Escape)) {
+		if (Application.platform == RuntimePlatform.Android && Event.current.type == EventType.KeyUp && Event.current.keyCode == KeyCode.Escape) {
 			gotoBack();
 			return;
 		}

@@ -35,7 +35,7 @@ public class myWorkbooksController : MonoBehaviour {
 
 		if (Application.platform == RuntimePlatform.Android)
 		{
-			if (Input.GetKey(KeyCode.Escape))
+			if (Event.current.type == EventType.KeyUp && Event.current.keyCode == KeyCode.Escape)
 			{
 				gotoBack();
 				return;

@@ -28,7 +28,8 @@ namespace UnityEngine {
 		public static void Frame() {
 			inFrame = true;
 			WakePending();
-			Event.current = Input.GuiEvent();
+			List<Event> guiEvents = Input.GuiEvents();
+			Event.current = guiEvents[0];
 			foreach (Behaviour b in Live()) if (!b.started) { b.started = true; Call(b, "Start"); }
 			Send("FixedUpdate");
 			Send("Update");
@@ -42,10 +43,15 @@ namespace UnityEngine {
 				}
 			}
 			routines.RemoveAll(c => c.done);
-			Send("OnGUI");
+			foreach (Event e in guiEvents) {
+				Event.current = new Event { type = EventType.Layout, mousePosition = e.mousePosition };
+				Send("OnGUI");
+				Event.current = e;
+				Send("OnGUI");
+			}
 			EndOfFrame();
 			inFrame = false;
-			Input.Clear();
+			Input.Clear(true);
 			frameCount++;
 			Time.time = (float)(frameCount * (double)FrameTime);
 		}
@@ -66,7 +72,7 @@ namespace UnityEngine {
 			Time.time = 0f;
 			HasQuit = false;
 			inFrame = false;
-			Input.Clear();
+			Input.Clear(false);
 		}
 
 		static void EndOfFrame() {

@@ -48,9 +48,9 @@ public class ViewerFixesTests : GameTest {
 		Assert.Equal(255, Texel(canvas, 600, 420).a);
 		Assert.Equal(0, Texel(canvas, 530, 350).a);
 
-		// Two colours and over 4000 units drawn give two stars.
+		// Two colours and over 4000 units drawn give two stars; one back press ends the drawing and stays.
 		Stroke(512, 350, 150, 350, 850, 350, 150, 350, 850, 350, 150, 350, 850, 350, 150, 350);
-		Player.Tap("BtnTerminar");
+		Player.Back();
 		Player.Wait(1);
 		Assert.Equal(2, viewer.ColorsNumber);
 		Assert.NotNull(Player.Find("Star2Anim"));
