@@ -232,9 +232,9 @@ public class AvatarController : MonoBehaviour
             totalMaxStars += Utilities.numMaxStarsWorkbook(wb.WorkbokId);
         }
         
-        // Example: 12 stars out of 40 possible gives 0.3. With no purchased workbooks the divisor
-        // is 0, and float division gives NaN or infinity instead of throwing.
-        progress = totalStars / totalMaxStars;
+        // Example: 12 stars out of 40 possible gives 0.3. With no purchased workbooks there are no
+        // stars to earn, so progress is 0.
+        progress = totalMaxStars > 0 ? totalStars / totalMaxStars : 0;
     }
 	
     //Obtener componentes del scroll
@@ -615,13 +615,14 @@ public class AvatarController : MonoBehaviour
         tk2dSprite ComponentSprite = objComponent.GetComponent<tk2dSprite>();
 
         // An empty stored piece leaves ComponentPath equal to RutaLocal, so the compare gives 0
-        // and the layer is hidden. The file is still requested.
+        // and the layer is hidden.
         if(ComponentPath.CompareTo(RutaLocal)==1)
         {
             objComponent.gameObject.SetActive(true);
         }else
         {
             objComponent.gameObject.SetActive(false);
+            yield break;
         }
 
 
@@ -647,6 +648,8 @@ public class AvatarController : MonoBehaviour
 		    if(newBodyTexture == null)
 		    {
 				Debug.Log("imagen vacia");		
+				ComponentFile.Dispose();
+				yield break;
 		    }
             tk2dSpriteCollectionSize sz2 = tk2dSpriteCollectionSize.ForTk2dCamera();
             // Point filtering samples without interpolation. The pivot is the texture centre, so
@@ -689,7 +692,7 @@ public class AvatarController : MonoBehaviour
         foreach (DirectoryInfo d in info) 
         { 
             Debug.Log("Directorio actual: " + d.Name); 
-            string rutaComponentes = RutaLocal + "/" + d.Name;
+            string rutaComponentes = pRutaLocal + "/" + d.Name;
 	        DirectoryInfo carpeta = new DirectoryInfo(rutaComponentes);
             FileInfo[] infoF = carpeta.GetFiles(); 
             

@@ -129,6 +129,7 @@ public class AvatarSeleccionController : MonoBehaviour
 			objComponent.gameObject.SetActive(true);
 		}else{
 			objComponent.gameObject.SetActive(false);
+			yield break;
 		}
 		ComponentPath = "file://" + ComponentPath;
 		if(tk2dSystem.CurrentPlatform.Equals("2x")){
@@ -146,6 +147,8 @@ public class AvatarSeleccionController : MonoBehaviour
 			Texture2D newBodyTexture = ComponentFile.texture;
 			if(newBodyTexture == null){
 				Debug.Log("imagen vacia");
+				ComponentFile.Dispose();
+				yield break;
 			}
 			tk2dSpriteCollectionSize sz2 = tk2dSpriteCollectionSize.ForTk2dCamera();
 			newBodyTexture.filterMode = FilterMode.Point;

@@ -43,7 +43,7 @@ public class AvatarTouchControl : MonoBehaviour
         AC = Controller.GetComponent<AvatarController>();
 	}
 	
-	void FixedUpdate () 
+	void Update () 
     {
         //Android
         if(Input.multiTouchEnabled)

@@ -41,14 +41,16 @@ public class Background_MenuItem : MonoBehaviour {
 		
 		if(sprite.GetBounds().size.y > sprite.GetBounds().size.x){
 			//La alinedación vertical es la más restrictiva
-			if(sprite.GetBounds().size.y > ContainerSize.y){
+			if(sprite.GetBounds().size.y > ContainerSize.y -paddingInternoCelda){
 				// e.g. height 240 in a 130 cell gives 240/120 = 2, inverted below to 0.5.
 				factorEscalado = (sprite.GetBounds().size.y) / (ContainerSize.y -paddingInternoCelda);
 			}
 		}
 		else{
 			//la alineación horizontal es la que predomina
-			factorEscalado = (sprite.GetBounds().size.x) / (ContainerSize.x -paddingInternoCelda);
+			if(sprite.GetBounds().size.x > ContainerSize.x -paddingInternoCelda){
+				factorEscalado = (sprite.GetBounds().size.x) / (ContainerSize.x -paddingInternoCelda);
+			}
 		}
 		
 		factorEscalado = 1 / factorEscalado;
@@ -122,6 +124,11 @@ public class Background_MenuItem : MonoBehaviour {
 		string realPath = Path.Replace("_menu",string.Empty);
 		WWW componentFile = new WWW(realPath);
 		yield return componentFile;
+		if (componentFile.error != null) {
+			Debug.Log("URL ERROR*********"+componentFile.error);
+			componentFile.Dispose();
+			yield break;
+		}
 
 		Texture2D newComponentTexture = componentFile.texture;
 		newComponentTexture.filterMode = FilterMode.Point;
@@ -143,6 +150,8 @@ public class Background_MenuItem : MonoBehaviour {
 		StartCoroutine(CPMenu.hideMenu());
 		StartCoroutine(CPMenu.hideBg());
 		Debug.Log("Creando nuevo background: "+Path);
+		componentFile.Dispose();
+		componentFile = null;
 	
 	}
 }

@@ -92,7 +92,7 @@ public class mainMenuController : MonoBehaviour {
 		}else{
 			//si no tiene valor desaparece de pantalla.
 			objComponent.gameObject.SetActive(false);
-			yield return false;
+			yield break;
 		}
 		
 		//Si es IPADHD Entra por aqui.
@@ -122,6 +122,8 @@ public class mainMenuController : MonoBehaviour {
 			if ( newBodyTexture == null)
 			{
 				Debug.Log("imagen vacia");
+				ComponentFile.Dispose();
+				yield break;
 			}
 
 			tk2dSpriteCollectionSize sz2 = tk2dSpriteCollectionSize.ForTk2dCamera();

@@ -70,6 +70,8 @@ public class MenuJobsTests : GameTest {
 		ToMainMenu();
 		Player.Tap("BtnPerfil");
 		Player.Wait(1.1f);
+		// No workbook yet: no stars to earn, the bar shows none.
+		Assert.Equal(0f, Player.Find("ProgressBar").GetComponent<tk2dUIProgressBar>().Value);
 
 		Player.Type("BoxName", "Ana");
 		Player.Tap("BtnMas");
@@ -93,6 +95,8 @@ public class MenuJobsTests : GameTest {
 		Player.Wait(0.5f);
 		Assert.Null(Player.Find("AvatarComponent(Clone)"));
 		Assert.NotNull(Player.Find("DatosPerfil"));
+		// The touch test gives a collider only to a part that lacks one.
+		Assert.Single(Player.Find("PanelComponentes").GetComponents<BoxCollider>());
 	}
 
 	[Fact]
