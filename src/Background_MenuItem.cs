@@ -102,7 +102,6 @@ public class Background_MenuItem : MonoBehaviour {
 		}
 		
 		componentFile.Dispose();
-		componentFile = null;
 		Resources.UnloadUnusedAssets ();
 	}
 	//copiar a backgroundImage
@@ -151,7 +150,6 @@ public class Background_MenuItem : MonoBehaviour {
 		StartCoroutine(CPMenu.hideBg());
 		Debug.Log("Creando nuevo background: "+Path);
 		componentFile.Dispose();
-		componentFile = null;
 	
 	}
 }
