@@ -18,6 +18,7 @@ public class Download :MonoBehaviour{
 	
 	int numFiles = 1;
 	int currentIndexFileDownloading = -1;
+	bool failed;
 	
 	
 	void Update () {
@@ -49,6 +50,7 @@ public class Download :MonoBehaviour{
 		for (int i = 0; i < numFiles; i++) 
 		{
 			currentIndexFileDownloading ++;
+			downloading = true;
 			
 			string urlDescarga = GameState.Instance.SERVER_URL + "/" + codsCuadernos[i] + ".zip";
 			Debug.Log("DESCARGANDO FICHERO :" +  urlDescarga);
@@ -62,6 +64,7 @@ public class Download :MonoBehaviour{
 		            {
 		                Debug.Log("*********ERROR AL DESCARGAR ===============================> "+ fileDownload.error.ToString());
 		            	downloading = false;
+		            	failed = true;
 		            }// if
 		            else
 		            {
@@ -85,7 +88,8 @@ public class Download :MonoBehaviour{
 	            
 	    }// for
 		
-		DBManager.SaveDownloadedPack(pack.ProductIdentifier);
+		if(!failed)
+			DBManager.SaveDownloadedPack(pack.PackId);
 		
 		
 		if(this.ShopItemParent != null) {
@@ -95,7 +99,7 @@ public class Download :MonoBehaviour{
 			this.WorkBookParent.disableProgress();
 		}
 		
-		Destroy(this);
+		Destroy(gameObject);
 		yield return 0;
     }// IEnumerator
 

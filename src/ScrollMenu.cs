@@ -72,11 +72,7 @@ public class ScrollMenu : MonoBehaviour {
 		TouchCollider.size = new Vector3(PageWidth,PageHeight,1);
 	} 
       
-    void Update ()
-    {
-    }
-	
-	void FixedUpdate () {
+	void Update () {
 		if (Input.touchCount>0){
 		  UnityEngine.Touch touch = Input.GetTouch(0);
 			if (touch.phase == TouchPhase.Began && !touching) {
@@ -86,7 +82,7 @@ public class ScrollMenu : MonoBehaviour {
 			else if (touch.phase == TouchPhase.Moved && touching) {
 				dragScroll(touch.position);
 			}
-			else if (touch.phase == TouchPhase.Ended && touching) {
+			else if ((touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) && touching) {
 				endScrollDrag(touch.position);
 			}
 		}else{
@@ -102,9 +98,9 @@ public class ScrollMenu : MonoBehaviour {
 			&& Input.touchCount<1){
 		   //Logic for mouse down		
 			Vector2 mousePosition = Event.current.mousePosition;
-			// GUI mouse y grows downward; this flips it against a 768 high screen to match touch
+			// GUI mouse y grows downward; this flips it against the screen height to match touch
 			// coordinates.
-			mousePosition.y =(-1 * (mousePosition.y-768));
+			mousePosition.y =(-1 * (mousePosition.y-Screen.height));
 			if (Event.current.type==EventType.MouseDown && !touching) {
 		   		Debug.Log("initiateScrollDrag: "+mousePosition.y+"-"+mousePosition.x);
 		    	initiateScrollDrag(mousePosition);
@@ -209,12 +205,12 @@ public class ScrollMenu : MonoBehaviour {
 		Vector3 currentPosition = transform.position;
 		
 		if(scrollAxes == Axes.YAxis){
-			// Whole pages scrolled; the cast truncates toward zero, e.g. 1.9 pages gives page 1.
-			currentPage = (int)((firstPagePosition.y - currentPosition.y)/PageHeight);
+			// Inverse of moveToPage, rounded to the nearest page, e.g. 1.9 pages gives page 2.
+			currentPage = Mathf.RoundToInt((currentPosition.y - firstPagePosition.y + (PageHeight*0.5f)*(numPages -1))/PageHeight);
 		}
 		
 		if(scrollAxes == Axes.XAxis){
-			currentPage = (int)(((-1 * currentPosition.x) + firstPagePosition.x + (PageWidth))/PageWidth);
+			currentPage = Mathf.RoundToInt(((-1 * currentPosition.x) + firstPagePosition.x + (PageWidth/2)*(numPages -1))/PageWidth);
 		}
 		
 		if(currentPage < 0){
@@ -273,8 +269,13 @@ public class ScrollMenu : MonoBehaviour {
 		transform.position = firstPagePosition; 
 		currentPage=0;
 		int itemsPerPage = ItemsByRow * ItemsByColumn;
-		// Ceiling division: 7 children at 3 items per page give 3 pages. itemsPerPage of 0 throws.
-		numPages = (transform.childCount + itemsPerPage - 1)/itemsPerPage;
+		// Ceiling division over the ScrollItem children, the ones laid out below: 7 at 3 items per
+		// page give 3 pages. itemsPerPage of 0 throws.
+		int numItems = 0;
+		foreach (Transform child in transform) {
+			if(child.GetComponent<ScrollItem>() != null) numItems++;
+		}
+		numPages = (numItems + itemsPerPage - 1)/itemsPerPage;
 		Debug.Log("Posicion X actual : "+transform.position.x+" Posicion Y actual : "+transform.position.y+" Items por pagina : "+itemsPerPage+" Numero de paginas : "+numPages);
 		
 		/********************SET BACKGROUND SIZE ********************/
@@ -347,9 +348,9 @@ public class ScrollMenu : MonoBehaviour {
 				}
 				
 				if(scrollAxes == Axes.XAxis){
-					childPosX = firstPagePosition.x - PageWidth/2 + horizontalPadding/2 + (ItemWith*0.5f) + (childColumn * (ItemWith + horizontalPadding)) 
+					childPosX = firstPagePosition.x - PageWidth/2 + horizontalPadding + (ItemWith*0.5f) + (childColumn * (ItemWith + horizontalPadding)) 
 						+ (childPage * PageWidth);
-					childPosY = (PageHeight/2) + firstPagePosition.y - verticalPadding - ItemHeight*0.5f - (childRow * (ItemHeight + verticalPadding));
+					childPosY = (PageHeight/2) + firstPagePosition.y - verticalPadding / 2 - ItemHeight*0.5f - (childRow * (ItemHeight + verticalPadding));
 				}
 				
 				child.transform.position = new Vector3(childPosX,childPosY,child.transform.position.z);

@@ -438,7 +438,7 @@ public class ShopController : MonoBehaviour
                         // stops the search and is left out.
                         if (allowedArea.Equals(activeArea)) {
                             //Miramos si est√° descargado y si lo est√° no lo incluimos
-                            if(!isPackDownloaded(pack.ProductIdentifier))
+                            if(!isPackDownloaded(pack.PackId))
                             {
                                 filteredPacks.Add(pack);
                                 // GroupArea is the group the pack is listed under.

@@ -58,6 +58,62 @@ public class ShopJobsTests : GameTest {
 	}
 
 	[Fact]
+	public void APackDownloadShowsProgressToItsLastWorkbookAndOnlyAWholeOneIsLeftOutOfTheShop() {
+		Player.Start("Empty_scene");
+		// A free pack whose second workbook is not on the server, then another free pack.
+		Download failed = Fetch("P001", "C00027|C00099|C00026");
+		while (DownloadsManager.Instance.ActiveDownloads.Contains(failed)) {
+			Assert.True(failed.DownloadProgress < 1f);
+			Host.Frame();
+		}
+		Fetch("P009", "C00026");
+		Player.Wait(0.1f);
+		Assert.Empty(DownloadsManager.Instance.ActiveDownloads);
+
+		Player.Scene("Shop_scene");
+		Player.Wait(1);
+		Assert.Equal(new[] { "Pack infantil" }, Titles());
+	}
+
+	static Download Fetch(string packId, string workbooks) {
+		CatalogPack pack = new CatalogPack();
+		pack.PackId = packId;
+		pack.ProductIdentifier = "";
+		pack.IdsCuadernos = workbooks;
+		Download download = new GameObject().AddComponent<Download>();
+		download.pack = pack;
+		download.startDownload();
+		return download;
+	}
+
+	[Fact]
+	public void AVerticalScrollSnapsToTheNearestPageAfterAShortOrCanceledDrag() {
+		Player.Start("Empty_scene");
+		ScrollMenu menu = Kit.Scroll("List", null, 512, 340, Kit.Camera(), 1000, 500, 4, 2, 200, 220, "Back", "Area", 5, 0, 40);
+		for (int i = 0; i < 20; i++)
+			Kit.Obj("Item", menu.transform).AddComponent<ScrollItem>();
+		Host.Frame();
+		menu.RepositionChildren();
+		Player.Wait(1);
+		Assert.Equal(-160f, menu.transform.position.y, 2);
+
+		// Page 1 of 3 sits at y 340; a drag shorter than DragDistance, released or canceled, stays on it.
+		Stroke(512, 50, 512, 350);
+		Player.Wait(1);
+		Assert.Equal(340f, menu.transform.position.y, 2);
+		Stroke(512, 300, 512, 270);
+		Player.Wait(1);
+		Assert.Equal(340f, menu.transform.position.y, 2);
+		Input.SetTouch(new Vector2(512, 300), TouchPhase.Began);
+		Host.Frame();
+		Input.SetTouch(new Vector2(512, 330), TouchPhase.Moved);
+		Host.Frame();
+		Input.SetTouch(new Vector2(512, 330), TouchPhase.Canceled);
+		Player.Wait(1);
+		Assert.Equal(340f, menu.transform.position.y, 2);
+	}
+
+	[Fact]
 	public void ATypedCodeInstallsItsCountrysWorkbooksWhoseNewerServerVersionIsDownloadedAgain() {
 		Player.Start("Credits_scene");
 		Player.Type("CodeInput", "SAM");
