@@ -131,6 +131,7 @@ public class CreditsController : MonoBehaviour
 				Debug.Log("*****HEMOS DESCARGADO   " + www.bytes.Length + " bytes");
 				cache.Write(www.bytes, 0, (int)www.bytes.Length);
 				cache.Close();
+				www.Dispose();
 				
 				Debug.Log("*****DESCOMPRIMIMOS   " + cachedAssetBundle);
 				Zipit.ExtractZipFile(cachedAssetBundle, string.Empty, Application.persistentDataPath + "/" + workbookId);

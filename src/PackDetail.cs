@@ -55,9 +55,14 @@ public class PackDetail : MonoBehaviour {
 		WWW coverDownload = new WWW(pack.ImageUrl);
 		
 		yield return coverDownload;
+		if(coverDownload.error != null) {
+			coverDownload.Dispose();
+			yield break;
+		}
 
 		//Next we get the downloaded texture
 		Texture2D onlineTexture = coverDownload.texture;
+		coverDownload.Dispose();
 		
 		//Then we create a new sprite data with this texture
 		tk2dSpriteCollectionSize sz2 = tk2dSpriteCollectionSize.ForTk2dCamera ();

@@ -129,6 +129,7 @@ public class ShopController : MonoBehaviour
         if(request.error != null)
         {
             Debug.Log("*********ERROR AL DESCARGAR ===============================> " + request.error.ToString());
+            request.Dispose();
         }
         else
         {

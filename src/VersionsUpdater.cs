@@ -46,6 +46,7 @@ public class VersionsUpdater : MonoBehaviour
         if (request.error != null)
         {
             Debug.Log("*********ERROR AL Obtener las actuales Versiones de cuadernos ===============================> " + request.error);
+            request.Dispose();
         }
         else
         {

@@ -146,7 +146,7 @@ public class WorkbookItem : MonoBehaviour {
 				
 				WorkbookCover.color = new Color(255f, 255f, 255f, Alpha);
 				yield return new WaitForSeconds(0.025f);
-				Alpha = i * 0.05f;
+				Alpha = (i + 1) * 0.05f;
 			} 
 		
 
