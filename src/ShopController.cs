@@ -129,6 +129,7 @@ public class ShopController : MonoBehaviour
         if(request.error != null)
         {
             Debug.Log("*********ERROR AL DESCARGAR ===============================> " + request.error.ToString());
+            request.Dispose();
         }
         else
         {
@@ -438,7 +439,7 @@ public class ShopController : MonoBehaviour
                         // stops the search and is left out.
                         if (allowedArea.Equals(activeArea)) {
                             //Miramos si est√° descargado y si lo est√° no lo incluimos
-                            if(!isPackDownloaded(pack.ProductIdentifier))
+                            if(!isPackDownloaded(pack.PackId))
                             {
                                 filteredPacks.Add(pack);
                                 // GroupArea is the group the pack is listed under.
