@@ -135,9 +135,7 @@ public class OpController : MonoBehaviour {
 		if(OperationType.Equals("-")){
 			OperatorSprite.SetSprite("fo_resta");		
 		}
-		if(OperationType.Equals("*")){
-			// The "*" sign has a sprite, but "x" gets none here even though SolveOperation accepts
-			// it.
+		if(OperationType.Equals("x") || OperationType.Equals("*")){
 			OperatorSprite.SetSprite("fo_multipricacion");		
 		}
 
@@ -168,9 +166,8 @@ public class OpController : MonoBehaviour {
 
 			// Each character must be a digit; a negative result's "-" makes int.Parse throw.
 			int numValue = int.Parse(num[btnNumber].ToString());
-			// BoxType alternates 0 and 1 from the leftmost digit, so the case 2 sprite is never
-			// chosen.
-			int BoxType = btnNumber%2;
+			// BoxType is the digit's place from the right: 0 units, 1 tens, 2 hundreds.
+			int BoxType = num.Length-1-btnNumber;
 
 			Transform box = (Transform)Instantiate(NumberBox, new Vector3(0,0,0), Quaternion.identity);
 			tk2dSprite boxSprite = box.GetComponent<tk2dSprite>();

@@ -141,15 +141,13 @@ public class PaintToolController : MonoBehaviour {
 		 Color c = new Color(0,0,255,1f);
 		 if(TouchedPoints.Count<=1){			 	
 				 	Vector3 lastPoint = TouchedPoints[TouchedPoints.Count-1];
-					// SetPixel takes (x, y), so these calls pass the touch y as the texture x and
-					// the touch x as the texture y.
-					texture.SetPixel((int)lastPoint.y,(int)lastPoint.x,c );
-					texture.SetPixel((int)lastPoint.y-1,(int)lastPoint.x-1,c );
-					texture.SetPixel((int)lastPoint.y+1,(int)lastPoint.x+1,c );
-					texture.SetPixel((int)lastPoint.y,(int)lastPoint.x+1,c );
-					texture.SetPixel((int)lastPoint.y+1,(int)lastPoint.x,c );
-					texture.SetPixel((int)lastPoint.y-1,(int)lastPoint.x,c );
-					texture.SetPixel((int)lastPoint.y,(int)lastPoint.x-1,c );
+					texture.SetPixel((int)lastPoint.x,(int)lastPoint.y,c );
+					texture.SetPixel((int)lastPoint.x-1,(int)lastPoint.y-1,c );
+					texture.SetPixel((int)lastPoint.x+1,(int)lastPoint.y+1,c );
+					texture.SetPixel((int)lastPoint.x+1,(int)lastPoint.y,c );
+					texture.SetPixel((int)lastPoint.x,(int)lastPoint.y+1,c );
+					texture.SetPixel((int)lastPoint.x,(int)lastPoint.y-1,c );
+					texture.SetPixel((int)lastPoint.x-1,(int)lastPoint.y,c );
 					texture.Apply();
 				}else{
 					Vector3 lastPoint = TouchedPoints[TouchedPoints.Count-1];
@@ -158,7 +156,7 @@ public class PaintToolController : MonoBehaviour {
 					float desp = 0.05f;
 					for(int i=0; i<20; i++){
 						Vector3 interPoint = Vector3.Lerp(prevPoint,lastPoint,desp);
-						texture.SetPixel((int)interPoint.y,(int)interPoint.x,c );
+						texture.SetPixel((int)interPoint.x,(int)interPoint.y,c );
 						texture.Apply();
 						desp+=0.1f;		
 					}
@@ -204,7 +202,7 @@ float bs2 = brushSizePixels/2;
 		RenderTexture.active = null;
 		
 		// release our RenderTexture memory
-		rt.Release();
+		RenderTexture.ReleaseTemporary(rt);
 		
 				yield return 0;
 				

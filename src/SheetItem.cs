@@ -118,7 +118,7 @@ public class SheetItem : MonoBehaviour {
 				RaycastHit touchPosition;
 				
 				// To know if an object has been touched we launch the ray and detect if it overlaps with this particular object
-				if(this.collider.Raycast(touchRay, out touchPosition, Mathf.Infinity) ) {
+				if(collider != null && this.collider.Raycast(touchRay, out touchPosition, Mathf.Infinity) ) {
 					
 					if(disablesPainter){
 						Debug.Log("LLAMAMOS AOT DEACTIVAR EL PAINTER");
@@ -366,10 +366,10 @@ public class SheetItem : MonoBehaviour {
 	private IEnumerator FillNumberBox( SheetItem Container ) {
 		// No podemos verificar mejor porqu esta corrut<nut>estamos tocando un item 
 		// que ha llamado a otro (Container).
-		Debug.Log("Tipo contenedor: "+NumberBoxType);
+		Debug.Log("Tipo contenedor: "+Container.NumberBoxType);
 		// Ponerle la f<ficha>gura de check
 		tk2dSprite sprContainer = Container.GetComponent<tk2dSprite>();
-		switch(NumberBoxType) {
+		switch(Container.NumberBoxType) {
 			case 0: 
 				if(VC.ViewerType.Equals("SHEETVIEWER")) {
 					sprContainer.SetSprite("fi_unidad_ok");
@@ -584,9 +584,9 @@ public class SheetItem : MonoBehaviour {
 						// SlideEnd reads from that list already lacks it.
 						VC.SlideItems_Array.Remove(itemObject);						
 						VC.PlaySuccessSound();
-						// The container audio is started before the Arrastre branch deactivates
-						// this object, because an inactive object cannot start coroutines.
-						StartCoroutine(VC.loadAudio(container.SoundPath));
+						// The container audio runs on the viewer: doSustitution or the Arrastre
+						// branch deactivate this object, and an inactive object cannot run coroutines.
+						VC.StartCoroutine(VC.loadAudio(container.SoundPath));
 						acoplado = true;
 
 						locked = true;
@@ -700,6 +700,7 @@ public class SheetItem : MonoBehaviour {
 			// Width and height of 0 mean the image could not be read.
 			withPuz = 0;
 			heigthPuz = 0;
+			coverFile.Dispose();
 			yield break;
 		}			
 		Texture2D newCoverTexture = coverFile.texture;				
@@ -707,10 +708,12 @@ public class SheetItem : MonoBehaviour {
 			Debug.Log ("imagen vacia");
 			this.withPuz = 0;
 			this.heigthPuz = 0;
+			coverFile.Dispose();
 			yield break;
 		}
 		withPuz = newCoverTexture.width;
 		heigthPuz = newCoverTexture.height;
+		coverFile.Dispose();
 		yield break;
 		}
 	// Read the image dimensions...
@@ -861,7 +864,7 @@ public class SheetItem : MonoBehaviour {
 					for(int i=0; i<=20; i++) {
 						ImageSprite.color = new Color(255f, 255f, 255f, Alpha);
 						yield return new WaitForSeconds(0.025f);
-						Alpha = i*0.05f;
+						Alpha = (i+1)*0.05f;
 					}
 				}
 				
@@ -878,6 +881,7 @@ public class SheetItem : MonoBehaviour {
 			
 			Label.text = textLabel;
 			Label.color = new Color(0f,0f,0f,AlphaSprite);
+			if(newCoverTexture!=null) {
 			// The default wrap width is the texture width minus 12. A 400-pixel image wraps at
 			// 388, while header and footer labels wrap at 500.
 			Label.wordWrapWidth = int.Parse(newCoverTexture.width.ToString()) - 12;
@@ -966,6 +970,7 @@ public class SheetItem : MonoBehaviour {
 					Label.transform.position = newPosition;
 					Label.wordWrapWidth = int.Parse(newCoverTexture.width.ToString()) + 100;
 				}
+			}
 			}
 			Label.Commit();
 		}

@@ -25,5 +25,6 @@ public class SheetLoader : MonoBehaviour
 		WWW assetLoader = WWW.LoadFromCacheOrDownload(assetPath, 1);
 		yield return assetLoader;
 		this.sheeetBundle = assetLoader.assetBundle;
+		assetLoader.Dispose();
 	}
 }

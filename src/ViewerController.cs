@@ -424,7 +424,7 @@ public class ViewerController : MonoBehaviour {
 		if (OperationType.Equals ("-")) {
 			OperatorSprite.SetSprite ("fo_resta");
 		}
-		if (OperationType.Equals ("*")) {
+		if (OperationType.Equals ("x") || OperationType.Equals ("*")) {
 			OperatorSprite.SetSprite ("fo_multipricacion");
 		}
 		
@@ -464,7 +464,7 @@ public class ViewerController : MonoBehaviour {
 		int spaces = maxBoxes - num.Length;
 		for(int i = 0; i < num.Length; i++) {
 			int numValue = int.Parse(num[i].ToString());
-			int BoxType = i%2;
+			int BoxType = num.Length - 1 - i;
 			Transform box = (Transform) Instantiate(NumberBox, new Vector3(0,0,0),Quaternion.identity);
 			tk2dSprite boxSprite = box.GetComponent<tk2dSprite>();
 			if (!ViewNumber) {
@@ -573,7 +573,7 @@ public class ViewerController : MonoBehaviour {
 			for (int i = 0; i <= 20; i ++) {
 				spriteImage.color = new Color(255, 255, 255, Alpha);
 				yield return new WaitForSeconds(0.025f);
-				Alpha = i * 0.05f;
+				Alpha = (i + 1) * 0.05f;
 			}
 		}
 		imageFile.Dispose();
@@ -633,7 +633,7 @@ public class ViewerController : MonoBehaviour {
 				itemObject.posLabel = itemArr["posicionEtiqueta"].ToString();
 				itemObject.alignLabel = itemArr["alineacion"].ToString();
 				itemObject.fontLabel = "20";
-				if (itemArr["fuente"] != null) {
+				if (itemArr.ContainsKey("fuente") && itemArr["fuente"] != null) {
 					itemObject.fontLabel = itemArr["fuente"].ToString();
 				}
 			}
@@ -661,7 +661,7 @@ public class ViewerController : MonoBehaviour {
 		
 		for(int i = 0; i < num.Length; i++) {
 			int numValue = int.Parse(num[i].ToString());
-			int BoxType = i%2;
+			int BoxType = num.Length - 1 - i;
 			Transform box = (Transform) Instantiate(NumberBox, new Vector3(0,0,0),Quaternion.identity);
 			tk2dSprite boxSprite = box.GetComponent<tk2dSprite>();
 			switch(BoxType) {
@@ -767,6 +767,7 @@ public class ViewerController : MonoBehaviour {
 			if (LabelExist) {
 				label_dic = (Dictionary<object, object>)itemArr["etiqueta"];
 			}
+			staticItem = false;
 			if (itemArr.ContainsKey("estatico")) {
 				if (itemArr ["estatico"] != null) {
 					if (itemArr ["estatico"].ToString ().Equals ("True")) {
@@ -865,6 +866,7 @@ public class ViewerController : MonoBehaviour {
 				posYFinal = float.Parse (itemArr ["yFinal"].ToString ());
 			}
 
+			staticItem = false;
 			if (itemArr.ContainsKey("estatico")) {
 				if (itemArr ["estatico"] != null) {
 					if (itemArr ["estatico"].ToString ().Equals ("True")) {
@@ -891,7 +893,7 @@ public class ViewerController : MonoBehaviour {
 				itemObject.posLabel = itemArr["posicionEtiqueta"].ToString();
 				itemObject.alignLabel = itemArr["alineacion"].ToString();
 				itemObject.fontLabel = "20";
-				if (itemArr["fuente"] != null) {
+				if (itemArr.ContainsKey("fuente") && itemArr["fuente"] != null) {
 					itemObject.fontLabel = itemArr["fuente"].ToString();
 				}
 				if(HideLabel.Equals(1)) {
@@ -975,21 +977,21 @@ public class ViewerController : MonoBehaviour {
                 susObject.SheetItemType = "SUSTITUTION";
                 susObject.idItem = (string)itemArr["id"];
                 susObject.AlphaSprite = 1f;
-                if (itemArr.ContainsKey("posicionEtiqueta") && itemArr["posicionEtiqueta"] != null && !itemArr["posicionEtiqueta"].Equals("NINGUNO") && !itemArr["posicionEtiqueta"].Equals("NINGUNA"))
+                if (LabelExist && itemArr.ContainsKey("posicionEtiqueta") && itemArr["posicionEtiqueta"] != null && !itemArr["posicionEtiqueta"].Equals("NINGUNO") && !itemArr["posicionEtiqueta"].Equals("NINGUNA"))
                 {
                     if (label_dic.ContainsKey("ES"))
                     {
                         susObject.textLabel = label_dic["ES"].ToString();
                     }
-                    if (label_dic.ContainsKey("posicionEtiqueta"))
+                    if (itemArr.ContainsKey("posicionEtiqueta"))
                     {
                         susObject.posLabel = itemArr["posicionEtiqueta"].ToString();
                     }
-                    if (label_dic.ContainsKey("alineacion"))
+                    if (itemArr.ContainsKey("alineacion"))
                     {
                         susObject.alignLabel = itemArr["alineacion"].ToString();
                     }
-                    if (label_dic.ContainsKey("fuente"))
+                    if (itemArr.ContainsKey("fuente"))
                     {
                         susObject.fontLabel = itemArr["fuente"].ToString();
                     }
@@ -1191,7 +1193,7 @@ public class ViewerController : MonoBehaviour {
 	/// </summary>
 	private Vector2 RandomPosition () {
 		//Aleatoria
-		int RandomItem = UnityEngine.Random.Range (0, PuzzlePositions_Array.Count-1);
+		int RandomItem = UnityEngine.Random.Range (0, PuzzlePositions_Array.Count);
 		
 		Vector2 ItemVector = PuzzlePositions_Array [RandomItem];
 		PuzzlePositions_Array.Remove (ItemVector);
@@ -1300,7 +1302,7 @@ public class ViewerController : MonoBehaviour {
 			}
 			// Fin nuevo ańadido
 			
-			if (xIni >= puzzleDim.x) {
+			if (xIni >= Columns * PieceWidth) {
 				// Row wrap: back to the first column and one piece lower, in both texture and
 				// screen coordinates.
 				xIni = 0;
@@ -1346,7 +1348,7 @@ public class ViewerController : MonoBehaviour {
 			
 			//Z del texto
 			int posZ = -1;
-			if (itemArr["z"] != null) {
+			if (itemArr.ContainsKey("z") && itemArr["z"] != null) {
 				posZ = int.Parse(itemArr["z"].ToString())*-1;
 			}
 

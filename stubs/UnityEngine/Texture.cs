@@ -83,7 +83,7 @@ namespace UnityEngine {
 	public class RenderTexture : Texture {
 		public static RenderTexture active;
 		public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format) { return new RenderTexture(); }
-		public void Release() { }
+		public static void ReleaseTemporary(RenderTexture temp) { }
 	}
 
 	public static class Graphics {

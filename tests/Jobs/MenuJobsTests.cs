@@ -142,9 +142,14 @@ public class MenuJobsTests : GameTest {
 		touchControl touch = go.AddComponent<touchControl>();
 		circularProgress circle = go.AddComponent<circularProgress>();
 		go.AddComponent<FreeMemory>();
-		go.AddComponent<SheetLoader>().sheetCode = "/C00001/C00001001";
+		Directory.CreateDirectory(data + "/C00001");
+		File.WriteAllBytes(data + "/C00001/C00001001.assetbundle", new byte[0]);
+		SheetLoader loader = go.AddComponent<SheetLoader>();
+		loader.sheetCode = "/C00001/C00001001";
 		Player.Wait(0.1f);
 		Assert.Contains("Loading asset from  file://" + data + "/C00001/C00001001.assetbundle", log.ToString());
+		// The bundle is read once its request is done.
+		Assert.NotNull(typeof(SheetLoader).GetField("sheeetBundle", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(loader));
 		Assert.Equal(0f, go.renderer.material.GetFloat("_ClippingAngle"));
 		circle.currentValue = 0.5f;
 		circle.UpdateProgress();

@@ -66,6 +66,8 @@ public class WorkbookJobsTests : GameTest {
 
 		// The painter stays off on a sheet without paint tools: a drag leaves the canvas clear.
 		Assert.DoesNotContain(canvas.GetPixels32(), c => c.a != 0);
+		// Touches pass over the item shadows, which have no collider.
+		Assert.DoesNotContain("NullReferenceException", log.ToString());
 
 		Assert.Equal("Genial", Text("Message"));
 		Assert.NotNull(Player.Find("Star2Anim"));
