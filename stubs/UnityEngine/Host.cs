@@ -44,8 +44,6 @@ namespace UnityEngine {
 			}
 			routines.RemoveAll(c => c.done);
 			foreach (Event e in guiEvents) {
-				Event.current = new Event { type = EventType.Layout, mousePosition = e.mousePosition };
-				Send("OnGUI");
 				Event.current = e;
 				Send("OnGUI");
 			}

@@ -57,6 +57,7 @@ namespace UnityEngine {
 			foreach (KeyCode key in keys) if (!lastKeys.Contains(key)) events.Add(GuiEvent(EventType.KeyDown, key));
 			foreach (KeyCode key in lastKeys) if (!keys.Contains(key)) events.Add(GuiEvent(EventType.KeyUp, key));
 			events.Add(GuiEvent(EventType.Repaint));
+			for (int i = events.Count - 1; i >= 0; i--) events.Insert(i, GuiEvent(EventType.Layout));
 			return events;
 		}
 
