@@ -32,7 +32,7 @@ public class AvatarComponent : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Creaci车n del componente del avatar
+	/// Creación del componente del avatar
 	/// </summary>
 	/// <returns>
 	/// The avatar component.
@@ -100,7 +100,7 @@ public class AvatarComponent : MonoBehaviour {
 	
 	
 	/// <summary>
-	/// A単adimos la ruta del componente al avatar
+	/// Añadimos la ruta del componente al avatar
 	/// </summary>
 	private void addToAvatar(){
 		ScrollItem si = GetComponent<ScrollItem>();
@@ -123,7 +123,7 @@ public class AvatarComponent : MonoBehaviour {
 				StartCoroutine(AC.updateAvatarData(ComponentType,ComponentPath));
 			}
 		}else{
-			Debug.Log("No a単adimos el componente al avatar");
+			Debug.Log("No añadimos el componente al avatar");
 		}
 	}
 	

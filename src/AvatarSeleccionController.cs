@@ -139,7 +139,7 @@ public class AvatarSeleccionController : MonoBehaviour
 		}
 		Debug.Log ("getAvatar :" + ComponentPath);
 		WWW ComponentFile = new WWW (ComponentPath);
-		yield return ComponentFile;//— A coroutine will all until the server request is complete. 
+		yield return ComponentFile;// A coroutine will wait until the server request is complete. 
 		if(ComponentFile.error != null){
 			Debug.Log("URL ERROR*********" + ComponentFile.error);
 		}

@@ -14,7 +14,7 @@ public class CatalogPack
 	private String groupArea;
 	private String description;
 	/// <summary>
-	/// Kept as one raw comma-separated string; nothing here splits, trims or removes duplicate ids.
+	/// Kept as one raw string of ids separated by "|"; nothing here splits, trims or removes duplicate ids.
 	/// </summary>
 	private String idsCuadernos;
 	private String imageUrl;
@@ -100,7 +100,7 @@ public class CatalogPack
 
 	/// <summary>
 	/// Ids de los cuadernos asociados al pack
-	/// Separados por comas
+	/// Separados por "|"
 	/// </summary>
 	public String IdsCuadernos
 	{

@@ -89,7 +89,7 @@ public class SheetItem : MonoBehaviour {
 		// SheetController must carry a ViewerController; every handler below depends on VC.
 		VC = SheetController.GetComponent<ViewerController>();
 		
-		// Guardamos su posici—n inicial.
+		// Guardamos su posición inicial.
 		PosXIni = this.transform.position.x;
 		// Failed drops tween back to this start position.
 		PosYIni = this.transform.position.y;
@@ -297,7 +297,7 @@ public class SheetItem : MonoBehaviour {
 	}
 	
 	private IEnumerator HandleNumberContainerTouchBegin(int fingerId) {
-		// Si hemos pulsado la ficha de n√∫mero.
+		// Si hemos pulsado la ficha de número.
 		// Creamos el numerito flotante.
 		Vector3 itemPos = new Vector3(this.gameObject.transform.position.x, this.gameObject.transform.position.y, -6f);
 		VC.FloatingNumber.position = itemPos;
@@ -305,7 +305,7 @@ public class SheetItem : MonoBehaviour {
 		// NumberSlideActive stays false when the box is empty (-1) or already correct. The release
 		// that follows then neither fills a box nor explodes.
 		NumberSlideActive=false;
-		// Si el n√∫mero est√° vac√≠o, pues no hacemos nada.
+		// Si el número está vacío, pues no hacemos nada.
 		if(NumberContainerStored!=-1 && NumberBoxOK==false) {			
 			// The stored value becomes the dragged value, and the box is emptied before the drag
 			// goes on.
@@ -364,10 +364,10 @@ public class SheetItem : MonoBehaviour {
 	}
 	
 	private IEnumerator FillNumberBox( SheetItem Container ) {
-		// No podemos verificar mejor porqu esta corrut<nut>estamos tocando un item 
+		// No podemos verificar mejor porqu esta corrutina estamos tocando un item 
 		// que ha llamado a otro (Container).
 		Debug.Log("Tipo contenedor: "+Container.NumberBoxType);
-		// Ponerle la f<ficha>gura de check
+		// Ponerle la figura de check
 		tk2dSprite sprContainer = Container.GetComponent<tk2dSprite>();
 		switch(Container.NumberBoxType) {
 			case 0: 
@@ -479,7 +479,7 @@ public class SheetItem : MonoBehaviour {
 			// degrees over 1 s.
 			VC.PlayErrorSound();
 			
-			// Le hacemos dar media vuelta y ya ver<era>√°s
+			// Le hacemos dar media vuelta y ya verás
 			iTween.RotateBy(this.gameObject, iTween.Hash("z", 1, "time",1f));
 		}
 		yield return 0;
@@ -562,7 +562,7 @@ public class SheetItem : MonoBehaviour {
 				SheetItem container = (SheetItem)VC.Containers_Array[i];
 				if(ItemInsideContainer(container)) {
 					if(container.idItem.Equals(idItem)) {
-						// Posici—n relativa al contenedor para tratar la desviaci—n entre pza y caja.
+						// Posición relativa al contenedor para tratar la desviación entre pza y caja.
 						// (Sobre todo para el rompecabezas).
 						if(FinalPositionX==0f && FinalPositionY==0f){
 							// FinalPositionX and FinalPositionY both being 0 means no project
@@ -572,11 +572,11 @@ public class SheetItem : MonoBehaviour {
 							Vector3 posContainer = new Vector3(container.transform.position.x, container.transform.position.y, container.transform.position.z-1f);
 							this.gameObject.transform.position = posContainer;
 						}
-						// Posici—n indicada en proyecto.
+						// Posición indicada en proyecto.
 						else{
 							this.gameObject.transform.position = new Vector3(FinalPositionX,FinalPositionY,this.gameObject.transform.position.z);
 						}
-						// La sustituci√≥n de sprite...
+						// La sustitución de sprite...
 						doSustitution(idItem);
 						// Delete the item from the vector...
 						SheetItem itemObject = this.gameObject.GetComponent<SheetItem>();
@@ -625,7 +625,7 @@ public class SheetItem : MonoBehaviour {
 				}
 			}
 			
-			// El elemento no est√° en ning√∫n contenedor.
+			// El elemento no está en ningún contenedor.
 			if(!acoplado) {
 			// Le hacemos volver...
 				iTween.MoveTo(gameObject,iTween.Hash(
@@ -643,7 +643,7 @@ public class SheetItem : MonoBehaviour {
 	private bool ItemInsideContainer(SheetItem container) {
 		float minX, maxX, minY,maxY;
 		float posItemX, posItemY;
-		// Calculamos los l<l>¬¥mites del container
+		// Calculamos los límites del container
 		tk2dSprite sizeItem = container.GetComponent<tk2dSprite>();
 		// The centre of the dragged item must lie within the container's untrimmed bounds, edges
 		// included. A container at x=100 that is 80 wide accepts x from 60 to 140.
@@ -651,10 +651,10 @@ public class SheetItem : MonoBehaviour {
 		maxX = container.transform.position.x + (sizeItem.GetUntrimmedBounds().size.x*0.5f);
 		maxY = container.transform.position.y + (sizeItem.GetUntrimmedBounds().size.y*0.5f);
 		minY = container.transform.position.y - (sizeItem.GetUntrimmedBounds().size.y*0.5f);
-		// Conocemos la posici—n central de nuestro item
+		// Conocemos la posición central de nuestro item
 		posItemX = this.gameObject.transform.position.x;
 		posItemY = this.gameObject.transform.position.y;
-		// Hacemos la comprobaci—n
+		// Hacemos la comprobación
 		bool insideItem = true;
 		if ( posItemX>maxX || posItemX<minX) {
 			insideItem = false;
@@ -668,7 +668,7 @@ public class SheetItem : MonoBehaviour {
 	private bool FloatingNumberInsideContainer(SheetItem container) {
 		float minX, maxX, minY,maxY;
 		float posItemX, posItemY;
-		// Calculamos los l<l>¬¥mites del container
+		// Calculamos los límites del container
 		tk2dSprite sizeItem = container.GetComponent<tk2dSprite>();
 		// This uses the same test as ItemInsideContainer, but against the floating number's
 		// position.
@@ -677,11 +677,11 @@ public class SheetItem : MonoBehaviour {
 		maxY = container.transform.position.y + (sizeItem.GetUntrimmedBounds().size.y*0.5f);
 		minY = container.transform.position.y - (sizeItem.GetUntrimmedBounds().size.y*0.5f);
 		
-		// Conocemos la posici—n central de nuestro item
+		// Conocemos la posición central de nuestro item
 		posItemX = VC.FloatingNumber.gameObject.transform.position.x;
 		posItemY = VC.FloatingNumber.gameObject.transform.position.y;
 		
-		// Hacemos la comprobaci—n
+		// Hacemos la comprobación
 		bool insideItem = true;
 		if ( posItemX>maxX || posItemX<minX) {
 			insideItem = false;
@@ -856,7 +856,7 @@ public class SheetItem : MonoBehaviour {
 				if(!locked) {
 					ImageSprite.color = new Color(255f, 255f, 255f, AlphaSprite);
 				}
-				// Aparec<xiendo poco a poco alg√mn item que aparece CON EL MOVIMIENTO.
+				// Apareciendo poco a poco algún item que aparece CON EL MOVIMIENTO.
 				else {
 					float Alpha = 0f;
 					// A locked item fades in over 21 waits of 0.025 s, about half a second,

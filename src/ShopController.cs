@@ -182,7 +182,7 @@ public class ShopController : MonoBehaviour
                 allPacks.Add (pack);
             }else
             {
-                // Si el productID no contiene Samsung lo a√±adimos
+                // Si el productID no contiene Samsung lo añadimos
                 if(!pack.ProductIdentifier.Contains("Samsung")){
                     allPacks.Add (pack);
                     Debug.Log("Aqui no ha de haber ningun samsung: " + pack.ProductIdentifier + " " + pack.Title);
@@ -438,7 +438,7 @@ public class ShopController : MonoBehaviour
                         // The first area that matches decides the pack's group; a downloaded pack
                         // stops the search and is left out.
                         if (allowedArea.Equals(activeArea)) {
-                            //Miramos si est√° descargado y si lo est√° no lo incluimos
+                            //Miramos si está descargado y si lo está no lo incluimos
                             if(!isPackDownloaded(pack.PackId))
                             {
                                 filteredPacks.Add(pack);
@@ -592,7 +592,7 @@ public class ShopController : MonoBehaviour
                 groupSeparator.transform.parent = Scroll.transform;
                 tk2dSprite gs = groupSeparator.GetComponent<tk2dSprite>();
 
-                //Ajustar la posici√≥n del separador en funci√≥n de la resoluci√≥n
+                //Ajustar la posición del separador en función de la resolución
                 float pixelCorrectoX1 = 1.1f;
                 float pixelCorrectoX2 = 0.1f;
 
@@ -736,7 +736,7 @@ public class ShopController : MonoBehaviour
     }
 
 
-    //==============  Actualizar y obtener datos de cat√°logo
+    //==============  Actualizar y obtener datos de catálogo
     private string getGroupSelectorSpriteName(string groupName){
         String spriteName;
         switch(groupName)
@@ -794,7 +794,7 @@ public class ShopController : MonoBehaviour
 
     }
 
-    //Comprueba si un pack est√° descargado comparando su pack_id con los pack_id de los cuadernos disponibles
+    //Comprueba si un pack está descargado comparando su pack_id con los pack_id de los cuadernos disponibles
     public static bool isPackDownloaded(string downloadedPackId)
     {
         Debug.Log ("Comprobacion de paquete descargado : " + downloadedPackId);

@@ -1226,7 +1226,7 @@ public class ViewerController : MonoBehaviour {
 		yield return (StartCoroutine(itemObject.puzzleDimensions ()));
 		Vector2 puzzleDim = new Vector2(itemObject.withPuz,itemObject.heigthPuz);
 		
-		// Nuevo ańadido para el tema de los hd
+		// Nuevo añadido para el tema de los hd
 		if(tk2dSystem.CurrentPlatform.Equals("2x")) {
 			puzzleDim = new Vector2 (puzzleDim.x * 2f, puzzleDim.y * 2f);
 			PieceWidth = PieceWidth * 2;
@@ -1251,7 +1251,7 @@ public class ViewerController : MonoBehaviour {
 		float xIni = 0;
 		float yIni = 0;
 		
-		// Nuevo ańadido para el tema de los hd
+		// Nuevo añadido para el tema de los hd
 		float scalePos = 0.5f;
 		// 0.25 on 2x undoes the doubling of puzzleDim and the piece size. On both platforms the
 		// first piece lands half a piece in from the picture's top-left corner.
@@ -1260,7 +1260,7 @@ public class ViewerController : MonoBehaviour {
 		}
 		posX = posX - puzzleDim.x * scalePos + PieceWidth * scalePos;
 		posY = posY + puzzleDim.y * scalePos - PieceHeight * scalePos;
-		// Fin nuevo ańadido
+		// Fin nuevo añadido
 		
 		
 		//Se crean todas las piezas
@@ -1292,7 +1292,7 @@ public class ViewerController : MonoBehaviour {
 			
 			SlideItems_Array.Add (NewitemObjectP);
 			
-			// Nuevo ańadido para el tema de los hd
+			// Nuevo añadido para el tema de los hd
 			if(tk2dSystem.CurrentPlatform.Equals("2x")) {
 				xIni = xIni + PieceWidth;
 				posX = posX + PieceWidth * 0.5f;
@@ -1300,14 +1300,14 @@ public class ViewerController : MonoBehaviour {
 				xIni = xIni + PieceWidth;
 				posX = posX + PieceWidth;
 			}
-			// Fin nuevo ańadido
+			// Fin nuevo añadido
 			
 			if (xIni >= Columns * PieceWidth) {
 				// Row wrap: back to the first column and one piece lower, in both texture and
 				// screen coordinates.
 				xIni = 0;
 				posX = float.Parse(PuzzleData["x"].ToString()) - puzzleDim.x * scalePos + PieceWidth * scalePos;
-				// Nuevo ańadido para el tema de los hd
+				// Nuevo añadido para el tema de los hd
 				if(tk2dSystem.CurrentPlatform.Equals("2x")) {
 					yIni = yIni + PieceHeight;
 					posY = posY - PieceHeight * 0.5f;
@@ -1315,7 +1315,7 @@ public class ViewerController : MonoBehaviour {
 					yIni = yIni + PieceHeight;
 					posY = posY - PieceHeight;
 				}
-				// Fin nuevo ańadido
+				// Fin nuevo añadido
 			}
 			
 		}

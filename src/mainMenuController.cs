@@ -45,7 +45,7 @@ public class mainMenuController : MonoBehaviour {
 
 		if (ActiveUser.UserID > 0) {
 
-			//Crear loa rutas absolutas del usuario para displequel el avatar.
+			//Crear las rutas absolutas del usuario para desplegar el avatar.
 			RutaCuerpo = Application.persistentDataPath + ActiveUser.AvatarBody;
 			RutaCara = Application.persistentDataPath + ActiveUser.AvatarFace;
 			RutaPelo = Application.persistentDataPath + ActiveUser.AvatarHair;
