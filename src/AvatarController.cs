@@ -152,40 +152,40 @@ public class AvatarController : MonoBehaviour
 	}
 
     /// <summary>
-    /// Strips RutaLocal so the stored value is relative again, matching what Start prepends. pData
+    /// Strips RutaLocal so the stored value is relative again, matching what Start prepends. pType
     /// must contain a type name from TipoComponente. A value matching none changes no field but is
     /// still saved.
     /// </summary>
-    public IEnumerator updateAvatarData(string pData, string pValue)
+    public IEnumerator updateAvatarData(string pType, string pValue)
     {
         pValue = pValue.Replace(RutaLocal,string.Empty);
-        Debug.Log("updateAvatarData Tipo: " + pData + ", ruta: " + pValue);
+        Debug.Log("updateAvatarData Tipo: " + pType + ", ruta: " + pValue);
 
-        if(pData.Contains("Cuerpo"))
+        if(pType.Contains("Cuerpo"))
         {
             ActiveUser.AvatarBody = pValue;
         }
-        if(pData.Contains("Cara"))
+        if(pType.Contains("Cara"))
         {
             ActiveUser.AvatarFace = pValue;
         }
-        if(pData.Contains("Pelo"))
+        if(pType.Contains("Pelo"))
         {
             ActiveUser.AvatarHair = pValue;
         }
-        if(pData.Contains("Ropa"))
+        if(pType.Contains("Ropa"))
         {
             ActiveUser.AvatarClothes = pValue;
         }
-        if(pData.Contains("Accesorio1"))
+        if(pType.Contains("Accesorio1"))
         {
             ActiveUser.AvatarItem1 = pValue;
         }
-        if(pData.Contains("Accesorio2"))
+        if(pType.Contains("Accesorio2"))
         {
             ActiveUser.AvatarItem2= pValue;
         }
-        if(pData.Contains("Accesorio3"))
+        if(pType.Contains("Accesorio3"))
         {
             ActiveUser.AvatarItem3 = pValue;
         }
@@ -326,34 +326,34 @@ public class AvatarController : MonoBehaviour
     /// <summary>
     /// Later checks win if several match; a name with none of the prefixes returns string.Empty.
     /// </summary>
-    public string TipoComponente( string Name)
+    public string TipoComponente( string fileName)
     {
         string tipoComponente = string.Empty;
-        if(Name.Contains("pe_cuerpo"))
+        if(fileName.Contains("pe_cuerpo"))
         {
             tipoComponente = "Cuerpo";
         }
-        if(Name.Contains("pe_cara"))
+        if(fileName.Contains("pe_cara"))
         {
             tipoComponente = "Cara";
         }
-        if(Name.Contains("pe_pelo"))
+        if(fileName.Contains("pe_pelo"))
         {
             tipoComponente = "Pelo";
         }
-        if(Name.Contains("pe_ropa"))
+        if(fileName.Contains("pe_ropa"))
         {
             tipoComponente = "Ropa";
         }
-        if(Name.Contains("pe_acc1"))
+        if(fileName.Contains("pe_acc1"))
         {
             tipoComponente = "Accesorio1";
         }
-        if(Name.Contains("pe_acc2"))
+        if(fileName.Contains("pe_acc2"))
         {
             tipoComponente = "Accesorio2";
         }
-        if(Name.Contains("pe_acc3"))
+        if(fileName.Contains("pe_acc3"))
         {
             tipoComponente = "Accesorio3";
         }
@@ -644,8 +644,8 @@ public class AvatarController : MonoBehaviour
 		}
 		else
 		{
-            Texture2D newBodyTexture = ComponentFile.texture;
-		    if(newBodyTexture == null)
+            Texture2D newComponentTexture = ComponentFile.texture;
+		    if(newComponentTexture == null)
 		    {
 				Debug.Log("imagen vacia");		
 				ComponentFile.Dispose();
@@ -654,8 +654,8 @@ public class AvatarController : MonoBehaviour
             tk2dSpriteCollectionSize sz2 = tk2dSpriteCollectionSize.ForTk2dCamera();
             // Point filtering samples without interpolation. The pivot is the texture centre, so
             // all layers stack on one point.
-            newBodyTexture.filterMode = FilterMode.Point;
-            tk2dSpriteCollectionData spriteData = tk2dRuntime.SpriteCollectionGenerator.CreateFromTexture(newBodyTexture, sz2, new Rect(0,0,newBodyTexture.width,newBodyTexture.height), new Vector2(newBodyTexture.width * 0.5f, newBodyTexture.height * 0.5f));
+            newComponentTexture.filterMode = FilterMode.Point;
+            tk2dSpriteCollectionData spriteData = tk2dRuntime.SpriteCollectionGenerator.CreateFromTexture(newComponentTexture, sz2, new Rect(0,0,newComponentTexture.width,newComponentTexture.height), new Vector2(newComponentTexture.width * 0.5f, newComponentTexture.height * 0.5f));
             ComponentSprite.SetSprite(spriteData, 0);
             ComponentSprite.scale = new Vector3(scaleWidth,scaleHeight,1);
         }
@@ -676,10 +676,9 @@ public class AvatarController : MonoBehaviour
         int fileLenght              = FileName.Length;
         string fileExtension        = FileName.Substring(fileLenght- 4, 4);
         string FileNameWithoutExt   = FileName.Substring(0, fileLenght-4);
-        string concat               = "-ipadhd";
-        string _retVal              = FileNameWithoutExt + concat + fileExtension; 
-        
-        return _retVal;
+        string hdSuffix             = "-ipadhd";
+
+        return FileNameWithoutExt + hdSuffix + fileExtension;
     }
 
     /// <summary>

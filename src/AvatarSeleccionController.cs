@@ -144,26 +144,26 @@ public class AvatarSeleccionController : MonoBehaviour
 			Debug.Log("URL ERROR*********" + ComponentFile.error);
 		}
 		else{
-			Texture2D newBodyTexture = ComponentFile.texture;
-			if(newBodyTexture == null){
+			Texture2D newComponentTexture = ComponentFile.texture;
+			if(newComponentTexture == null){
 				Debug.Log("imagen vacia");
 				ComponentFile.Dispose();
 				yield break;
 			}
 			tk2dSpriteCollectionSize sz2 = tk2dSpriteCollectionSize.ForTk2dCamera();
-			newBodyTexture.filterMode = FilterMode.Point;
+			newComponentTexture.filterMode = FilterMode.Point;
 			tk2dSpriteCollectionData spriteData = 
 				SpriteCollectionGenerator.CreateFromTexture(
-					newBodyTexture, 
+					newComponentTexture, 
 					sz2, 
 					new Rect(
 						0,
 						0,
-						newBodyTexture.width,
-						newBodyTexture.height), 
+						newComponentTexture.width,
+						newComponentTexture.height), 
 					new Vector2(
-							newBodyTexture.width * 0.5f, 
-							newBodyTexture.height * 0.5f)
+							newComponentTexture.width * 0.5f, 
+							newComponentTexture.height * 0.5f)
 					);
 			ComponentSprite.SetSprite(spriteData, 0);
 			ComponentSprite.scale = new Vector3(scaleWidth,scaleHeight,1f);
@@ -180,9 +180,8 @@ public class AvatarSeleccionController : MonoBehaviour
 		string Extension = FileName.Substring(length-4,4);
 		string FileNameClean = FileName.Substring(0,length-4);
 		Debug.Log("Nombre sin extensión: " + FileNameClean);
-		string Ipad1 = string.Empty;
-		Ipad1 = "-ipadhd";
-		FileNameClean = FileNameClean+Ipad1 + Extension;
+		string HDSuffix = "-ipadhd";
+		FileNameClean = FileNameClean+HDSuffix + Extension;
 		return FileNameClean; 
 	}
 	

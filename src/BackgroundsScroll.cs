@@ -13,7 +13,7 @@ public class BackgroundsScroll : MonoBehaviour {
 
 	void Start () {
 	
-		LoadStickers();
+		LoadBackgrounds();
 	}
 	
 
@@ -21,7 +21,7 @@ public class BackgroundsScroll : MonoBehaviour {
 	
 	}
 
-	void LoadStickers(){
+	void LoadBackgrounds(){
 		Debug.Log("Empezamos a buscar fondos");
 
 		string auxText = string.Empty;
@@ -47,8 +47,8 @@ public class BackgroundsScroll : MonoBehaviour {
 				if(!d2.Name.Contains("-ipadhd") && d2.Name.Contains("menu")){
 
 					Transform item = (Transform)Instantiate(Background_Menu_Item_Object, new Vector3(0,0,-1), Quaternion.identity);
-					Background_MenuItem stickerMenuItem = item.GetComponent<Background_MenuItem>();
-					StartCoroutine(stickerMenuItem.createBackgroundItem("file://"+rutaAux+"/"+d2.Name));
+					Background_MenuItem backgroundItem = item.GetComponent<Background_MenuItem>();
+					StartCoroutine(backgroundItem.createBackgroundItem("file://"+rutaAux+"/"+d2.Name));
 					item.transform.parent = scroll.transform;
 				}
 				
@@ -66,10 +66,10 @@ public class BackgroundsScroll : MonoBehaviour {
 			Debug.Log("PATH"+ prize.Path.Replace(".png","_menu.png"));
 
 			Transform item = (Transform)Instantiate(Background_Menu_Item_Object, new Vector3(0,0,-1), Quaternion.identity);
-			Background_MenuItem stickerMenuItem = item.GetComponent<Background_MenuItem>();
+			Background_MenuItem backgroundItem = item.GetComponent<Background_MenuItem>();
 			// Prize paths name the full image, so ".png" becomes "_menu.png" to point at the
 			// thumbnail.
-			StartCoroutine(stickerMenuItem.createBackgroundItem("file://"+Application.persistentDataPath+prize.Path.Replace(".png","_menu.png")));
+			StartCoroutine(backgroundItem.createBackgroundItem("file://"+Application.persistentDataPath+prize.Path.Replace(".png","_menu.png")));
 			item.transform.parent = scroll.transform;
 		}
 

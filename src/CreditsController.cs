@@ -124,17 +124,17 @@ public class CreditsController : MonoBehaviour
 				WWW www = new WWW(filePath);
 				yield return www;
 				
-				string cachedAssetBundle = Application.persistentDataPath + "/" + fileName;
+				string cachedZip = Application.persistentDataPath + "/" + fileName;
 				
-				System.IO.FileStream cache = new System.IO.FileStream(cachedAssetBundle, System.IO.FileMode.Create);
+				System.IO.FileStream cache = new System.IO.FileStream(cachedZip, System.IO.FileMode.Create);
 				
 				Debug.Log("*****HEMOS DESCARGADO   " + www.bytes.Length + " bytes");
 				cache.Write(www.bytes, 0, (int)www.bytes.Length);
 				cache.Close();
 				www.Dispose();
 				
-				Debug.Log("*****DESCOMPRIMIMOS   " + cachedAssetBundle);
-				Zipit.ExtractZipFile(cachedAssetBundle, string.Empty, Application.persistentDataPath + "/" + workbookId);
+				Debug.Log("*****DESCOMPRIMIMOS   " + cachedZip);
+				Zipit.ExtractZipFile(cachedZip, string.Empty, Application.persistentDataPath + "/" + workbookId);
 				
 				DBManager.SavePurchasedWorkBook(workbookId);
 				DBManager.updateWorkbookVersion(workbookId, Utilities.getWorkBookVersion(Utilities.getWorkbokPlistPath(workbookId)));

@@ -70,17 +70,17 @@ public class Download :MonoBehaviour{
 		            {
 						Debug.Log("FICHERO DESCARGADO DESDE :" + urlDescarga);
 		                //Indicamos donde guardaremos nuestro zip
-		                string cachedAssetBundle = Application.persistentDataPath + "/" + codsCuadernos[i] + ".zip";
+		                string cachedZip = Application.persistentDataPath + "/" + codsCuadernos[i] + ".zip";
 						
 						//Descargamos el código cache DEL ZIP
-		                FileStream cache = new FileStream(cachedAssetBundle, FileMode.Create);
+		                FileStream cache = new FileStream(cachedZip, FileMode.Create);
 		            	//Escribimos el fichero descargado ccon el WWW en el FileStream previamente descargado.
 						cache.Write(fileDownload.bytes, 0, fileDownload.bytes.Length);
 		                //Cerramos la secuencia de cache.
 						cache.Close();
-		                Debug.Log("Cache saved: " + cachedAssetBundle);
-		                //Descomprimimos el cachedAssetBundle
-						Zipit.ExtractZipFile(cachedAssetBundle, string.Empty, Application.persistentDataPath + "/" + codsCuadernos[i]);
+		                Debug.Log("Cache saved: " + cachedZip);
+		                //Descomprimimos el cachedZip
+						Zipit.ExtractZipFile(cachedZip, string.Empty, Application.persistentDataPath + "/" + codsCuadernos[i]);
 							DBManager.updateWorkbookVersion(codsCuadernos[i], Utilities.getWorkBookVersion(Utilities.getWorkbokPlistPath(codsCuadernos[i])));
 						
 							downloaded = true;

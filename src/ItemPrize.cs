@@ -171,16 +171,16 @@ private BoxCollider newCollider;
 	}
 
 	string HDfilename(string FileName) {
-		int Counter = FileName.Length;
-		string FileExt = FileName.Substring((Counter-4),4); 
+		int FileLength = FileName.Length;
+		string FileExt = FileName.Substring((FileLength-4),4); 
 		Debug.Log("Extensión: " + FileExt);
-		string FileWithoutExt = FileName.Substring(0,(Counter-4));
+		string FileWithoutExt = FileName.Substring(0,(FileLength-4));
 		Debug.Log("Nombre sin extensión: " + FileWithoutExt);
 		
-		string FreeText = "-ipadhd"; 
+		string HDSuffix = "-ipadhd"; 
 		
 		
-		return FileWithoutExt+ FreeText+ FileExt;
+		return FileWithoutExt+ HDSuffix+ FileExt;
 		
 	}
 	

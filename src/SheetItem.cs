@@ -510,8 +510,8 @@ public class SheetItem : MonoBehaviour {
 		// This hides the same "fondo<value>" highlight that the touch-begin showed.
 		Transform objBack = VC.MathBar.FindChild("fondo"+NumberSlideValue);
 		objBack.gameObject.SetActive(false);
-		int PlaceSlidingItem = VC.NumberContainers_Array.Count;
-		for(int i=0; i<PlaceSlidingItem; i++) {
+		int numContainers = VC.NumberContainers_Array.Count;
+		for(int i=0; i<numContainers; i++) {
 			SheetItem container = (SheetItem)VC.NumberContainers_Array[i];
 			// The first box that contains the floating number, is not yet correct and has an
 			// active drag gets the value; later boxes are not checked.
@@ -992,8 +992,8 @@ public class SheetItem : MonoBehaviour {
 		// ".jpeg" would be split after its first letter.
 		string Extension = FileName.Substring(length-4,4);
 		string nameWithoutExtention = FileName.Substring(0,length-4);
-		string HDExtention = "-ipadhd";
-		string HDName = nameWithoutExtention + HDExtention + Extension;
+		string HDSuffix = "-ipadhd";
+		string HDName = nameWithoutExtention + HDSuffix + Extension;
 		return HDName;
 	}
 	

@@ -432,7 +432,7 @@ public class ShopController : MonoBehaviour
             {
                 string [] areas = pack.Areas.Split('|');
                 int areasLength = areas.GetLength(0);
-                bool yeah = false;
+                bool packAdded = false;
                 foreach (string allowedArea in areas) {
                     foreach (string activeArea in activeAreas) {
                         // The first area that matches decides the pack's group; a downloaded pack
@@ -444,12 +444,12 @@ public class ShopController : MonoBehaviour
                                 filteredPacks.Add(pack);
                                 // GroupArea is the group the pack is listed under.
                                 pack.GroupArea = allowedArea;
-                                yeah = true;
+                                packAdded = true;
                             }
                             break;
                         }
                     }
-                    if (yeah) {
+                    if (packAdded) {
                         break;
                     }
                 }
@@ -512,8 +512,8 @@ public class ShopController : MonoBehaviour
                     // Pads the previous group with empty packs up to a multiple of 4, so each
                     // group starts a new row. Example: 6 packs so far gets 2 blanks.
                     if((newFilteredPacks.Count % 4) != 0){
-                        int boid = 4 - newFilteredPacks.Count % 4;
-                        for(int j = 0; j < boid; j++)
+                        int blanksNeeded = 4 - newFilteredPacks.Count % 4;
+                        for(int j = 0; j < blanksNeeded; j++)
                         {
                             CatalogPack cp = new CatalogPack();
                             newFilteredPacks.Add(cp);
@@ -665,14 +665,14 @@ public class ShopController : MonoBehaviour
         currentGroups.Clear();
 
         float currentPos = GroupSelectorBar.transform.position.y;
-        float posFactor = 40;
-        float goalOffset = 6.0f;
+        float nextLeftX = 40;
+        float buttonGap = 6.0f;
 
         int m = 0;
         foreach (string group in groupsNames)
         {
             Transform groupSelectorGo = (Transform)Instantiate(GroupSelector,
-                                                               new Vector3(posFactor, currentPos, -0.25f),
+                                                               new Vector3(nextLeftX, currentPos, -0.25f),
                                                                Quaternion.identity );
             int spriteGroupSelector = 
                 groupSelectorGo.GetComponent<tk2dSprite>().GetSpriteIdByName(getGroupSelectorSpriteName(group));
@@ -689,15 +689,15 @@ public class ShopController : MonoBehaviour
                 new tk2dButton.ButtonHandlerDelegate(ButtonGroupPressed);
 
 
-            // Buttons are packed left to right with a 6-unit gap; posFactor is the next free left
+            // Buttons are packed left to right with a 6-unit gap; nextLeftX is the next free left
             // edge.
-            float centerPos = posFactor + goalOffset + 
+            float centerPos = nextLeftX + buttonGap + 
                 groupSelectorGo.GetComponent<tk2dSprite>().GetUntrimmedBounds().size.x / 2.0f;
 
             groupSelectorGo.transform.position = new Vector3(centerPos, 
                                                              groupSelectorGo.transform.position.y,
                                                              groupSelectorGo.transform.position.z);
-            posFactor = posFactor + goalOffset + groupSelectorGo.GetComponent<tk2dSprite>().GetUntrimmedBounds().size.x;
+            nextLeftX = nextLeftX + buttonGap + groupSelectorGo.GetComponent<tk2dSprite>().GetUntrimmedBounds().size.x;
 
             tk2dSprite groupSelectortk2dSprite = groupSelectorGo.GetComponent<tk2dSprite>();
             currentGroups.Add(groupSelectorGo);
@@ -795,13 +795,13 @@ public class ShopController : MonoBehaviour
     }
 
     //Comprueba si un pack está descargado comparando su pack_id con los pack_id de los cuadernos disponibles
-    public static bool isPackDownloaded(string downloadedPackId)
+    public static bool isPackDownloaded(string packId)
     {
-        Debug.Log ("Comprobacion de paquete descargado : " + downloadedPackId);
+        Debug.Log ("Comprobacion de paquete descargado : " + packId);
         // A null identifier counts as not downloaded.
-        if (downloadedPackId != null)
+        if (packId != null)
         {
-            return DBManager.isDownloadedPack (downloadedPackId);
+            return DBManager.isDownloadedPack (packId);
         }
         return false;
     }

@@ -103,14 +103,14 @@ public class Thumbnail : MonoBehaviour {
 	}
 	
 	string HDfilename(string FileName) {
-		int Counter = FileName.Length;
-		string FileExt = FileName.Substring((Counter-4),4); 
-		string FileWithoutExt = FileName.Substring(0,(Counter-4));
+		int FileLength = FileName.Length;
+		string FileExt = FileName.Substring((FileLength-4),4); 
+		string FileWithoutExt = FileName.Substring(0,(FileLength-4));
 		
-		string FreeText = "-ipadhd"; 
+		string HDSuffix = "-ipadhd"; 
 		
 		
-		return FileWithoutExt+ FreeText+ FileExt;
+		return FileWithoutExt+ HDSuffix+ FileExt;
 		
 	}
 

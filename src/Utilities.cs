@@ -5,7 +5,7 @@ using System.IO;
 public class Utilities
 {
 
-    public static int MAX_ESTRELLAS_CUADERNO = 3;
+    public static int MAX_ESTRELLAS_FICHA = 3;
 
     public Utilities()
     {
@@ -99,7 +99,7 @@ public class Utilities
 
         }
 
-        num_max_estrellas = num_max_estrellas * MAX_ESTRELLAS_CUADERNO;
+        num_max_estrellas = num_max_estrellas * MAX_ESTRELLAS_FICHA;
 
         return num_max_estrellas;
     }

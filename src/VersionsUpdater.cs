@@ -16,7 +16,6 @@ public class VersionsUpdater : MonoBehaviour
     /// startUpdating again appends duplicate entries.
     /// </summary>
     public List<WorkbookVersion> ServerVersions = new List<WorkbookVersion>();
-    private static Dictionary<string, int> hj;
 
     void Start()
     {

@@ -1149,39 +1149,39 @@ public class ViewerController : MonoBehaviour {
 		PuzzlePositions_Array = new List<Vector2>();
 		float posPiezaX = XCenter - (PuzzleWidth/2f) - (PieceWidth/2f)*FactorScale;
 		float posPiezaY = YCenter + (PuzzleHeight/2f) - 300f;
-		bool DirIzquierda = false;
-		bool DirArriba = true;
 		bool DirDerecha = false;
+		bool DirAbajo = true;
+		bool DirArriba = false;
 		for (int i = 0; i < Pieces; i ++) {
 			Vector2 NewPos = new Vector2(posPiezaX, posPiezaY);
 			PuzzlePositions_Array.Add(NewPos);
-			if (DirArriba) {
+			if (DirAbajo) {
 				posPiezaY -= (PieceHeight/2f) + 15f;
 				if (posPiezaY < (YCenter - (PuzzleHeight/2f) - (PieceHeight/2f)*FactorScale)) {
 					posPiezaY = (YCenter - (PuzzleHeight/2f) - (PieceHeight/2f)*FactorScale);
-					DirArriba = false;
-					DirIzquierda = true;
+					DirAbajo = false;
+					DirDerecha = true;
 				} else {
-					DirArriba = true;
-					DirIzquierda = false;
+					DirAbajo = true;
+					DirDerecha = false;
 				}
 			}
-			if (DirIzquierda) {
+			if (DirDerecha) {
 				posPiezaX += (PieceWidth/2f) + 15f;
 				if (posPiezaX > (XCenter + (PuzzleWidth/2f) + (PieceWidth/2f)*FactorScale)) {
 					posPiezaX = (XCenter + (PuzzleWidth/2f) + (PieceWidth/2f)*FactorScale);
-					DirIzquierda = false;
-					DirArriba = false;
-					DirDerecha = true;
+					DirDerecha = false;
+					DirAbajo = false;
+					DirArriba = true;
 				} 
 			}
-			if (DirDerecha) {
+			if (DirArriba) {
 				posPiezaY += (PieceHeight/2f) + 15f;
 				if (posPiezaY > (YCenter + (PuzzleHeight/2f) + (PieceHeight/2f)*FactorScale)) {
 					posPiezaY = (YCenter + (PuzzleHeight/2f) + (PieceHeight/2f)*FactorScale);
-					DirArriba = false;
-					DirIzquierda = false;
+					DirAbajo = false;
 					DirDerecha = false;
+					DirArriba = false;
 				} 
 			}
 		}

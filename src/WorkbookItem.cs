@@ -60,15 +60,15 @@ public class WorkbookItem : MonoBehaviour {
 		Debug.Log("Avance del cuaderno: "+num_current_stars);
 	
 
-		int num_total_exercises = Utilities.numMaxStarsWorkbook(idWorkbook);
+		int num_max_stars = Utilities.numMaxStarsWorkbook(idWorkbook);
 		tk2dClippedSprite clip = objProgress.transform.GetComponent<tk2dClippedSprite>();
 
 		// A zero maximum would divide by zero, so the clip is left as it was.
-		if(num_total_exercises > 0){
-			clip.clipTopRight = new Vector2(1f,(float)num_current_stars / (float)num_total_exercises);
+		if(num_max_stars > 0){
+			clip.clipTopRight = new Vector2(1f,(float)num_current_stars / (float)num_max_stars);
 		}
 		// Also true when both counts are zero, so a workbook with no exercises shows as completed.
-		if(num_total_exercises == num_current_stars){
+		if(num_max_stars == num_current_stars){
 			//pone la cinta
 			objRibbon.gameObject.SetActive(true);
 			objProgress.gameObject.SetActive(false);
@@ -201,8 +201,8 @@ public class WorkbookItem : MonoBehaviour {
 		Debug.Log ("Extensión: "+extension);
 		string name = FileName.Substring(0,fileLength-4);
 		Debug.Log ("Nombre sin extensión: "+name);
-		string HDpath = "-ipadhd";
-		return name + HDpath + extension;
+		string hdSuffix = "-ipadhd";
+		return name + hdSuffix + extension;
 	}
 
 	public void disableProgress(){

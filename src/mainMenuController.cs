@@ -118,8 +118,8 @@ public class mainMenuController : MonoBehaviour {
 		}else{
 
 			
-			Texture2D newBodyTexture = ComponentFile.texture;
-			if ( newBodyTexture == null)
+			Texture2D newComponentTexture = ComponentFile.texture;
+			if ( newComponentTexture == null)
 			{
 				Debug.Log("imagen vacia");
 				ComponentFile.Dispose();
@@ -127,10 +127,10 @@ public class mainMenuController : MonoBehaviour {
 			}
 
 			tk2dSpriteCollectionSize sz2 = tk2dSpriteCollectionSize.ForTk2dCamera();
-	        tk2dSpriteCollectionData spriteData = tk2dRuntime.SpriteCollectionGenerator.CreateFromTexture( newBodyTexture,
+	        tk2dSpriteCollectionData spriteData = tk2dRuntime.SpriteCollectionGenerator.CreateFromTexture( newComponentTexture,
 	                                                                sz2,
-	                                                              new Rect( 0 , 0 , newBodyTexture.width ,newBodyTexture.height ),
-	                                                              new Vector2( newBodyTexture.width *0.5f ,newBodyTexture.height * 0.5f));
+	                                                              new Rect( 0 , 0 , newComponentTexture.width ,newComponentTexture.height ),
+	                                                              new Vector2( newComponentTexture.width *0.5f ,newComponentTexture.height * 0.5f));
 
 	        ComponentSprite.SetSprite(spriteData,0);
 			ComponentSprite.scale = new Vector3(scaleWidth,scaleHeight,1);
@@ -149,9 +149,9 @@ public class mainMenuController : MonoBehaviour {
 		string Ext = FileName.Substring (FileLenght - 4, 4);
 		string RootPath = FileName.Substring (0, FileLenght - 4);
 		
-		string Cond = "-ipadhd";
+		string HDSuffix = "-ipadhd";
 		
-		return RootPath + Cond + Ext;
+		return RootPath + HDSuffix + Ext;
 	}
 	
 	// Update is called once per frame

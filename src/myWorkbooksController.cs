@@ -118,16 +118,16 @@ public class myWorkbooksController : MonoBehaviour {
 	private void CreateWorkbook(WorkbookItem itemWorkbook, string ruta, string plist, float posX, float posY){
 
 		string rutaPlist = ruta+"/"+plist;
-		PList sheetPlist = new PList (rutaPlist);
-		string CoverImageName = (string)sheetPlist ["Miniatura"];
+		PList workbookPlist = new PList (rutaPlist);
+		string CoverImageName = (string)workbookPlist ["Miniatura"];
 
 		itemWorkbook.CoverPath = "file://"+ruta+"/"+CoverImageName;
 
-		string area = (string)sheetPlist ["Nivel"];
+		string area = (string)workbookPlist ["Nivel"];
 		itemWorkbook.textArea = area;
 
 		Dictionary<object, object> nombreIdiomas = new Dictionary<object, object>();
-		nombreIdiomas = (Dictionary<object, object>) sheetPlist ["Titulo"];
+		nombreIdiomas = (Dictionary<object, object>) workbookPlist ["Titulo"];
 		string titulo = (string)nombreIdiomas["ES"];
 		itemWorkbook.textTitle = titulo;
 
