@@ -129,7 +129,7 @@ public class CreditsController : MonoBehaviour
 				System.IO.FileStream cache = new System.IO.FileStream(cachedZip, System.IO.FileMode.Create);
 				
 				Debug.Log("*****HEMOS DESCARGADO   " + www.bytes.Length + " bytes");
-				cache.Write(www.bytes, 0, (int)www.bytes.Length);
+				cache.Write(www.bytes, 0, www.bytes.Length);
 				cache.Close();
 				www.Dispose();
 				

@@ -60,8 +60,7 @@ public class ScrollMenu : MonoBehaviour {
 			// 2048x1536 also gives 1024.
 			PageWidth = 768.0f/Screen.currentResolution.height*Screen.currentResolution.width;
 		}	
-		tk2dSprite ts = GetComponent<tk2dSprite>();
-		firstPagePosition = ts.transform.position;
+		firstPagePosition = GetComponent<tk2dSprite>().transform.position;
 		Debug.Log("Screen.currentResolution.width ============>"+Screen.currentResolution.width+"Screen.width "+PageWidth);
 	}  
 	

@@ -512,7 +512,7 @@ public class SheetItem : MonoBehaviour {
 		objBack.gameObject.SetActive(false);
 		int numContainers = VC.NumberContainers_Array.Count;
 		for(int i=0; i<numContainers; i++) {
-			SheetItem container = (SheetItem)VC.NumberContainers_Array[i];
+			SheetItem container = VC.NumberContainers_Array[i];
 			// The first box that contains the floating number, is not yet correct and has an
 			// active drag gets the value; later boxes are not checked.
 			if(FloatingNumberInsideContainer(container) && !container.NumberBoxOK && NumberSlideActive) {
@@ -542,7 +542,7 @@ public class SheetItem : MonoBehaviour {
 	private void doSustitution(string id) {
 		int numItems = VC.Sustitution_Array.Count; 
 		for (int i=0; i<numItems; i++) {
-			SheetItem sustitution_item = (SheetItem)VC.Sustitution_Array[i];
+			SheetItem sustitution_item = VC.Sustitution_Array[i];
 			// Every substitution item with a matching id is shown, not only the first.
 			if(sustitution_item.idItem.Equals(id)) {
 				sustitution_item.gameObject.SetActive(true);
@@ -559,7 +559,7 @@ public class SheetItem : MonoBehaviour {
 		if(!locked) {
 			int numItems = VC.Containers_Array.Count;
 			for(int i=0; i<numItems; i++) {
-				SheetItem container = (SheetItem)VC.Containers_Array[i];
+				SheetItem container = VC.Containers_Array[i];
 				if(ItemInsideContainer(container)) {
 					if(container.idItem.Equals(idItem)) {
 						// Posición relativa al contenedor para tratar la desviación entre pza y caja.
@@ -884,7 +884,7 @@ public class SheetItem : MonoBehaviour {
 			if(newCoverTexture!=null) {
 			// The default wrap width is the texture width minus 12. A 400-pixel image wraps at
 			// 388, while header and footer labels wrap at 500.
-			Label.wordWrapWidth = int.Parse(newCoverTexture.width.ToString()) - 12;
+			Label.wordWrapWidth = newCoverTexture.width - 12;
 			// Label offsets are added to the label's current position, so each further call shifts
 			// the label again.
 			Vector3 newPosition = Label.transform.position;
@@ -916,7 +916,7 @@ public class SheetItem : MonoBehaviour {
 					newPosition.y = newPosition.y+ItemHeightOffset+marginLabelSup;
 					newPosition.x = newPosition.x-ItemWidthOffset;
 					Label.transform.position = newPosition;
-					Label.wordWrapWidth = int.Parse(newCoverTexture.width.ToString()) + 100;
+					Label.wordWrapWidth = newCoverTexture.width + 100;
 				}
 				if(posLabel.Equals("CENTRO")) {
 					Label.anchor = TextAnchor.MiddleLeft;
@@ -928,7 +928,7 @@ public class SheetItem : MonoBehaviour {
 					newPosition.y = newPosition.y-ItemHeightOffset-marginLabelInf;
 					newPosition.x = newPosition.x-ItemWidthOffset;
 					Label.transform.position = newPosition;
-					Label.wordWrapWidth = int.Parse(newCoverTexture.width.ToString()) + 100;
+					Label.wordWrapWidth = newCoverTexture.width + 100;
 				}
 			}
 			
@@ -937,7 +937,7 @@ public class SheetItem : MonoBehaviour {
 					Label.anchor = TextAnchor.MiddleCenter;
 					newPosition.y = newPosition.y+ItemHeightOffset+marginLabelSup;
 					Label.transform.position = newPosition;
-					Label.wordWrapWidth = int.Parse(newCoverTexture.width.ToString()) + 100;
+					Label.wordWrapWidth = newCoverTexture.width + 100;
 				}
 				if(posLabel.Equals("CENTRO")) {
 					Label.anchor = TextAnchor.MiddleCenter;
@@ -946,7 +946,7 @@ public class SheetItem : MonoBehaviour {
 					Label.anchor = TextAnchor.MiddleCenter;
 					newPosition.y = newPosition.y-ItemHeightOffset-marginLabelInf;
 					Label.transform.position = newPosition;
-					Label.wordWrapWidth = int.Parse(newCoverTexture.width.ToString()) + 100;
+					Label.wordWrapWidth = newCoverTexture.width + 100;
 				}
 			}
 			
@@ -956,7 +956,7 @@ public class SheetItem : MonoBehaviour {
 					newPosition.y = newPosition.y+ItemHeightOffset+marginLabelSup;
 					newPosition.x = newPosition.x+ItemWidthOffset;
 					Label.transform.position = newPosition;
-					Label.wordWrapWidth = int.Parse(newCoverTexture.width.ToString()) + 100;
+					Label.wordWrapWidth = newCoverTexture.width + 100;
 				}
 				if(posLabel.Equals("CENTRO")) {
 					Label.anchor = TextAnchor.MiddleRight;
@@ -968,7 +968,7 @@ public class SheetItem : MonoBehaviour {
 					newPosition.y = newPosition.y-ItemHeightOffset-marginLabelInf;
 					newPosition.x = newPosition.x+ItemWidthOffset;
 					Label.transform.position = newPosition;
-					Label.wordWrapWidth = int.Parse(newCoverTexture.width.ToString()) + 100;
+					Label.wordWrapWidth = newCoverTexture.width + 100;
 				}
 			}
 			}

@@ -171,8 +171,8 @@ public class ShopController : MonoBehaviour
         case JSONObject.Type.OBJECT:
             pack = new CatalogPack();
             for(int i = 0; i < obj.list.Count; i++){
-                string k = (string)obj.keys[i];
-                JSONObject v = (JSONObject)obj.list[i];
+                string k = obj.keys[i];
+                JSONObject v = obj.list[i];
                 accessData(v, pack, k);
             }
             // Samsung builds keep every pack; other builds drop packs whose product identifier

@@ -151,8 +151,7 @@ public class ThumbnailController : MonoBehaviour {
 		itemThumbnail.xFinal = posX;
 		itemThumbnail.yFinal = posY;
 		
-		int estrellas = DBManager.ScoreForSheet(plist.Substring(0,9));
-		itemThumbnail.numberStars = estrellas;
+		itemThumbnail.numberStars = DBManager.ScoreForSheet(plist.Substring(0,9));
 		
 		StartCoroutine(itemThumbnail.updateImage());
 		

@@ -138,7 +138,7 @@ public class VersionsUpdater : MonoBehaviour
                 for (int i = 0; i < obj.list.Count; i++)
                 {
 
-                    string fieldName = (string)obj.keys[i];
+                    string fieldName = obj.keys[i];
                     JSONObject j = obj.list[i];
 
                     accessData(j, version, fieldName);

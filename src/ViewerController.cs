@@ -214,7 +214,7 @@ public class ViewerController : MonoBehaviour {
 		bool found = false;
 
 		for (int i = 0; i < GameState.Instance.Operations.Count; i ++) {
-			Operation oper = (Operation)GameState.Instance.Operations [i];
+			Operation oper = GameState.Instance.Operations [i];
 			if (oper.OperationID.Equals (GameState.Instance.CurrentOperationNumber) && oper.Completed) {
 				found = true;
 			}
@@ -402,8 +402,8 @@ public class ViewerController : MonoBehaviour {
 
 		// Centres the block around 512,384. With maxBoxes 3 the rows start at 512 - 3*42 = 386.
 		// With two operands the first row sits at 384 + 3*53 = 543.
-		OperationXIni -= ((float)maxBoxes) * ((float)widthNumberBox) * FactorScale;
-		OperationYIni += ((float)OpItems.Count + 1) * ((float)heightNumberBox) * FactorScale;
+		OperationXIni -= ((float)maxBoxes) * widthNumberBox * FactorScale;
+		OperationYIni += ((float)OpItems.Count + 1) * heightNumberBox * FactorScale;
 
 		
 		for (int i = 0; i < OpItems.Count; i ++) {
@@ -416,7 +416,7 @@ public class ViewerController : MonoBehaviour {
 		
 		// After the loop OperationYIni is one row below the last operand. Adding 120 puts the sign
 		// beside that last operand, one box width left of the rows.
-		Operator.position = new Vector3(OperationXIni - ((float)widthNumberBox), OperationYIni + 120f, 1f);
+		Operator.position = new Vector3(OperationXIni - widthNumberBox, OperationYIni + 120f, 1f);
 		tk2dSprite OperatorSprite = Operator.GetComponent<tk2dSprite>();
 		if (OperationType.Equals ("+")) {
 			OperatorSprite.SetSprite ("fo_suma");
@@ -489,10 +489,10 @@ public class ViewerController : MonoBehaviour {
 			if (i == 0) {
 				// Shifts a shorter number right by the missing columns, 99 units each, so its last
 				// digit lines up with the longest row.
-				posXIni += (((float)widthNumberBox) + ((float)xMargin)) * spaces;
+				posXIni += (widthNumberBox + ((float)xMargin)) * spaces;
 			}
 			// Box i sits at posXIni + 57 + 99*i, so three digits land at offsets 57, 156 and 255.
-			Vector3 newPos = new Vector3(posXIni + (42f + ((float)xMargin)) + (((float)widthNumberBox) + ((float)xMargin)) * i, posYIni, -1f);
+			Vector3 newPos = new Vector3(posXIni + (42f + ((float)xMargin)) + (widthNumberBox + ((float)xMargin)) * i, posYIni, -1f);
 			box.gameObject.transform.position = newPos;
 			box.gameObject.SetActive(true);
 			
@@ -684,9 +684,9 @@ public class ViewerController : MonoBehaviour {
 			// Otherwise the row sits below the image, 10 units under its bottom edge plus half a
 			// box. It moves left by half a box plus 5 for each digit after the first.
 			if(PosResult.Equals("DERECHA")) {
-				newPos = new Vector3(itemObject.transform.position.x + (dim.x/2f) + (((float)boxSprite.GetUntrimmedBounds().size.x)/2f + ((float)xMargin)) + (((float)boxSprite.GetUntrimmedBounds().size.x) + ((float)xMargin)) * i, itemObject.transform.position.y,itemObject.transform.position.z);
+				newPos = new Vector3(itemObject.transform.position.x + (dim.x/2f) + (boxSprite.GetUntrimmedBounds().size.x/2f + ((float)xMargin)) + (boxSprite.GetUntrimmedBounds().size.x + ((float)xMargin)) * i, itemObject.transform.position.y,itemObject.transform.position.z);
 			} else {
-				newPos = new Vector3(itemObject.transform.position.x - (((float)boxSprite.GetUntrimmedBounds().size.x)/2f + ((float)xMargin))*((float)(num.Length-1)) + (((float)boxSprite.GetUntrimmedBounds().size.x) + ((float)xMargin)) * i, itemObject.transform.position.y - ((((float)dim.y)/2f) + ((float)boxSprite.GetUntrimmedBounds().size.y)/2f + ((float)yMargin)),itemObject.transform.position.z);
+				newPos = new Vector3(itemObject.transform.position.x - (boxSprite.GetUntrimmedBounds().size.x/2f + ((float)xMargin))*((float)(num.Length-1)) + (boxSprite.GetUntrimmedBounds().size.x + ((float)xMargin)) * i, itemObject.transform.position.y - ((dim.y/2f) + boxSprite.GetUntrimmedBounds().size.y/2f + ((float)yMargin)),itemObject.transform.position.z);
 			}
 			
 			box.gameObject.transform.position = newPos;
@@ -721,7 +721,7 @@ public class ViewerController : MonoBehaviour {
 			string thumb = op["miniatura"].ToString();
 			
 			for (int k = 0; k < GameState.Instance.Operations.Count; k ++) {
-				Operation oper = (Operation)GameState.Instance.Operations [k];
+				Operation oper = GameState.Instance.Operations [k];
 				if (oper.OperationID.Equals (i) && oper.Completed) {
 					tk2dSpriteAnimator check = (tk2dSpriteAnimator) Instantiate(animCheck, new Vector3(posX, posY, -4f),Quaternion.identity);
 					check.gameObject.SetActive(true);
@@ -1153,8 +1153,7 @@ public class ViewerController : MonoBehaviour {
 		bool DirAbajo = true;
 		bool DirArriba = false;
 		for (int i = 0; i < Pieces; i ++) {
-			Vector2 NewPos = new Vector2(posPiezaX, posPiezaY);
-			PuzzlePositions_Array.Add(NewPos);
+			PuzzlePositions_Array.Add(new Vector2(posPiezaX, posPiezaY));
 			if (DirAbajo) {
 				posPiezaY -= (PieceHeight/2f) + 15f;
 				if (posPiezaY < (YCenter - (PuzzleHeight/2f) - (PieceHeight/2f)*FactorScale)) {
@@ -1408,8 +1407,7 @@ public class ViewerController : MonoBehaviour {
 			
 			if (itemArr.ContainsKey("texto")) {
 				Dictionary<object, object> TextString = (Dictionary<object, object>)itemArr["texto"];
-				string TextESP = (string)TextString["ES"];
-				textMesh.text = TextESP;
+				textMesh.text = (string)TextString["ES"];
 				textMesh.Commit();
 			}			
 		}

@@ -39,8 +39,7 @@ public class Workbook : object
         Dictionary<System.Object, System.Object> titulo = new Dictionary<System.Object, System.Object>();
         titulo = (Dictionary<System.Object, System.Object>)workbookPlist["Titulo"];
         // Only the Spanish title under the "ES" key is read.
-        string tit = (string)titulo["ES"];
-        this.titulo = tit;
+        this.titulo = (string)titulo["ES"];
 
         //WorkbookArea:
         //Tipo de area (Matematicas/Infantil/Lengua/Ciencias...)
