@@ -274,7 +274,7 @@ public class AvatarController : MonoBehaviour
 
         //buscamos archivos desbloqueados por medio de una bandera en la BBDD
         List<Prize> UnlockedPrizes = new List<Prize>();
-        UnlockedPrizes =  DBManager.UnlockedPrizesForCurrentUser(0);
+        UnlockedPrizes =  DBManager.UnlockedPrizesForCurrentUser((int)tPrizeElementType.kPremioParamatrosUsuario);
         
         //recorremos la lista de componentes que tiene desbloqueado el usuario y los cargamos en el scroll
         foreach (Prize pz in UnlockedPrizes)

@@ -59,7 +59,7 @@ public class BackgroundsScroll : MonoBehaviour {
 		List<Prize> unlockedPrizes = new List<Prize>();
 		// Category 2 selects background prizes; their paths are relative to persistentDataPath and
 		// start with a separator.
-		unlockedPrizes = DBManager.UnlockedPrizesForCurrentUser(2); //Backgrounds
+		unlockedPrizes = DBManager.UnlockedPrizesForCurrentUser((int)tPrizeElementType.kPremioBackground);
 		Debug.Log("BACKGROUNDS  DESBLOQUEADOS "+ unlockedPrizes.Count);
 		foreach(Prize prize in unlockedPrizes){
 			Debug.Log("Elemento desbloqueado : "+prize.Name);

@@ -1241,7 +1241,7 @@ public class ViewerController : MonoBehaviour {
 		
 		// The slots are in screen units, so the doubled 2x values are halved back here.
 		if(tk2dSystem.CurrentPlatform.Equals("2x")) {
-			CreatePuzzlePositions(Pieces, posX, posY, puzzleDim.x * 0.5f, puzzleDim.y * 0.5f, PieceWidth * FactorScale, PieceHeight * FactorScale);
+			CreatePuzzlePositions(Pieces, posX, posY, puzzleDim.x * FactorScale, puzzleDim.y * FactorScale, PieceWidth * FactorScale, PieceHeight * FactorScale);
 		} else {
 			CreatePuzzlePositions(Pieces, posX, posY, puzzleDim.x, puzzleDim.y, PieceWidth, PieceHeight);
 		}
@@ -1294,7 +1294,7 @@ public class ViewerController : MonoBehaviour {
 			// Nuevo añadido para el tema de los hd
 			if(tk2dSystem.CurrentPlatform.Equals("2x")) {
 				xIni = xIni + PieceWidth;
-				posX = posX + PieceWidth * 0.5f;
+				posX = posX + PieceWidth * FactorScale;
 			} else {
 				xIni = xIni + PieceWidth;
 				posX = posX + PieceWidth;
@@ -1309,7 +1309,7 @@ public class ViewerController : MonoBehaviour {
 				// Nuevo añadido para el tema de los hd
 				if(tk2dSystem.CurrentPlatform.Equals("2x")) {
 					yIni = yIni + PieceHeight;
-					posY = posY - PieceHeight * 0.5f;
+					posY = posY - PieceHeight * FactorScale;
 				} else {
 					yIni = yIni + PieceHeight;
 					posY = posY - PieceHeight;
@@ -1435,7 +1435,7 @@ public class ViewerController : MonoBehaviour {
 					StartCoroutine(loadAudio (pathNarration));
 				}
 				
-				iTween.MoveTo(objHeader, iTween.Hash("y", 683, "time", 0.6f));
+				iTween.MoveTo(objHeader, iTween.Hash("y", PosHeaderVisible, "time", 0.6f));
 				iTween.MoveTo(objRibbon, iTween.Hash("y", 623, "time", 0.4f));
 				if(PaintToolBox.gameObject.activeSelf) {
 					Painter.SendMessage("SelectNone");

@@ -91,7 +91,7 @@ public class Workbook : object
                 // Type 0 uses the profile pack and type 2 the backgrounds pack, and both swap
                 // ".png" for "_menu.png". Stickers (type 1) keep their file name. Any other type
                 // is not added to Prizes.
-                case (0):
+                case (int)tPrizeElementType.kPremioParamatrosUsuario:
                     {
                         premioname = premioname.Replace(".png", "_menu.png");
 
@@ -99,14 +99,14 @@ public class Workbook : object
                         Prizes.Add(prize);
                         break;
                     }
-                case (1):
+                case (int)tPrizeElementType.kPremioSticker:
                     {
                         prize.Path = "file://" + rutaPackagePackStickers + "/" + premioname;
 
                         Prizes.Add(prize);
                         break;
                     }
-                case (2):
+                case (int)tPrizeElementType.kPremioBackground:
                     {
                         premioname = premioname.Replace(".png", "_menu.png");
 
