@@ -77,17 +77,17 @@ public static class Kit {
 		return s;
 	}
 
-	// A scroll of rows x cols items a page: a 2x2 sprite the scroll scales to the page, its collider taking drags
+	// A scroll of perRow x perColumn items a page: a 2x2 sprite the scroll scales to the page, its collider taking drags
 	// over the page; background, touch area and the masks above and below.
-	public static ScrollMenu Scroll(string name, Transform parent, float x, float y, Camera cam, float w, float h, int rows, int cols, int itemW, int itemH, string background, string touch, float touchZ, float maskZ, float mask2Y) {
+	public static ScrollMenu Scroll(string name, Transform parent, float x, float y, Camera cam, float w, float h, int perRow, int perColumn, int itemW, int itemH, string background, string touch, float touchZ, float maskZ, float mask2Y) {
 		tk2dSprite s = Sprite(name, parent, x, y, 2, 2);
 		s.gameObject.AddComponent<BoxCollider>().size = new Vector3(w, h, 1);
 		ScrollMenu m = s.gameObject.AddComponent<ScrollMenu>();
 		m.viewCamera = cam;
 		m.PageWidth = w;
 		m.PageHeight = h;
-		m.ItemsByRow = rows;
-		m.ItemsByColumn = cols;
+		m.ItemsByRow = perRow;
+		m.ItemsByColumn = perColumn;
 		m.ItemWith = itemW;
 		m.ItemHeight = itemH;
 		m.Background = Sprite(background, null, 512, 384, 1, 1);

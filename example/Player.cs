@@ -32,7 +32,7 @@ public static class Player {
 	}
 
 	public static void Type(string name, string text) {
-		Get(name, 0).GetComponent<tk2dUITextInput>().text = text;
+		Get(name, 0).GetComponent<tk2dUITextInput>().Text = text;
 		Host.Frame();
 	}
 

@@ -26,7 +26,7 @@ public static class Settings {
 		tk2dSystem.CurrentPlatform = Env("GAME_PLATFORM", "1x");
 		string seed = Environment.GetEnvironmentVariable("GAME_SEED");
 		if (!string.IsNullOrEmpty(seed))
-			UnityEngine.Random.InitState(int.Parse(seed));
+			UnityEngine.Random.seed = int.Parse(seed);
 		Application.SceneBuilder = Scenes.Build;
 	}
 

@@ -31,8 +31,8 @@ public abstract class GameTest : IDisposable {
 	}
 
 	// Installs a workbook as the game does: its zip extracted into the data folder, its version recorded.
-	protected void Install(string id, string zip) {
-		Zipit.ExtractZipFile(Path.Combine(Settings.RepoRoot, zip, id + ".zip"), string.Empty, data + "/" + id);
+	protected void Install(string id, string folder) {
+		Zipit.ExtractZipFile(Path.Combine(Settings.RepoRoot, folder, id + ".zip"), string.Empty, data + "/" + id);
 		DBManager.updateWorkbookVersion(id, Utilities.getWorkBookVersion(Utilities.getWorkbokPlistPath(id)));
 	}
 

@@ -85,7 +85,7 @@ namespace UnityEngine {
 
 	public static class Random {
 		static System.Random rng = new System.Random();
-		public static void InitState(int seed) { rng = new System.Random(seed); }
+		public static int seed { set { rng = new System.Random(value); } }
 		// The maximum is excluded, as in Unity's integer Range.
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
 	}

@@ -223,7 +223,6 @@ namespace UnityEngine {
 			}
 		}
 
-		public int childCount { get { return children.Count; } }
 		public Transform FindChild(string name) {
 			foreach (Transform c in children) if (c.name == name) return c;
 			return null;

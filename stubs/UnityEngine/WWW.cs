@@ -14,8 +14,8 @@ namespace UnityEngine {
 		public WWW(string url) {
 			frame = Host.frameCount;
 			bool local = url.StartsWith("file://", StringComparison.Ordinal);
-			int scheme = url.IndexOf("://", StringComparison.Ordinal);
-			file = local ? url.Substring(7) : scheme > 0 ? Path.Combine(ServerRoot, url.Substring(scheme + 3)) : null;
+			int schemeEnd = url.IndexOf("://", StringComparison.Ordinal);
+			file = local ? url.Substring(7) : schemeEnd > 0 ? Path.Combine(ServerRoot, url.Substring(schemeEnd + 3)) : null;
 			if (file != null && File.Exists(file)) data = File.ReadAllBytes(file);
 			else err = file == null ? "Invalid URL: " + url : local ? "Couldn't open file " + file : "404 Not Found";
 		}

@@ -29,7 +29,7 @@ public class tk2dUITextInput : MonoBehaviour {
 	string value = "";
 
 	// Shown in inputLabel, else in the text mesh on this object or a child.
-	public string text {
+	public string Text {
 		get { return value; }
 		set {
 			this.value = value;

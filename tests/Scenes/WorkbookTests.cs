@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 5-8: My workbooks, a workbook's sheets, the sheet and operation viewers, updates.
-public class WorkbookJobsTests : GameTest {
+// My workbooks, a workbook's sheets, and the sheet and operation viewers, played as a player would.
+public class WorkbookTests : GameTest {
 	[Fact]
 	public void MyWorkbooksListsInstalledWorkbooksWithProgressAndOpensOne() {
 		Install("C00026", Streaming);

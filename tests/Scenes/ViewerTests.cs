@@ -4,9 +4,9 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Slips of the sheet viewers (operations, optional item keys, puzzle rows, strokes on a Dibujo sheet) and
+// The sheet viewers (operations, optional item keys, puzzle rows, strokes on a Dibujo sheet) and
 // the painter on a sheet.
-public class ViewerFixesTests : GameTest {
+public class ViewerTests : GameTest {
 	// The texel under a world point of the canvas (800x500 units, 200x125 texels, centred at 512,330).
 	static Color32 Texel(Texture2D canvas, float x, float y) {
 		return canvas.GetPixels32()[(int)((y - 80) / 4) * canvas.width + (int)((x - 112) / 4)];

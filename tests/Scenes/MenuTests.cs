@@ -3,9 +3,9 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1-4 (intro, main menu, profile, user selection) and job 13's small components, played through the
+// The intro, main menu, profile and user selection, and the small components, played through the
 // example's scenes as a player would.
-public class MenuJobsTests : GameTest {
+public class MenuTests : GameTest {
 	// From the intro (which installs the profile parts) to the main menu.
 	private static void ToMainMenu() {
 		Player.Start();

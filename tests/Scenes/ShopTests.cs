@@ -4,8 +4,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 9-12: the shop, codes (Credits_scene) with the updates they check, and paint, played as a player would.
-public class ShopJobsTests : GameTest {
+// The shop, codes (Credits_scene) with the updates they check, and paint, played as a player would.
+public class ShopTests : GameTest {
 	static string[] Titles() {
 		return All<ShopItem>().Select(i => i.PackName.text).ToArray();
 	}
